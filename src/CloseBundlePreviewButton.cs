@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CloseBundlePreviewButton : ButtonBase
+{
+    public BundlePreviewPanel bundlePreviewPanel;
+
+    void Start()
+    {
+        callback = bundlePreviewPanel.closePanel;
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Collider-based button holding a reference to the tool panel.
+/// </summary>
+public class ColliderButton : MonoBehaviour {
+    public ToolPanel toolPanel;
+
+    void OnMouseDown() {
+    }
+}
