@@ -345,7 +345,7 @@ public class CameraController : MonoBehaviour
 					if ((int)camera.fieldOfView < defaultLevelZoom) {
 						forceZoom (defaultLevelZoom, 2f, false);
 					}						
-				} else if (vehicle.state == VehicleBase.State.stop) {
+				} else if (vehicle.state == VehicleBase.State.stopDrive) {
 					if ((int)camera.fieldOfView > (int)lastLevelFov) {
 						forceZoom (lastLevelFov, 2f, false);
 					}

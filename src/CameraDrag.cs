@@ -142,7 +142,7 @@ public class CameraDrag : MonoBehaviour
 						startZoom = false;
 					}						
 				}
-				if (toolPanel.toolState == ToolPanel.ToolState.edit) {
+				if (toolPanel.toolState == ToolPanel.ToolState.erase) {
 					toolPanel.deactivateEreaser ();
 				}
 			}

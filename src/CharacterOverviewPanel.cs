@@ -61,8 +61,8 @@ public class CharacterOverviewPanel : MonoBehaviour {
     }
 
     private void setToBottomPosition() {
-        // The panel starts hidden at the bottom only when the editor was last in map state.
-        if(EditorPanelManager.lastState == EditorPanelManager.State.map) {
+        // The panel starts hidden at the bottom only when the editor was last in bottomTray state.
+        if(EditorPanelManager.lastState == EditorPanelManager.State.bottomTray) {
             rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, bottomPos);
             gameObject.SetActive(false);
         }

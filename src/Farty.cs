@@ -92,7 +92,7 @@ public class Farty : MonoBehaviour
 		}
 	}
 
-	void OnTriggerExitD(Collider2D coll)
+	void OnTriggerExit2D(Collider2D coll)
 	{
 		if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
 

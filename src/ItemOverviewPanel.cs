@@ -151,14 +151,14 @@ public class ItemOverviewPanel : MonoBehaviour
 	
 	/// <summary>
 	/// Disables scrolling, then slides the list down by top's y. The background is hidden and the
-	/// state returns to bottomTray only if the state is still openOverview when the slide ends.
+	/// state returns to bottomTray only if the state is still closeOverview when the slide ends.
 	/// </summary>
 	public void moveOut(){
 		killTweens();
 		enable = false;
 		LeanTween.value(gameObject, holder.anchoredPosition.y, -top.anchoredPosition.y, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(moveToOutPosition).setOnComplete(()=>{
 			gameObject.SetActive(false);
-			if(EditorPanelManager.state == EditorPanelManager.State.openOverview){
+			if(EditorPanelManager.state == EditorPanelManager.State.closeOverview){
 				((RectTransform)bg).gameObject.SetActive(false);
 				EditorPanelManager.setState(EditorPanelManager.State.bottomTray);
 			}
@@ -167,7 +167,7 @@ public class ItemOverviewPanel : MonoBehaviour
 	
 	private void moveToOutPosition(float yPos){
 		holder.anchoredPosition = new Vector2 (holder.anchoredPosition.x, yPos);
-		if(EditorPanelManager.state == EditorPanelManager.State.openOverview){
+		if(EditorPanelManager.state == EditorPanelManager.State.closeOverview){
 			// The background follows only once the list is within sizer height of its bottom edge.
 			if(holder.anchoredPosition.y + top.anchoredPosition.y < sizer.sizeDelta.y){
 				float afterY = yPos + (top.anchoredPosition.y - bgFace.sizeDelta.y);

@@ -77,7 +77,7 @@ public class LevelManager : MonoBehaviour{
 			// other .xml file must have a numeric name, or int.Parse throws.
 			if(name != "score" && name !="bundleSettings" && name !="globalSettings" && parts[parts.Length-1] == "xml"){
 				levelList.Add(name);
-				highestID = int.Parse(name);
+				highestID = Mathf.Max(highestID, int.Parse(name));
 			}
 		}
 		

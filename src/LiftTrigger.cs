@@ -10,7 +10,7 @@ public class LiftTrigger : UnityEngine.MonoBehaviour {
             if ((UnityEngine.Object)component && component.wheelVehicle.active) {
                 WheelVehicle wheelVehicle = component.wheelVehicle;
                 // Only vehicles in the normal or water effect state are lifted.
-                if (wheelVehicle.fxState == VehicleBase.FXState.normal || wheelVehicle.fxState == VehicleBase.FXState.water) {
+                if (wheelVehicle.fxState == VehicleBase.FXState.none || wheelVehicle.fxState == VehicleBase.FXState.water) {
                     // The vehicle must be within 1 unit of the trigger's x, counted in its driving
                     // direction, before the lift starts.
                     if (wheelVehicle.direction == "right" && component.transform.position.x >= base.transform.position.x - 1f || wheelVehicle.direction == "left" && component.transform.position.x <= base.transform.position.x + 1f) {

@@ -503,7 +503,7 @@ public class TouchManager : MonoBehaviour
 
 										}
 									} else {
-										if (toolPanel.toolState != ToolPanel.ToolState.none)
+										if (toolPanel.toolState != ToolPanel.ToolState.erase)
 											SoundFX.playSound ("editor_pointerDown");
 									}
 									// Items and vehicles share startClickTime, so the 0.25 s
@@ -550,7 +550,7 @@ public class TouchManager : MonoBehaviour
 
 
 							if (!changeCar) {
-								if (wheelVehicle && toolPanel.toolState != ToolPanel.ToolState.none) {
+								if (wheelVehicle && toolPanel.toolState != ToolPanel.ToolState.erase) {
 									if (toolPanel.toolState != ToolPanel.ToolState.drag) {
 
 										if (wheelVehicle.fxState != VehicleBase.FXState.grabber) {
@@ -656,7 +656,7 @@ public class TouchManager : MonoBehaviour
 										startPenTime = Time.time;
 
 
-										if (toolPanel.itemState == ToolPanel.ItemState.fx) {
+										if (toolPanel.itemState == ToolPanel.ItemState.collider) {
 											startDragPen ();
 
 										} else if (toolPanel.itemState == ToolPanel.ItemState.car) {
@@ -695,9 +695,9 @@ public class TouchManager : MonoBehaviour
 
 							}
 
-							// With no tool selected, pressing empty space erases. This is skipped
+							// With the erase tool selected, pressing empty space erases. This is skipped
 							// while the EventSystem has a selected UI object.
-							if (toolEnable && !mouseIsDown && toolPanel.toolState == ToolPanel.ToolState.none && !toolPanel.eraser.isActive && !EventSystem.current.currentSelectedGameObject) {
+							if (toolEnable && !mouseIsDown && toolPanel.toolState == ToolPanel.ToolState.erase && !toolPanel.eraser.isActive && !EventSystem.current.currentSelectedGameObject) {
 								startErase = true;
 								toolPanel.eraser.startDrag (touchPos, false);
 							}
@@ -739,7 +739,7 @@ public class TouchManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Editing is refused while the editor panel is none, car overview or item overview.
+	/// Editing is refused while the editor panel is closing, car overview or item overview.
 	/// </summary>
 	bool isEnableToEdit ()
 	{
@@ -747,7 +747,7 @@ public class TouchManager : MonoBehaviour
 		bool enable = true;
 
 
-		if (EditorPanelManager.state == EditorPanelManager.State.none || EditorPanelManager.state == EditorPanelManager.State.carOverview || EditorPanelManager.state == EditorPanelManager.State.itemOverview) {
+		if (EditorPanelManager.state == EditorPanelManager.State.closeOverview || EditorPanelManager.state == EditorPanelManager.State.carOverview || EditorPanelManager.state == EditorPanelManager.State.itemOverview) {
 			enable = false;
 		}
 		return enable;

@@ -1415,7 +1415,7 @@ public class VehicleBase : MonoBehaviour
             DisposableParticle particle = fireParticle.transform.GetComponent<DisposableParticle>();
 
             if (particle)
-                particle.init(this.eye.localPosition, this.transform);
+                particle.init(this.eye.localPosition, this.transform, false);
         }
 
 
@@ -1642,7 +1642,7 @@ public class VehicleBase : MonoBehaviour
 
         if (bubbles)
         {
-            bubbles.init(new Vector3 (0, bottom.localPosition.y, 0), this.transform);
+            bubbles.init(new Vector3 (0, bottom.localPosition.y, 0), this.transform, false);
         }
 
         toggleDistanceJoint(true);

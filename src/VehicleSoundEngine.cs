@@ -266,7 +266,7 @@ public class VehicleSoundEngine : MonoBehaviour {
     {
         LeanTween.cancel(accelerate.gameObject);
         cancelTweenTrigger();
-		if (wheelVehicle.state == VehicleBase.State.idle && wheelVehicle.fxState != VehicleBase.FXState.balloon) {
+		if (wheelVehicle.state == VehicleBase.State.stopDrive && wheelVehicle.fxState != VehicleBase.FXState.balloon) {
 			fadeOutDriveLoops ();
 		} 
 
@@ -301,7 +301,7 @@ public class VehicleSoundEngine : MonoBehaviour {
 	/// and lowers its pitch.
 	/// </summary>
 	public void playCarJumpUp(){
-		if (wheelVehicle.element != VehicleBase.Element.land) {
+		if (wheelVehicle.element != VehicleBase.Element.ground) {
 			carJumpDown.volume = 0;
 			carJumpDown.pitch = 1;
 			jumpDownClip.play ();

@@ -35,7 +35,7 @@ public class WheelVehicle : VehicleBase {
 		newDirection = dir;
 		// Only idle or just-dropped vehicles start driving; other states keep only the new
 		// direction.
-		if (state == State.idle || state == State.stopDrag) {
+		if (state == State.stopDrive || state == State.stopDrag) {
 			setState (State.startDrive);
 		} else if ( state == State.startDrive || state == State.drive) {
 			setState (State.drive);
