@@ -1,0 +1,177 @@
+// Stand-in for the UniWebView 2 web view plug-in (global namespace); not the real plug-in.
+// There is no view to draw. Load fetches the url with HttpClient in the background and raises
+// OnLoadComplete with what came back, on the engine's frame loop (from a Host tick), never from
+// another thread. The other settings are kept as state. For the host: receiveMessage raises
+// OnReceivedMessage as a page would with a "uniwebview://..." link, insetsFor asks the insets handler,
+// and shown tells whether Show has been called.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using UnityEngine;
+
+public class UniWebView : MonoBehaviour
+{
+	public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
+	public delegate void ReceivedMessageDelegate(UniWebView webView, UniWebViewMessage message);
+	public delegate UniWebViewEdgeInsets InsetsForScreenOreitationDelegate(UniWebView webView, UniWebViewOrientation orientation);
+
+	public event LoadCompleteDelegate OnLoadComplete;
+	public event ReceivedMessageDelegate OnReceivedMessage;
+	public event InsetsForScreenOreitationDelegate InsetsForScreenOreitation;
+
+	public string url;
+	public bool toolBarShow;
+	public bool immersiveMode { get; set; }
+	public bool zoomEnable { get; set; }
+	bool useWideViewPort;
+
+	/// <summary>True once Show has been called.</summary>
+	public bool shown { get; private set; }
+
+	static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+
+	// Finished loads, waiting for the next frame. A reset drops the loads of earlier tests.
+	static readonly ConcurrentQueue<Action> finished = new ConcurrentQueue<Action>();
+	static int generation;
+
+	static UniWebView()
+	{
+		Host.tick += deliver;
+		Host.onReset += () =>
+		{
+			generation++;
+			Action a;
+			while (finished.TryDequeue(out a))
+			{
+			}
+		};
+	}
+
+	static void deliver()
+	{
+		Action a;
+		while (finished.TryDequeue(out a))
+			a();
+	}
+
+	public void SetUseWideViewPort(bool use)
+	{
+		useWideViewPort = use;
+	}
+
+	/// <summary>Nothing is cached here: every Load fetches the page again.</summary>
+	public void CleanCache()
+	{
+	}
+
+	public void Load()
+	{
+		string target = url;
+		int loadGeneration = generation;
+		Task.Run(async () =>
+		{
+			bool success;
+			string error;
+			try
+			{
+				using (HttpResponseMessage response = await client.GetAsync(target))
+				{
+					success = response.IsSuccessStatusCode;
+					error = success ? "" : (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				success = false;
+				error = e.Message;
+			}
+			finished.Enqueue(() =>
+			{
+				// A view destroyed meanwhile, or one from before a reset, hears nothing.
+				if (loadGeneration == generation && this && OnLoadComplete != null)
+					OnLoadComplete(this, success, error);
+			});
+		});
+	}
+
+	public void Show(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f, Action finishAction = null)
+	{
+		shown = true;
+		if (finishAction != null)
+			finishAction();
+	}
+
+	/// <summary>For the host: a message from the page, such as "uniwebview://close?key=value".</summary>
+	public void receiveMessage(string rawMessage)
+	{
+		if (OnReceivedMessage != null)
+			OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
+	}
+
+	/// <summary>For the host: the insets the handler gives for an orientation (none: zero insets).</summary>
+	public UniWebViewEdgeInsets insetsFor(UniWebViewOrientation orientation)
+	{
+		if (InsetsForScreenOreitation != null)
+			return InsetsForScreenOreitation(this, orientation);
+		return new UniWebViewEdgeInsets(0, 0, 0, 0);
+	}
+}
+
+public class UniWebViewEdgeInsets
+{
+	public int top, left, bottom, right;
+
+	public UniWebViewEdgeInsets(int aTop, int aLeft, int aBottom, int aRight)
+	{
+		top = aTop;
+		left = aLeft;
+		bottom = aBottom;
+		right = aRight;
+	}
+}
+
+/// <summary>A "scheme://path?key=value&..." message from a page.</summary>
+public struct UniWebViewMessage
+{
+	public UniWebViewMessage(string rawMessage)
+	{
+		this.rawMessage = rawMessage;
+		args = new Dictionary<string, string>();
+		string rest = rawMessage ?? "";
+		int schemeEnd = rest.IndexOf("://", StringComparison.Ordinal);
+		scheme = schemeEnd >= 0 ? rest.Substring(0, schemeEnd) : "";
+		if (schemeEnd >= 0)
+			rest = rest.Substring(schemeEnd + 3);
+		int query = rest.IndexOf('?');
+		path = Uri.UnescapeDataString(query >= 0 ? rest.Substring(0, query) : rest);
+		if (query >= 0)
+		{
+			foreach (string pair in rest.Substring(query + 1).Split('&'))
+			{
+				if (pair.Length == 0)
+					continue;
+				int eq = pair.IndexOf('=');
+				string key = Uri.UnescapeDataString(eq >= 0 ? pair.Substring(0, eq) : pair);
+				args[key] = eq >= 0 ? Uri.UnescapeDataString(pair.Substring(eq + 1)) : "";
+			}
+		}
+	}
+
+	public string rawMessage { get; private set; }
+	public string scheme { get; private set; }
+	public string path { get; private set; }
+	public Dictionary<string, string> args { get; private set; }
+}
+
+public enum UniWebViewOrientation
+{
+	Portrait,
+	LandScape,
+}
+
+public enum UniWebViewTransitionEdge
+{
+	None,
+}

@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine (not the real engine): what a coroutine yields. YieldInstruction,
+// Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation (always done here), and WWW, which
+// downloads its url with HttpClient on a background task; a coroutine that yields it waits until done.
+using System;
+using System.Collections;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal bool done, atEnd;
+		internal int frame;			// the frame of the last yield
+		internal double until;		// for WaitForSeconds
+		internal object waitFor;	// a Coroutine, AsyncOperation or WWW
+
+		internal Coroutine() { }
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+		public WaitForEndOfFrame() { }
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal AsyncOperation() { }
+
+		public bool isDone => true;
+		public float progress => 1f;
+	}
+
+	public sealed class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task<byte[]> download;
+
+		public WWW(string url)
+		{
+			download = Task.Run(() => client.GetByteArrayAsync(url));
+		}
+
+		public bool isDone => download.IsCompleted;
+
+		bool ok => download.IsCompletedSuccessfully;
+
+		// Null while loading and after a success.
+		public string error
+		{
+			get
+			{
+				if (!download.IsCompleted || ok) return null;
+				Exception e = download.Exception?.GetBaseException();
+				return e == null ? "cancelled" : e.Message;
+			}
+		}
+
+		public byte[] bytes => ok ? download.Result : new byte[0];
+
+		public string text => ok ? Encoding.UTF8.GetString(download.Result).TrimStart('\uFEFF') : "";
+
+		// A new texture of the downloaded image; null when there is none.
+		public Texture2D texture
+		{
+			get
+			{
+				var t = new Texture2D(1, 1);
+				return ok && t.LoadImage(download.Result) ? t : null;
+			}
+		}
+
+		public void Dispose() { }
+	}
+}
