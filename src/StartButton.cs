@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class StartButton : MonoBehaviour {
+public class StartButton : MonoBehaviour, IPointerUpHandler {
 
 	public StartPage startPage;
 	public GameObject titleHolder;
@@ -19,6 +19,9 @@ public class StartButton : MonoBehaviour {
 		startPage.openLevelPanel ();
 		finished = true;
 	}
+
+	// The release reaches onUp through the event system.
+	public void OnPointerUp (PointerEventData eventData) { onUp (); }
 
 	void openLevelPanel ()
 	{

@@ -1,0 +1,430 @@
+// The start: the host's part. In Unity the engine loads the game's scene, wakes its objects and runs
+// the frames; here this program builds that scene (the objects on the way to the start page and the
+// level overview, without art), wires their inspector fields, activates it so that Awake and Start run
+// as Unity runs them, then runs frames at a fixed step and reads commands between them:
+//   tap NAME        press and release NAME as the event system delivers a touch, then a second
+//                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
+//   back            the Escape key (Android's back button), then a second
+//   wait SECONDS    run the frames for that long
+//   quit            end (so does the end of the input)
+// After each command it prints the UI state, what the game logged, the level tiles, the active buttons
+// and the save folder. The save folder is Application.persistentDataPath: the environment variable
+// PERSISTENT_DATA_PATH.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Spine.Unity;
+
+static class Example {
+
+	const float step = 1f / 60f;
+	static GameObject game;		// holds the scene's objects, so that they wake together as a loaded scene's do
+	static ParentalGate gate;
+	static Text debugLabel;
+	static Loop[] loops;
+	static int logShown;
+	static string debugShown = "";
+
+	static void Main() {
+		Host.step = step;
+		Screen.width = 2048;
+		Screen.height = 1536;
+		build();
+		run(1f);
+		show();
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Console.WriteLine("> " + string.Join(" ", words));
+			string arg = words.Length > 1 ? words[1] : "";
+			if (words[0] == "quit") break;
+			if (words[0] == "tap") tap(arg);
+			else if (words[0] == "back") back();
+			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
+			else {
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | wait SECONDS | quit");
+				continue;
+			}
+			show();
+			if (Application.quitRequested) {
+				Console.WriteLine("the game quit");
+				break;
+			}
+		}
+	}
+
+	// ---------- frames and the player's acts ----------
+
+	static void run(float seconds) {
+		for (int i = 0; i < Mathf.Round(seconds / step); i++) Host.frame();
+	}
+
+	/// <summary>
+	/// Pointer down on the handler of the named object or, as the event system looks, its nearest
+	/// parent with one; a frame; pointer up; then a second for the release and what it starts.
+	/// </summary>
+	static void tap(string name) {
+		GameObject target = find(name);
+		if (!target) {
+			Console.WriteLine("nothing shown is named " + name);
+			return;
+		}
+		IPointerDownHandler down = handler<IPointerDownHandler>(target);
+		IPointerUpHandler up = handler<IPointerUpHandler>(target);
+		if (down == null && up == null) {
+			Console.WriteLine(name + " takes no touch");
+			return;
+		}
+		PointerEventData data = new PointerEventData(EventSystem.current);
+		deliver(() => down?.OnPointerDown(data));
+		Host.frame();
+		deliver(() => up?.OnPointerUp(data));
+		run(1f);
+	}
+
+	// A handler's exception is logged and the touch goes on, as Unity's event system does.
+	static void deliver(Action call) {
+		try {
+			call();
+		} catch (Exception e) {
+			Debug.LogError(e.GetType().Name + ": " + e.Message + " (in a pointer handler)");
+			Console.Error.WriteLine(e);
+		}
+	}
+
+	static void back() {
+		Input.pressKey(KeyCode.Escape);
+		run(1f);
+	}
+
+	static T handler<T>(GameObject target) where T : class {
+		for (Transform t = target.transform; t; t = t.parent) {
+			foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
+				if (b is T found && b.enabled) return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A shown object by name: a level tile by its level's name, "LEVEL/NAME" an object on that tile,
+	/// else the first in the scene.
+	/// </summary>
+	static GameObject find(string name) {
+		string[] parts = name.Split('/', 2);
+		LevelButton tile = tiles().FirstOrDefault(b => b.levelName == parts[0]);
+		if (parts.Length == 2) return tile ? shown(tile.transform).FirstOrDefault(g => g.name == parts[1]) : null;
+		if (tile) return tile.gameObject;
+		return shown(game.transform).FirstOrDefault(g => g.name == name && !onTile(g.transform));
+	}
+
+	/// <summary>
+	/// The active objects under the parent, depth first.
+	/// </summary>
+	static IEnumerable<GameObject> shown(Transform parent) {
+		foreach (Transform child in parent) {
+			if (!child.gameObject.activeSelf) continue;
+			yield return child.gameObject;
+			foreach (GameObject g in shown(child)) yield return g;
+		}
+	}
+
+	static IEnumerable<LevelButton> tiles() {
+		LevelPanel panel = global::Main.levelPanel;
+		if (!panel || !panel.gameObject.activeInHierarchy) return new LevelButton[0];
+		// In the order the player reads them: page by page, row by row.
+		float width = Utils.getScreenSize().x;
+		return shown(panel.contentPanel).Select(g => g.GetComponent<LevelButton>()).Where(b => b)
+			.OrderBy(b => Mathf.Floor(b.transform.localPosition.x / width + 0.5f)).ThenBy(b => -Mathf.Round(b.transform.localPosition.y)).ThenBy(b => b.transform.localPosition.x);
+	}
+
+	static bool onTile(Transform t) {
+		for (; t; t = t.parent)
+			if (t.GetComponent<LevelButton>()) return true;
+		return false;
+	}
+
+	/// <summary>
+	/// The UI state, what the game logged since the last command, and what the player sees.
+	/// </summary>
+	static void show() {
+		string playing = string.Join(" ", loops.Where(l => l.audioSource.isPlaying).Select(l => l.name));
+		Console.WriteLine("state: " + UI.state + ", full version " + (BundleSettings.unlocked ? "unlocked" : "locked")
+			+ ", music loops " + (GlobalSettings.data.musicLoops ? "on" : "off") + ", playing: " + playing);
+		for (; logShown < Host.log.Count; logShown++) Console.WriteLine("log: " + Host.log[logShown]);
+		if (debugLabel.text != debugShown) {
+			Console.WriteLine("debug label: " + debugLabel.text.Substring(debugShown.Length).Trim());
+			debugShown = debugLabel.text;
+		}
+		List<string> levels = tiles().Select(b => b.levelName + string.Concat(shown(b.transform)
+			.Where(g => g.GetComponent<ButtonBase>()).Select(g => "[" + g.name + "]"))).ToList();
+		if (levels.Count > 0) Console.WriteLine("tiles: " + string.Join(" ", levels));
+		Console.WriteLine("active buttons: " + string.Join(" ", shown(game.transform)
+			.Where(g => (g.GetComponent<ButtonBase>() || g.GetComponent<StartButton>()) && !onTile(g.transform)).Select(g => g.name)));
+		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
+		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
+		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
+			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
+	}
+
+	// ---------- the scene ----------
+
+	/// <summary>
+	/// An object under the parent; it wakes when the scene is activated, unless made inactive.
+	/// </summary>
+	static GameObject make(string name, Transform parent, bool active = true) {
+		GameObject g = new GameObject(name);
+		g.SetActive(false);
+		g.transform.SetParent(parent);
+		g.SetActive(active);
+		return g;
+	}
+
+	static T add<T>(GameObject g) where T : Component {
+		return g.AddComponent<T>();
+	}
+
+	static Text text(string name, Transform parent) {
+		return add<Text>(make(name, parent));
+	}
+
+	static RectTransform rect(GameObject g, float x, float y) {
+		RectTransform r = add<RectTransform>(g);
+		r.anchoredPosition = new Vector2(x, y);
+		return r;
+	}
+
+	/// <summary>
+	/// A ButtonBase with the face that grows on a press and the icon that shrinks.
+	/// </summary>
+	static T button<T>(string name, Transform parent, bool active = true) where T : ButtonBase {
+		GameObject g = make(name, parent, active);
+		T b = add<T>(g);
+		b.face = make("Face", g.transform);
+		b.icon = make("Icon", g.transform);
+		add<Image>(b.icon);
+		return b;
+	}
+
+	static Loop loop(string name, Transform parent) {
+		GameObject g = make(name, parent);
+		Loop l = add<Loop>(g);
+		l.audioSource = add<AudioSource>(g);
+		l.softVolume = 0.3f;
+		return l;
+	}
+
+	static void build() {
+		game = new GameObject("Game");
+		game.SetActive(false);
+		Transform root = game.transform;
+		// Prefabs held by inspector fields: out of the scene, so only their copies wake.
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+
+		// The main camera, with LevelManager before Main so that LevelManager.Awake runs first.
+		GameObject cameraObject = make("MainCamera", root);
+		cameraObject.tag = "MainCamera";
+		cameraObject.transform.position = new Vector3(0, 0, -20);
+		Camera camera = add<Camera>(cameraObject);
+		LevelManager levelManager = add<LevelManager>(cameraObject);
+		global::Main main = add<global::Main>(cameraObject);
+		TouchManager touchManager = add<TouchManager>(cameraObject);
+		add<MissionManager>(cameraObject);
+		Grid grid = add<Grid>(cameraObject);
+		// Every button press turns camera dragging off through CameraDrag.instance.
+		add<CameraDrag>(cameraObject).targetCamera = camera;
+		levelManager.main = main;
+		main.mainCamera = camera;
+		touchManager.grid = grid;
+		grid.main = main;
+
+		GameObject scene = make("Scene", root);
+		make("SFX", root);
+		// BundleSettings reports the store's answers here.
+		debugLabel = text("DebugLabel", root);
+		Transform music = make("Music", root).transform;
+		loops = new[] { loop("gameLoop", music), loop("buildLoop", music), loop("atmo", music) };
+
+		// The full-version holder: the purchase screen, its buttons and the parental gate.
+		GameObject iapHolder = make("IAPHolder", root);
+		GameObject panelObject = make("BundlePreviewPanel", iapHolder.transform);
+		BundlePreviewPanel panel = add<BundlePreviewPanel>(panelObject);
+		panel.purchaseButton = button<PurchaseButton>("PurchaseButton", panelObject.transform);
+		panel.purchaseButton.bundlePreviewPanel = panel;
+		panel.purchaseButton.label = text("Label", panel.purchaseButton.transform);
+		panel.restorePurchaseButton = button<RestorePurchaseButton>("RestoreButton", panelObject.transform);
+		panel.restorePurchaseButton.bundlePreviewPanel = panel;
+		panel.restorePurchaseButton.label = text("Label", panel.restorePurchaseButton.transform);
+		button<CloseBundlePreviewButton>("CloseButton", panelObject.transform).bundlePreviewPanel = panel;
+		GameObject gateObject = make("ParentalGate", panelObject.transform, false);
+		gate = add<ParentalGate>(gateObject);
+		gate.bundlePreviewPanel = panel;
+		gate.taskHolder = make("TaskHolder", gateObject.transform);
+		gate.taskLabel = text("TaskLabel", gate.taskHolder.transform);
+		gate.resultLabel = text("ResultLabel", gate.taskHolder.transform);
+		panel.parentalGate = gate;
+		for (int i = 0; i <= 9; i++) {
+			NumPadButton num = button<NumPadButton>("Num" + i, gateObject.transform);
+			num.parentalGate = gate;
+			num.number = i;
+			num.numLabel = text("Label", num.transform);
+		}
+
+		// The open-IAP button, the IAP teaser, and the more-apps button in its holder.
+		OpenIPAButton openIPAButton = button<OpenIPAButton>("OpenIAPButton", root);
+		openIPAButton.previewPanel = panel;
+		openIPAButton.rectTrans = rect(openIPAButton.gameObject, 0, 60);
+		openIPAButton.label = text("Label", openIPAButton.transform);
+		openIPAButton.titleLabel = text("TitleLabel", openIPAButton.transform);
+		openIPAButton.priceLabel = text("PriceLabel", openIPAButton.transform);
+		openIPAButton.anim = make("Anim", openIPAButton.transform);
+		GameObject teaserObject = make("IAPTeaser", root, false);
+		IAPTeaser teaser = add<IAPTeaser>(teaserObject);
+		teaser.headline = text("Headline", teaserObject.transform);
+		teaser.subline = text("Subline", teaserObject.transform);
+		teaser.priceLabel = text("PriceLabel", teaserObject.transform);
+		GameObject moreApps = make("MoreApps", root);
+		MoreAppsButton moreAppsButton = button<MoreAppsButton>("MoreAppsButton", moreApps.transform);
+		moreAppsButton.rectTrans = rect(moreAppsButton.gameObject, 30, 0);
+		moreAppsButton.label = text("Label", moreAppsButton.transform);
+		moreAppsButton.teaserImage = add<Image>(make("TeaserImage", moreAppsButton.transform));
+
+		// The level overview: its content panel, navigation dots, arrows and the level tile template.
+		GameObject levelPanelObject = make("LevelPanel", root);
+		LevelPanel levelPanel = add<LevelPanel>(levelPanelObject);
+		levelPanel.main = main;
+		levelPanel.grid = grid;
+		levelPanel.levelManager = levelManager;
+		levelPanel.contentPanel = make("Content", levelPanelObject.transform).transform;
+		levelPanel.naviDots = add<NaviDots>(make("NaviDots", levelPanelObject.transform));
+		GameObject dot = make("NaviDot", prefabs.transform);
+		add<NaviDot>(dot);
+		make("active", dot.transform);
+		levelPanel.naviDots.dotPrefab = dot;
+		levelPanel.arrowLeft = arrow("ArrowLeft", levelPanel, false);
+		levelPanel.arrowRight = arrow("ArrowRight", levelPanel, true);
+		levelPanel.levelButtonInstance = tile(prefabs.transform);
+
+		// The start page, its start button, title and the pieces it moves, and the overview character.
+		GameObject startPageObject = make("StartPage", root);
+		Transform page = startPageObject.transform;
+		StartPage startPage = add<StartPage>(startPageObject);
+		startPage.main = main;
+		startPage.levelPanel = levelPanel;
+		startPage.sky = make("Sky", page);
+		startPage.bottomCloud = make("BottomCloud", page);
+		startPage.topCloud = make("TopCloud", page);
+		startPage.car = make("Car", page);
+		startPage.carSizer = add<SpriteRenderer>(startPage.car);
+		startPage.titleHolder = make("TitleHolder", page);
+		GameObject title = make("Title", startPage.titleHolder.transform);
+		startPage.title = add<StartPageTitle>(title);
+		startPage.title.skeletonAnimation = add<SkeletonAnimation>(title);
+		startPage.startButton = make("StartButton", page);
+		StartButton startButton = add<StartButton>(startPage.startButton);
+		startButton.startPage = startPage;
+		startButton.titleHolder = startPage.titleHolder;
+		GameObject character = make("CyraliaOverview", page);
+		CyraliaOverview cyraliaOverview = add<CyraliaOverview>(character);
+		cyraliaOverview.skeletonAnimation = add<SkeletonAnimation>(character);
+		startPage.cyraliaOverview = cyraliaOverview;
+		levelPanel.startPage = startPage;
+		levelPanel.cyraliaOverview = cyraliaOverview;
+
+		// UI and the objects its states switch.
+		GameObject uiObject = make("UI", root);
+		UI ui = add<UI>(uiObject);
+		ui.main = main;
+		ui.touchManager = touchManager;
+		ui.grid = grid;
+		ui.levelPanel = levelPanel;
+		ui.scene = scene;
+		ui.levelOverview = make("LevelOverview", uiObject.transform);
+		ui.level = make("Level", uiObject.transform);
+		ui.editor = make("Editor", uiObject.transform);
+		ui.counter = make("Counter", uiObject.transform);
+		ui.buttons = make("Buttons", uiObject.transform);
+		HomeButton homeButton = button<HomeButton>("HomeButton", uiObject.transform);
+		homeButton.main = main;
+		ui.homeButton = homeButton.gameObject;
+		TrashButton trashButton = button<TrashButton>("TrashButton", ui.levelOverview.transform);
+		trashButton.trashIcon = make("TrashIcon", trashButton.transform);
+		trashButton.closeIcon = make("CloseIcon", trashButton.transform);
+		ui.trashButton = trashButton;
+		levelPanel.trashButton = trashButton;
+		LoopButton loopButton = button<LoopButton>("LoopButton", ui.levelOverview.transform);
+		loopButton.active = make("Active", loopButton.transform);
+		loopButton.inactive = make("Inactive", loopButton.transform);
+		ui.loopSoundButton = loopButton.gameObject;
+		EditorBackButton editorBackButton = button<EditorBackButton>("EditorBackButton", uiObject.transform);
+		editorBackButton.rectTransform = rect(editorBackButton.gameObject, 0, 80);
+		ui.editorBackButton = editorBackButton;
+		GameObject counterObject = make("AirtimeCounter", uiObject.transform);
+		rect(counterObject, 0, 0);
+		AirtimeCounter airtimeCounter = add<AirtimeCounter>(counterObject);
+		airtimeCounter.canvasGroup = add<CanvasGroup>(counterObject);
+		airtimeCounter.plus01 = text("Plus01", counterObject.transform);
+		airtimeCounter.plus02 = text("Plus02", counterObject.transform);
+		airtimeCounter.label01 = text("Label01", counterObject.transform);
+		airtimeCounter.label02 = text("Label02", counterObject.transform);
+		airtimeCounter.panel = rect(make("Panel", counterObject.transform), 0, 0);
+		ui.airtimeCounter = airtimeCounter;
+		ui.gameLoop = loops[0];
+		ui.buildLoop = loops[1];
+		ui.atmo = loops[2];
+		ui.moreApps = moreApps;
+		ui.moreAppsButton = moreAppsButton;
+		ui.iapHolder = iapHolder;
+		ui.bundlePreviewPanel = panel;
+		ui.iapTeaser = teaser;
+		ui.openIPAButton = openIPAButton;
+
+		// A prefab that a job instantiates through Resources.Load: a blank placeholder.
+		Host.setPrefab("GUI/LoadingIndicator", new GameObject("LoadingIndicator"));
+
+		// One pass wakes them all, as loading the scene does: Main.Awake finds StartPage and
+		// LevelPanel active, and StartPage.Awake finds Camera.main.
+		game.SetActive(true);
+	}
+
+	static LevelPanelArrow arrow(string name, LevelPanel levelPanel, bool right) {
+		GameObject g = make(name, levelPanel.transform);
+		LevelPanelArrow a = add<LevelPanelArrow>(g);
+		a.levelPanel = levelPanel;
+		a.moveRight = right;
+		a.image = add<Image>(g);
+		return a;
+	}
+
+	/// <summary>
+	/// The level tile the panel copies for each level and for the new-level tile, with the delete and
+	/// reset buttons that delete mode shows.
+	/// </summary>
+	static GameObject tile(Transform prefabs) {
+		GameObject g = make("LevelButton", prefabs);
+		Transform t = g.transform;
+		LevelButton b = add<LevelButton>(g);
+		b.newIcon = make("NewIcon", t);
+		b.Progressbar = make("Progressbar", t, false);
+		b.loaderCircle = add<Image>(make("LoaderCircle", b.Progressbar.transform));
+		b.image = add<Image>(make("Image", t));
+		b.image01 = add<Image>(make("Image01", t, false));
+		b.image02 = add<Image>(make("Image02", t, false));
+		b.image03 = add<Image>(make("Image03", t, false));
+		b.mask = make("Mask", t);
+		b.border = make("Border", t);
+		b.predefinedLayer = make("PredefinedLayer", t);
+		b.number = text("Number", b.predefinedLayer.transform);
+		b.levelDeleteButton = button<LevelDeleteButton>("DeleteButton", t, false);
+		b.levelDeleteButton.levelButton = b;
+		b.resetLevelButton = button<ResetLevelButton>("ResetButton", t, false);
+		b.resetLevelButton.levelButton = b;
+		return g;
+	}
+}
