@@ -20,7 +20,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Spine.Unity;
 
-static class Example {
+public static class Example {
 
 	const float step = 1f / 60f;
 	static GameObject game;		// holds the scene's objects, so that they wake together as a loaded scene's do
@@ -69,7 +69,7 @@ static class Example {
 	/// Pointer down on the handler of the named object or, as the event system looks, its nearest
 	/// parent with one; a frame; pointer up; then a second for the release and what it starts.
 	/// </summary>
-	static void tap(string name) {
+	public static void tap(string name) {
 		GameObject target = find(name);
 		if (!target) {
 			Console.WriteLine("nothing shown is named " + name);
@@ -98,7 +98,7 @@ static class Example {
 		}
 	}
 
-	static void back() {
+	public static void back() {
 		Input.pressKey(KeyCode.Escape);
 		run(1f);
 	}
@@ -219,7 +219,7 @@ static class Example {
 		return l;
 	}
 
-	static void build() {
+	public static void build() {
 		game = new GameObject("Game");
 		game.SetActive(false);
 		Transform root = game.transform;
@@ -417,6 +417,9 @@ static class Example {
 		b.image01 = add<Image>(make("Image01", t, false));
 		b.image02 = add<Image>(make("Image02", t, false));
 		b.image03 = add<Image>(make("Image03", t, false));
+		// Blank placeholders for the tile art: the new-level tile copies the scene's template image.
+		foreach (Image image in new[] { b.image, b.image01, b.image02, b.image03 })
+			image.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0, 0), 100);
 		b.mask = make("Mask", t);
 		b.border = make("Border", t);
 		b.predefinedLayer = make("PredefinedLayer", t);
