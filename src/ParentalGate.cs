@@ -29,7 +29,7 @@ public class ParentalGate : MonoBehaviour {
         if(!enable)
             return;
 		int tmp = num;
-		if(currentResult == 0){
+		if(resultString == string.Empty){
 			tmp = num * 10;
 		}
 		resultString += num;

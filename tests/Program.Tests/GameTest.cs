@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+		Directory.CreateDirectory(saveFolder);
 		Host.reset();
 	}
 
@@ -21,6 +22,22 @@ public abstract class GameTest : IDisposable
 	protected static void frames(int count)
 	{
 		for (int i = 0; i < count; i++) Host.frame();
+	}
+
+	// The prefab list that tells track pieces from vehicles, holding these; Instances sets its static in Start.
+	protected static void trackPieces(params string[] names)
+	{
+		GameObject holder = new GameObject("Instances");
+		holder.SetActive(false);
+		holder.AddComponent<Instances>().itemList = Array.ConvertAll(names, n => new GameObject(n));
+		holder.SetActive(true);
+		Host.frame();
+	}
+
+	// No script threw: the engine logs "Exception: ", the start's taps log "Error: ".
+	protected static void noExceptions()
+	{
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception: ") || line.StartsWith("Error: "));
 	}
 
 	public void Dispose()

@@ -1,17 +1,21 @@
 using System.IO;
 using Xunit;
 
-public class SettingsTests : GameTest
+public class SettingsTests : SceneTest
 {
 	[Fact]
-	public void musicLoopSettingIsSavedAndReadBack()
+	public void loopButtonSwitchesTheMusicLoopsAndSavesTheSetting()
 	{
-		GlobalSettings.loadData();
-		bool shipped = GlobalSettings.data.musicLoops;
-		GlobalSettings.setMusicLoop(!shipped);
-		GlobalSettings.data = null;
-		GlobalSettings.loadData();
-		Assert.Equal(!shipped, GlobalSettings.data.musicLoops);
-		Assert.Contains("musicLoops=\"" + (!shipped).ToString().ToLower() + "\"", File.ReadAllText(savePath("globalSettings.xml")));
+		openLevelOverview();
+		Assert.True(GlobalSettings.data.musicLoops);
+		Example.tap("LoopButton");
+		Assert.False(GlobalSettings.data.musicLoops);
+		Assert.Contains("musicLoops=\"false\"", File.ReadAllText(savePath("globalSettings.xml")));
+		Assert.True(UI.instance.atmo.audioSource.isPlaying);
+
+		Example.tap("LoopButton");
+		Assert.True(GlobalSettings.data.musicLoops);
+		Assert.Contains("musicLoops=\"true\"", File.ReadAllText(savePath("globalSettings.xml")));
+		noExceptions();
 	}
 }
