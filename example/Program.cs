@@ -20,7 +20,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Spine.Unity;
 
-public static class Example {
+public static partial class Example {
 
 	const float step = 1f / 60f;
 	static GameObject game;		// holds the scene's objects, so that they wake together as a loaded scene's do
@@ -29,6 +29,15 @@ public static class Example {
 	static Loop[] loops;
 	static int logShown;
 	static string debugShown = "";
+	// The scene's main objects, for the parts of the scene built in the other files.
+	static Transform root, prefabs;
+	static Camera camera;
+	static global::Main main;
+	static LevelManager levelManager;
+	static TouchManager touchManager;
+	static Grid grid;
+	static UI ui;
+	static LevelPanel levelPanel;
 
 	static void Main() {
 		Host.step = step;
@@ -222,21 +231,21 @@ public static class Example {
 	public static void build() {
 		game = new GameObject("Game");
 		game.SetActive(false);
-		Transform root = game.transform;
+		root = game.transform;
 		// Prefabs held by inspector fields: out of the scene, so only their copies wake.
-		GameObject prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
+		prefabs = new GameObject("Prefabs").transform;
+		prefabs.gameObject.SetActive(false);
 
 		// The main camera, with LevelManager before Main so that LevelManager.Awake runs first.
 		GameObject cameraObject = make("MainCamera", root);
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.position = new Vector3(0, 0, -20);
-		Camera camera = add<Camera>(cameraObject);
-		LevelManager levelManager = add<LevelManager>(cameraObject);
-		global::Main main = add<global::Main>(cameraObject);
-		TouchManager touchManager = add<TouchManager>(cameraObject);
+		camera = add<Camera>(cameraObject);
+		levelManager = add<LevelManager>(cameraObject);
+		main = add<global::Main>(cameraObject);
+		touchManager = add<TouchManager>(cameraObject);
 		add<MissionManager>(cameraObject);
-		Grid grid = add<Grid>(cameraObject);
+		grid = add<Grid>(cameraObject);
 		// Every button press turns camera dragging off through CameraDrag.instance.
 		add<CameraDrag>(cameraObject).targetCamera = camera;
 		levelManager.main = main;
@@ -297,19 +306,19 @@ public static class Example {
 
 		// The level overview: its content panel, navigation dots, arrows and the level tile template.
 		GameObject levelPanelObject = make("LevelPanel", root);
-		LevelPanel levelPanel = add<LevelPanel>(levelPanelObject);
+		levelPanel = add<LevelPanel>(levelPanelObject);
 		levelPanel.main = main;
 		levelPanel.grid = grid;
 		levelPanel.levelManager = levelManager;
 		levelPanel.contentPanel = make("Content", levelPanelObject.transform).transform;
 		levelPanel.naviDots = add<NaviDots>(make("NaviDots", levelPanelObject.transform));
-		GameObject dot = make("NaviDot", prefabs.transform);
+		GameObject dot = make("NaviDot", prefabs);
 		add<NaviDot>(dot);
 		make("active", dot.transform);
 		levelPanel.naviDots.dotPrefab = dot;
 		levelPanel.arrowLeft = arrow("ArrowLeft", levelPanel, false);
 		levelPanel.arrowRight = arrow("ArrowRight", levelPanel, true);
-		levelPanel.levelButtonInstance = tile(prefabs.transform);
+		levelPanel.levelButtonInstance = tile(prefabs);
 
 		// The start page, its start button, title and the pieces it moves, and the overview character.
 		GameObject startPageObject = make("StartPage", root);
@@ -339,7 +348,7 @@ public static class Example {
 
 		// UI and the objects its states switch.
 		GameObject uiObject = make("UI", root);
-		UI ui = add<UI>(uiObject);
+		ui = add<UI>(uiObject);
 		ui.main = main;
 		ui.touchManager = touchManager;
 		ui.grid = grid;
@@ -387,6 +396,9 @@ public static class Example {
 
 		// A prefab that a job instantiates through Resources.Load: a blank placeholder.
 		Host.setPrefab("GUI/LoadingIndicator", new GameObject("LoadingIndicator"));
+		buildLevel();
+		buildEditor();
+		buildPlay();
 
 		// One pass wakes them all, as loading the scene does: Main.Awake finds StartPage and
 		// LevelPanel active, and StartPage.Awake finds Camera.main.
