@@ -1,16 +1,19 @@
 // Stand-in for Unity IAP (namespace UnityEngine.Purchasing); not the real billing service.
 // Initialize answers at once with a store that holds the products given to the builder. The store
 // answers every purchase as unpaid (OnPurchaseFailed, PaymentDeclined) unless a test has set
-// StoreStandIn.approvePurchases; restoring finds nothing. Nothing else unlocks anything.
+// StoreStandIn.approvePurchases (internal: only the tests' assembly sees it); restoring finds nothing.
+// Nothing else unlocks anything.
 using System;
 using System.Collections.Generic;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Program.Tests")]
 
 namespace UnityEngine.Purchasing
 {
 	/// <summary>For tests only: whether the store approves purchases. False after every Host reset.</summary>
-	public static class StoreStandIn
+	internal static class StoreStandIn
 	{
-		public static bool approvePurchases;
+		internal static bool approvePurchases;
 
 		static StoreStandIn()
 		{
