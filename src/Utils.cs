@@ -18,7 +18,7 @@ public static class Utils {
 	/// Width and height of the view at the camera's distance to the z = 0 plane.
 	/// </summary>
 	public static Vector2 getFrustrumSizeFOV(Camera camera, float fieldOfView, float aspect){
-		float height = 2f * Math.Abs(camera.transform.position.z) * (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180f);
+		float height = 2f * Mathf.Abs(camera.transform.position.z) * Mathf.Tan(fieldOfView * 0.5f * Mathf.PI / 180f);
 		return new Vector2(height * aspect, height);
 	}
 

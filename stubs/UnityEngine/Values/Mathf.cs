@@ -6,12 +6,14 @@ namespace UnityEngine
 	public struct Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
+		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Abs(float f) => MathF.Abs(f);
 		public static int Abs(int value) => Math.Abs(value);
 		public static float Sin(float f) => MathF.Sin(f);
+		public static float Tan(float f) => MathF.Tan(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Pow(float f, float p) => MathF.Pow(f, p);
 		public static float Exp(float power) => MathF.Exp(power);
