@@ -332,7 +332,7 @@ public class CameraController : MonoBehaviour
 	
 	public void move (float deltaTime)
 	{
-		// Balloon, grabber and startDrive zoom out to at least defaultLevelZoom. stop zooms back
+		// Balloon, grabber and startDrive zoom out to at least defaultLevelZoom. stopDrive zooms back
 		// in only when the view is wider than lastLevelFov. The casts compare whole degrees. Each
 		// frame the condition holds restarts the 2 s tween from the current zoom.
 		if (Main.touchManager.activeVehicle.fxState == VehicleBase.FXState.balloon || Main.touchManager.activeVehicle.fxState == VehicleBase.FXState.grabber) {

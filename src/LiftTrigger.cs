@@ -9,7 +9,7 @@ public class LiftTrigger : UnityEngine.MonoBehaviour {
             VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
             if ((UnityEngine.Object)component && component.wheelVehicle.active) {
                 WheelVehicle wheelVehicle = component.wheelVehicle;
-                // Only vehicles in the normal or water effect state are lifted.
+                // Only vehicles in the none or water effect state are lifted.
                 if (wheelVehicle.fxState == VehicleBase.FXState.none || wheelVehicle.fxState == VehicleBase.FXState.water) {
                     // The vehicle must be within 1 unit of the trigger's x, counted in its driving
                     // direction, before the lift starts.

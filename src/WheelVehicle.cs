@@ -33,7 +33,7 @@ public class WheelVehicle : VehicleBase {
 
 	public void drive( Vector3 pos, string dir ){
 		newDirection = dir;
-		// Only idle or just-dropped vehicles start driving; other states keep only the new
+		// Only stopDrive or just-dropped vehicles start driving; other states keep only the new
 		// direction.
 		if (state == State.stopDrive || state == State.stopDrag) {
 			setState (State.startDrive);
