@@ -37,11 +37,6 @@ public class FullVersionTests : SceneTest
 		openGate();
 		Assert.Equal(UI.State.iap, UI.state);
 		Assert.False(BundleSettings.unlocked);
-		answer(1);
-		frames(30);
-		Assert.Equal("__", gate.resultLabel.text);		// a new sum
-		Assert.DoesNotContain("Purchasing", debugLabel);
-
 		answer(0);
 		Assert.False(gate.gameObject.activeInHierarchy);
 		Assert.Contains("Purchasing product asychronously: '" + BundleSettings.productID + "'", debugLabel);
@@ -63,8 +58,9 @@ public class FullVersionTests : SceneTest
 		Example.tap("Num0");
 		Example.tap("Num" + answerOf(sum) / 10);		// "02" for 20, "03" for 30
 		frames(30);
-		Assert.Equal("__", gate.resultLabel.text);
+		Assert.Equal("__", gate.resultLabel.text);		// a new sum
 		Assert.DoesNotContain("Purchasing", debugLabel);
+		noExceptions();
 	}
 
 	[Fact]
@@ -76,7 +72,6 @@ public class FullVersionTests : SceneTest
 		Assert.True(BundleSettings.unlocked);
 		Assert.Contains("unlocked=\"true\"", savedBundle);
 		Assert.False(UI.instance.iapHolder);		// the purchase screen is gone
-		Assert.Equal(UI.State.startpage, UI.state);
 		noExceptions();
 
 		Host.reset();

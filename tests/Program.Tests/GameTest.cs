@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,10 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
 		Directory.CreateDirectory(saveFolder);
 		Host.reset();
+		// A fresh app's store: BundleSettings keeps it in statics that outlive Host.reset, with an
+		// earlier test's BundleSettings as its listener. Emptied, setData sets up one for this test.
+		foreach (string store in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+			typeof(BundleSettings).GetField(store, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	protected string savePath(string name) => Path.Combine(saveFolder, name);

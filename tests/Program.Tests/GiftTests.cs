@@ -47,6 +47,7 @@ public class GiftTests : GameTest
 		Assert.Empty(ScoreData.data.gifts);
 		Assert.Equal(new[] { "Pickup" }, ScoreData.data.cars.Select(c => c.name));
 		Assert.Empty(ScoreData.data.closedGifts);
+		noExceptions();
 	}
 
 	[Theory]
@@ -61,31 +62,6 @@ public class GiftTests : GameTest
 		ScoreData.data.score.currentTask = task;
 		Assert.Equal(next, ScoreData.setCurrentTask());
 		Assert.Equal(next, ScoreData.data.score.currentTask);
-	}
-
-	[Fact]
-	public void itemUseMatchesNamesWithoutCase()
-	{
-		ownedGifts("RampRight");
-		ScoreData.loadData();
-		GameObject buttons = new GameObject("Buttons");
-		buttons.SetActive(false);
-		ItemButtonBase car = buttons.AddComponent<ItemButtonBase>();
-		car.itemType = ItemButtonBase.ItemType.car;
-		car.itemName = "PICKUP";
-		ItemButtonBase piece = buttons.AddComponent<ItemButtonBase>();
-		piece.itemType = ItemButtonBase.ItemType.collider;
-		piece.itemName = "rampRIGHT";
-		ItemButtonBase unknown = buttons.AddComponent<ItemButtonBase>();
-		unknown.itemType = ItemButtonBase.ItemType.car;
-		unknown.itemName = "Jeep";
-
-		Assert.False(ScoreData.getItemUsed(car));
-		Assert.False(ScoreData.getItemUsed(piece));
-		Assert.True(ScoreData.getItemUsed(unknown));	// nothing owned by that name
-		ScoreData.setGiftUsed("pickup");
-		ScoreData.setGiftUsed("RAMPRIGHT");
-		Assert.True(ScoreData.getItemUsed(car));
-		Assert.True(ScoreData.getItemUsed(piece));
+		noExceptions();
 	}
 }

@@ -20,7 +20,8 @@ public class StartTests : SceneTest
 		Assert.Equal(levels, Main.levelManager.levelList.OrderBy(n => n));
 		for (int i = 0; i < 2; i++) {
 			Assert.Equal("Level0" + (i + 1), XDocument.Load(savePath(levels[i] + ".xml")).Root.Attribute("originLevel").Value);
-			Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(savePath(levels[i] + "_Texture.jpg")).Take(2));
+			Assert.True(File.Exists(savePath(levels[i] + "_Texture.jpg")));
+			Assert.Equal(16, tile(levels[i]).image.sprite.texture.width);		// the shipped 16x16 image, not the 4x4 placeholder
 			Assert.NotNull(tile(levels[i]));
 		}
 		noExceptions();
@@ -52,6 +53,7 @@ public class StartTests : SceneTest
 		Assert.False(BundleSettings.unlocked);
 		foreach (string name in files)
 			XDocument.Load(savePath(name));		// each file is whole again
+		noExceptions();
 	}
 
 	[Fact]
