@@ -25,7 +25,7 @@ public class BundlePreviewPanel : MonoBehaviour {
 	public void closePanel(){
 		parentalGate.hidePanel();
 		gameObject.SetActive(false);
-		returnToLastState();
+		UI.setState(lastState);
 	}
 
 	public void openParentalGate(){
@@ -39,24 +39,5 @@ public class BundlePreviewPanel : MonoBehaviour {
 
 	public void restoreBundle(){
 		BundleSettings.restoreBundle();
-	}
-
-	/// <summary>
-	/// The start page's more-apps and full-version buttons were hidden on opening, so they come back too.
-	/// </summary>
-	void returnToLastState(){
-		UI.setState(lastState);
-		if(lastState == UI.State.startpage){
-			UI.showMoreApps();
-		}
-	}
-
-	/// <summary>
-	/// A purchase destroys the panel with the purchase holder: the player is taken back.
-	/// </summary>
-	void OnDestroy(){
-		if(BundleSettings.unlocked && UI.state == UI.State.iap){
-			returnToLastState();
-		}
 	}
 }
