@@ -40,4 +40,13 @@ public class BundlePreviewPanel : MonoBehaviour {
 	public void restoreBundle(){
 		BundleSettings.restoreBundle();
 	}
+
+	/// <summary>
+	/// A purchase destroys the panel with the purchase holder: the player is taken back.
+	/// </summary>
+	void OnDestroy(){
+		if(BundleSettings.unlocked && UI.state == UI.State.iap){
+			UI.setState(lastState);
+		}
+	}
 }

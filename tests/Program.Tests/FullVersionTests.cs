@@ -72,6 +72,7 @@ public class FullVersionTests : SceneTest
 		Assert.True(BundleSettings.unlocked);
 		Assert.Contains("unlocked=\"true\"", savedBundle);
 		Assert.False(UI.instance.iapHolder);		// the purchase screen is gone
+		Assert.Equal(UI.State.startpage, UI.state);
 		noExceptions();
 
 		Host.reset();
