@@ -1,9 +1,11 @@
-// The start: the host's part. In Unity the engine loads the game's scene, wakes its objects and runs
-// the frames; here this program builds that scene (the objects on the way to the start page and the
-// level overview, without art), wires their inspector fields, activates it so that Awake and Start run
-// as Unity runs them, then runs frames at a fixed step and reads commands between them:
+// The start: the host's part. In Unity the engine loads the app's first scene, the intro, wakes its
+// objects and runs the frames; the intro loads the game's scene. Here this program builds those scenes
+// (the objects on the way to the start page and the level overview, without art), wires their inspector
+// fields, activates them so that Awake and Start run as Unity runs them, then runs frames at a fixed
+// step and reads commands between them:
 //   tap NAME        press and release NAME as the event system delivers a touch, then a second
 //                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
+//   closepage       the web view's page taps its close link (uniwebview://close), then a second
 //   back            the Escape key (Android's back button), then a second
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
@@ -15,6 +17,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -43,7 +46,10 @@ public static partial class Example {
 		Host.step = step;
 		Screen.width = 2048;
 		Screen.height = 1536;
-		build();
+		buildIntro();
+		// The intro plays, loads the game scene behind the progress bar and hands over to the start page.
+		while (GameObject.Find("IntroCamera") && Time.time < 30) Host.frame();
+		Console.WriteLine("intro " + (GameObject.Find("Intro") ? "still running" : "over") + " after " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
 		run(1f);
 		show();
 		string line;
@@ -55,9 +61,10 @@ public static partial class Example {
 			if (words[0] == "quit") break;
 			if (words[0] == "tap") tap(arg);
 			else if (words[0] == "back") back();
+			else if (words[0] == "closepage") closePage();
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | closepage | back | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -76,7 +83,8 @@ public static partial class Example {
 
 	/// <summary>
 	/// Pointer down on the handler of the named object or, as the event system looks, its nearest
-	/// parent with one; a frame; pointer up; then a second for the release and what it starts.
+	/// parent with one; a frame; pointer up; then a second for the release and what it starts. Where
+	/// none has a pointer handler, the scene's event trigger calls a script's public onDown and onUp.
 	/// </summary>
 	public static void tap(string name) {
 		GameObject target = find(name);
@@ -84,17 +92,48 @@ public static partial class Example {
 			Console.WriteLine("nothing shown is named " + name);
 			return;
 		}
+		PointerEventData data = new PointerEventData(EventSystem.current);
 		IPointerDownHandler down = handler<IPointerDownHandler>(target);
 		IPointerUpHandler up = handler<IPointerUpHandler>(target);
+		Action onDown = down == null ? null : () => down.OnPointerDown(data);
+		Action onUp = up == null ? null : () => up.OnPointerUp(data);
 		if (down == null && up == null) {
+			MonoBehaviour wired = handler<MonoBehaviour>(target, b => trigger(b, "onDown") != null || trigger(b, "onUp") != null);
+			onDown = trigger(wired, "onDown");
+			onUp = trigger(wired, "onUp");
+		}
+		if (onDown == null && onUp == null) {
 			Console.WriteLine(name + " takes no touch");
 			return;
 		}
-		PointerEventData data = new PointerEventData(EventSystem.current);
-		deliver(() => down?.OnPointerDown(data));
+		deliver(() => onDown?.Invoke());
 		Host.frame();
-		deliver(() => up?.OnPointerUp(data));
+		deliver(() => onUp?.Invoke());
 		run(1f);
+	}
+
+	// The script's public onDown, onExit or onUp, as an event trigger calls it; null if it has none.
+	static Action trigger(MonoBehaviour b, string method) {
+		MethodInfo m = b?.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
+		return m == null ? null : m.CreateDelegate<Action>(b);
+	}
+
+	/// <summary>
+	/// The web view's page taps its close link, then a second.
+	/// </summary>
+	public static void closePage() {
+		UniWebView view = webView();
+		if (!view) {
+			Console.WriteLine("no web view is open");
+			return;
+		}
+		view.receiveMessage("uniwebview://close");
+		run(1f);
+	}
+
+	static UniWebView webView() {
+		GameObject g = GameObject.Find("WebView");
+		return g ? g.GetComponent<UniWebView>() : null;
 	}
 
 	// A handler's exception is logged and the touch goes on, as Unity's event system does.
@@ -112,10 +151,10 @@ public static partial class Example {
 		run(1f);
 	}
 
-	static T handler<T>(GameObject target) where T : class {
+	static T handler<T>(GameObject target, Func<T, bool> fits = null) where T : class {
 		for (Transform t = target.transform; t; t = t.parent) {
 			foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
-				if (b is T found && b.enabled) return found;
+				if (b is T found && b.enabled && (fits == null || fits(found))) return found;
 		}
 		return null;
 	}
@@ -173,8 +212,11 @@ public static partial class Example {
 		List<string> levels = tiles().Select(b => b.levelName + string.Concat(shown(b.transform)
 			.Where(g => g.GetComponent<ButtonBase>()).Select(g => "[" + g.name + "]"))).ToList();
 		if (levels.Count > 0) Console.WriteLine("tiles: " + string.Join(" ", levels));
+		NaviDots dots = levelPanel.naviDots;
+		if (levels.Count > 0 && dots.dots.Count > 1) Console.WriteLine("overview page " + (dots.currentDotID + 1) + " of " + dots.dots.Count);
 		Console.WriteLine("active buttons: " + string.Join(" ", shown(game.transform)
-			.Where(g => (g.GetComponent<ButtonBase>() || g.GetComponent<StartButton>()) && !onTile(g.transform)).Select(g => g.name)));
+			.Where(g => (g.GetComponent<ButtonBase>() || g.GetComponent<StartButton>() || g.GetComponent<LevelPanelArrow>()) && !onTile(g.transform)).Select(g => g.name)));
+		if (webView() && webView().shown) Console.WriteLine("web view shown: " + webView().url);
 		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
@@ -241,6 +283,8 @@ public static partial class Example {
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.position = new Vector3(0, 0, -20);
 		camera = add<Camera>(cameraObject);
+		// Off as the scene ships: Main.Awake turns it on, or Main.toggleCameras after the intro.
+		camera.enabled = false;
 		levelManager = add<LevelManager>(cameraObject);
 		main = add<global::Main>(cameraObject);
 		touchManager = add<TouchManager>(cameraObject);
@@ -248,6 +292,8 @@ public static partial class Example {
 		grid = add<Grid>(cameraObject);
 		// Every button press turns camera dragging off through CameraDrag.instance.
 		add<CameraDrag>(cameraObject).targetCamera = camera;
+		// The screen's blinds: they close as the game scene wakes behind the intro.
+		add<Pinhole>(cameraObject).autoClose = intro;
 		levelManager.main = main;
 		main.mainCamera = camera;
 		touchManager.grid = grid;
@@ -396,6 +442,7 @@ public static partial class Example {
 
 		// A prefab that a job instantiates through Resources.Load: a blank placeholder.
 		Host.setPrefab("GUI/LoadingIndicator", new GameObject("LoadingIndicator"));
+		progressbar();
 		buildLevel();
 		buildEditor();
 		buildPlay();

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class StartButton : MonoBehaviour, IPointerUpHandler {
+public class StartButton : MonoBehaviour {
 
 	public StartPage startPage;
 	public GameObject titleHolder;
@@ -19,9 +19,6 @@ public class StartButton : MonoBehaviour, IPointerUpHandler {
 		startPage.openLevelPanel ();
 		finished = true;
 	}
-
-	// The release reaches onUp through the event system.
-	public void OnPointerUp (PointerEventData eventData) { onUp (); }
 
 	void openLevelPanel ()
 	{

@@ -1,9 +1,9 @@
 // Stand-in for the UniWebView 2 web view plug-in (global namespace); not the real plug-in.
 // There is no view to draw. Load fetches the url with HttpClient in the background and raises
 // OnLoadComplete with what came back, on the engine's frame loop (from a Host tick), never from
-// another thread. The other settings are kept as state. For the host: receiveMessage raises
-// OnReceivedMessage as a page would with a "uniwebview://..." link, insetsFor asks the insets handler,
-// and shown tells whether Show has been called.
+// another thread; HttpClient follows the usual proxy settings (http_proxy). The other settings are kept
+// as state. For the host: receiveMessage raises OnReceivedMessage as a page would with a
+// "uniwebview://..." link, and shown tells whether Show has been called.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -108,14 +108,6 @@ public class UniWebView : MonoBehaviour
 	{
 		if (OnReceivedMessage != null)
 			OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
-	}
-
-	/// <summary>For the host: the insets the handler gives for an orientation (none: zero insets).</summary>
-	public UniWebViewEdgeInsets insetsFor(UniWebViewOrientation orientation)
-	{
-		if (InsetsForScreenOreitation != null)
-			return InsetsForScreenOreitation(this, orientation);
-		return new UniWebViewEdgeInsets(0, 0, 0, 0);
 	}
 }
 

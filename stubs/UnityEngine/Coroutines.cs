@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not the real engine): what a coroutine yields. YieldInstruction,
-// Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation (always done here), and WWW, which
-// downloads its url with HttpClient on a background task; a coroutine that yields it waits until done.
+// Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation (a scene load's is done once its
+// builder has run, others at once), and WWW, which downloads its url with HttpClient on a background
+// task; a coroutine that yields it waits until done.
 using System;
 using System.Collections;
 using System.Net.Http;
@@ -37,10 +38,10 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal AsyncOperation() { }
+		internal AsyncOperation(bool done) { isDone = done; }
 
-		public bool isDone => true;
-		public float progress => 1f;
+		public bool isDone { get; internal set; }
+		public float progress => isDone ? 1f : 0f;
 	}
 
 	public sealed class WWW : IDisposable

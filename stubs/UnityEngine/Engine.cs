@@ -16,6 +16,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();		// in creation order
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();	// the host's scene builders
+		internal static readonly List<Action> loads = new List<Action>();	// scenes to load next frame
 		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -123,6 +125,14 @@ namespace UnityEngine
 		static bool runs(MonoBehaviour mb) => mb.enabledField && !mb.destroyed && mb.gameObject.live;
 
 		// ---- the frame
+
+		// The scenes asked for since the last frame: each builder runs, then its operation is done.
+		internal static void loadPass()
+		{
+			Action[] due = loads.ToArray();
+			loads.Clear();
+			foreach (Action load in due) load();
+		}
 
 		internal static void startPass()
 		{
@@ -316,6 +326,8 @@ namespace UnityEngine
 			objects.Clear();
 			behaviours.Clear();
 			prefabs.Clear();
+			scenes.Clear();
+			loads.Clear();
 			doomed.Clear();
 			invokes.Clear();
 			routines.Clear();

@@ -1,6 +1,7 @@
 // The host's part of the stand-in engine (not the real Unity engine): the one public entry that runs
-// the game, a frame at a time, and the way to hand the engine a placeholder object for a prefab path
-// of Resources.Load. Plug-ins advance themselves on `tick` and clear themselves on `onReset`.
+// the game, a frame at a time, the way to hand the engine a placeholder object for a prefab path
+// of Resources.Load, and the way to hand it the builder of a scene that the game loads by name.
+// Plug-ins advance themselves on `tick` and clear themselves on `onReset`.
 //
 // Building a scene: new GameObject(...) is active, so AddComponent sends Awake and OnEnable at once.
 // To wire fields first, SetActive(false), add and wire the components, then SetActive(true).
@@ -23,14 +24,16 @@ namespace UnityEngine
 		internal static event Action tick;
 		internal static event Action onReset;
 
-		// Advances Time by step, then runs: pending Starts, Update, due Invokes, coroutines, LateUpdate,
-		// the plug-ins' tick, WaitForEndOfFrame coroutines, and the Destroys of the frame.
+		// Advances Time by step, then runs: the scene loads asked for, pending Starts, Update, due
+		// Invokes, coroutines, LateUpdate, the plug-ins' tick, WaitForEndOfFrame coroutines, and the
+		// Destroys of the frame.
 		public static void frame()
 		{
 			Engine.clock += step;
 			Time.time = (float)Engine.clock;
 			Time.deltaTime = step;
 			Time.frameCount++;
+			Engine.loadPass();
 			Engine.startPass();
 			Engine.updatePass("Update");
 			Engine.invokePass();
@@ -61,6 +64,9 @@ namespace UnityEngine
 			Engine.prefabs[path] = prefab;
 		}
 
+		// Application.LoadLevelAdditiveAsync(name) runs build at the start of the next frame.
+		public static void setScene(string name, Action build) => Engine.scenes[name] = build;
+
 		// Sends OnApplicationPause(paused) to the scripts of active objects.
 		public static void pause(bool paused)
 		{
@@ -69,7 +75,7 @@ namespace UnityEngine
 		}
 
 		// A clean engine: every object destroyed at once (without messages), no invokes, coroutines or
-		// prefabs, input and screen as at start, time 0, an empty log.
+		// prefabs or scenes, input and screen as at start, time 0, an empty log.
 		public static void reset()
 		{
 			Engine.clear();

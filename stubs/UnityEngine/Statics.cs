@@ -92,8 +92,21 @@ namespace UnityEngine
 
 		public static void Quit() => quitRequested = true;
 
-		// No scenes are loaded here: the operation is done at once.
-		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) => new AsyncOperation();
+		// The scene loads on the next frame through the builder handed to Host.setScene; the operation
+		// is done once it has run. A name with none is not in the build: an error and null, as in Unity.
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
+		{
+			if (!Engine.scenes.TryGetValue(levelName, out Action build)) {
+				Debug.LogError("Scene '" + levelName + "' couldn't be loaded because it has not been added to the build settings");
+				return null;
+			}
+			var operation = new AsyncOperation(false);
+			Engine.loads.Add(() => {
+				build();
+				operation.isDone = true;
+			});
+			return operation;
+		}
 
 		internal static void reset()
 		{
@@ -161,7 +174,7 @@ namespace UnityEngine
 			return new TextAsset(File.ReadAllText(file)) { name = name };
 		}
 
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(true);
 
 		// Matches each name regardless of case, as Unity does, preferring an exact match.
 		static string locate(string path)
