@@ -5,10 +5,11 @@
 //   tap NAME        press and release NAME as the event system delivers a touch, then a second
 //                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
 //   back            the Escape key (Android's back button), then a second
+//   pause           the app sent to the background and back (a frame between), then a second
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
-// After each command it prints the UI state, what the game logged, the level tiles, the active buttons
-// and the save folder. The save folder is Application.persistentDataPath: the environment variable
+// After each command it prints the UI state, what the game logged, the level tiles, the active buttons,
+// in a level what the player sees there (Level.cs), and the save folder. The save folder is Application.persistentDataPath: the environment variable
 // PERSISTENT_DATA_PATH.
 using System;
 using System.Collections.Generic;
@@ -55,9 +56,10 @@ public static partial class Example {
 			if (words[0] == "quit") break;
 			if (words[0] == "tap") tap(arg);
 			else if (words[0] == "back") back();
+			else if (words[0] == "pause") pause();
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | pause | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -167,7 +169,7 @@ public static partial class Example {
 			+ ", music loops " + (GlobalSettings.data.musicLoops ? "on" : "off") + ", playing: " + playing);
 		for (; logShown < Host.log.Count; logShown++) Console.WriteLine("log: " + Host.log[logShown]);
 		if (debugLabel.text != debugShown) {
-			Console.WriteLine("debug label: " + debugLabel.text.Substring(debugShown.Length).Trim());
+			Console.WriteLine("debug label: " + (debugLabel.text.StartsWith(debugShown) ? debugLabel.text.Substring(debugShown.Length) : debugLabel.text).Trim());
 			debugShown = debugLabel.text;
 		}
 		List<string> levels = tiles().Select(b => b.levelName + string.Concat(shown(b.transform)
@@ -177,6 +179,7 @@ public static partial class Example {
 			.Where(g => (g.GetComponent<ButtonBase>() || g.GetComponent<StartButton>()) && !onTile(g.transform)).Select(g => g.name)));
 		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
+		showLevel();
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
 			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
 	}
