@@ -1,8 +1,6 @@
 // The start, continued: the intro scene the app starts with, which loads the game scene ("Game", built
-// by build()) behind the progress bar, and the progress bar's prefabs that the intro and more apps use.
-using System.Collections.Generic;
+// by build()) behind the progress bar.
 using UnityEngine;
-using UnityEngine.UI;
 using Spine.Unity;
 
 public static partial class Example {
@@ -16,14 +14,19 @@ public static partial class Example {
 	/// </summary>
 	public static void buildIntro() {
 		Host.setScene("Game", build);
-		progressbar();
+		// The progress bar's prefabs, which the intro loads before the game scene is there.
+		prefabs = new GameObject("Prefabs").transform;
+		prefabs.gameObject.SetActive(false);
+		guiPrefabs();
 		GameObject cameraObject = new GameObject("IntroCamera");
 		cameraObject.SetActive(false);
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.position = new Vector3(0, 0, -20);
 		add<Camera>(cameraObject);
 		add<AudioListener>(cameraObject);
-		add<Pinhole>(cameraObject).autoClose = false;
+		Pinhole pinhole = add<Pinhole>(cameraObject);
+		pinhole.autoClose = false;
+		pinhole.shader = new Shader();
 		GameObject introObject = new GameObject("Intro");
 		introObject.SetActive(false);
 		add<SkeletonAnimation>(introObject);
@@ -34,22 +37,5 @@ public static partial class Example {
 		intro.cyralia = add<AudioSource>(make("Cyralia", introObject.transform));
 		cameraObject.SetActive(true);
 		introObject.SetActive(true);
-	}
-
-	/// <summary>
-	/// GUI/Progressbar (Progressbar with its loader images, holder and progressbar image) and
-	/// GUI/UICamera: blank placeholders.
-	/// </summary>
-	static void progressbar() {
-		GameObject bar = new GameObject("Progressbar");
-		Host.setPrefab("GUI/Progressbar", bar);
-		Progressbar p = add<Progressbar>(bar);
-		GameObject holder = make("holder", bar.transform);
-		p.imageHolder = make("ImageHolder", holder.transform);
-		add<Image>(make("progressbar", holder.transform));
-		p.images = new List<GameObject> { make("LoaderImage", bar.transform, false) };
-		GameObject uiCamera = new GameObject("UICamera");
-		Host.setPrefab("GUI/UICamera", uiCamera);
-		add<Camera>(uiCamera);
 	}
 }

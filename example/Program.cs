@@ -7,9 +7,11 @@
 //                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
 //   closepage       the web view's page taps its close link (uniwebview://close), then a second
 //   back            the Escape key (Android's back button), then a second
+//   pause           the app sent to the background and back (a frame between), then a second
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
-// After each command it prints the UI state, what the game logged, the level tiles, the active buttons
+// After each command it prints the UI state, what the game logged, the level tiles and the overview's
+// page, the active buttons, the web view when shown, in a level what the player sees there (Level.cs),
 // and the save folder. The save folder is Application.persistentDataPath: the environment variable
 // PERSISTENT_DATA_PATH.
 using System;
@@ -62,9 +64,10 @@ public static partial class Example {
 			if (words[0] == "tap") tap(arg);
 			else if (words[0] == "back") back();
 			else if (words[0] == "closepage") closePage();
+			else if (words[0] == "pause") pause();
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | closepage | back | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | closepage | back | pause | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -206,7 +209,7 @@ public static partial class Example {
 			+ ", music loops " + (GlobalSettings.data.musicLoops ? "on" : "off") + ", playing: " + playing);
 		for (; logShown < Host.log.Count; logShown++) Console.WriteLine("log: " + Host.log[logShown]);
 		if (debugLabel.text != debugShown) {
-			Console.WriteLine("debug label: " + debugLabel.text.Substring(debugShown.Length).Trim());
+			Console.WriteLine("debug label: " + (debugLabel.text.StartsWith(debugShown) ? debugLabel.text.Substring(debugShown.Length) : debugLabel.text).Trim());
 			debugShown = debugLabel.text;
 		}
 		List<string> levels = tiles().Select(b => b.levelName + string.Concat(shown(b.transform)
@@ -219,6 +222,7 @@ public static partial class Example {
 		if (webView() && webView().shown) Console.WriteLine("web view shown: " + webView().url);
 		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
+		showLevel();
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
 			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
 	}
@@ -292,8 +296,6 @@ public static partial class Example {
 		grid = add<Grid>(cameraObject);
 		// Every button press turns camera dragging off through CameraDrag.instance.
 		add<CameraDrag>(cameraObject).targetCamera = camera;
-		// The screen's blinds: they close as the game scene wakes behind the intro.
-		add<Pinhole>(cameraObject).autoClose = intro;
 		levelManager.main = main;
 		main.mainCamera = camera;
 		touchManager.grid = grid;
@@ -442,7 +444,6 @@ public static partial class Example {
 
 		// A prefab that a job instantiates through Resources.Load: a blank placeholder.
 		Host.setPrefab("GUI/LoadingIndicator", new GameObject("LoadingIndicator"));
-		progressbar();
 		buildLevel();
 		buildEditor();
 		buildPlay();
