@@ -27,8 +27,7 @@ public static partial class Example {
 	public static ToolPanel toolPanel;
 	public static Pen pen;
 	public static Eraser eraser;
-	public static Instances instances;
-	public static List<GameObject> pieces;		// the Instances item list, set on it before the scene wakes
+	public static Instances instances;		// its itemList: every track piece (piece(name) makes one)
 	public static CameraController cameraController;
 	public static Transform levelUI;		// UI.level: the level's buttons
 	public static EditorToolButtonPanel leftButtonPanel, rightButtonPanel;
@@ -62,7 +61,7 @@ public static partial class Example {
 		add<Camera>(make("ScreenCamera", root)).enabled = false;
 		// Scene02's ocean loop, found by name in a group under SFX.
 		ocean = loop("ocean", make("Loops", root.Find("SFX")).transform);
-		make("EventSystem", root).AddComponent<EventSystem>();
+		add<EventSystem>(make("EventSystem", root));
 		// Vehicle states are written to the debug label through its component.
 		add<DebugLabel>(debugLabel.gameObject).label = debugLabel;
 
@@ -91,7 +90,6 @@ public static partial class Example {
 
 		// UI's level fields: the panels and buttons that slide in and out, in their resting places.
 		levelUI = ui.level.transform;
-		Transform uiT = ui.transform;
 		leftButtonPanel = slider<EditorToolButtonPanel>("LeftButtonPanel", ui.editor.transform, 80, 0, (p, r) => p.rectTransform = r);
 		rightButtonPanel = slider<EditorToolButtonPanel>("RightButtonPanel", ui.editor.transform, -80, 0, (p, r) => p.rectTransform = r);
 		leftDriveButton = slider<DriveButton>("LeftDriveButton", levelUI, 120, 0, (b, r) => b.rectTransform = r);
@@ -112,10 +110,9 @@ public static partial class Example {
 		ui.leftPreventTouchButton = leftPreventTouchButton;
 
 		// The prefab list: a placeholder for every track piece.
-		pieces = pieceNames.Select(piece).ToList();
 		GameObject instancesObject = make("Instances", root, false);
 		instances = add<Instances>(instancesObject);
-		instances.itemList = pieces.ToArray();
+		instances.itemList = pieceNames.Select(piece).ToArray();
 		instancesObject.SetActive(true);
 
 		// The prefabs the level jobs load through Resources.
@@ -297,10 +294,12 @@ public static partial class Example {
 	// ---------- what a level shows ----------
 
 	/// <summary>
-	/// In a level: the scene, each piece with its cell and that cell's screen point, each vehicle,
+	/// The progress bar while it is shown. In a level: the scene, each piece with its cell and that cell's screen point, each vehicle,
 	/// the stars and the total score.
 	/// </summary>
 	static void showLevel() {
+		Progressbar bar = Progressbar.progressbarInstance;
+		if (bar) Console.WriteLine("progress bar: " + Mathf.Round(bar.transform.Find("holder/progressbar").GetComponent<Image>().fillAmount * 100) + "%");
 		if (UI.state != UI.State.level && UI.state != UI.State.editor) return;
 		if (grid.gridData == null || grid.items == null) return;
 		Console.WriteLine("level " + levelManager.currentLevelName + " in " + grid.gridData.scene + (ocean.audioSource.isPlaying ? ", ocean loop playing" : ""));
