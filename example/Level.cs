@@ -300,12 +300,13 @@ public static partial class Example {
 	// ---------- what a level shows ----------
 
 	/// <summary>
-	/// The progress bar while it is shown. In a level: the scene, each piece with its cell and that cell's screen point, each vehicle,
+	/// The progress bar while it is shown (it stays, hidden, once it has run). In a level: the scene, each piece with its cell and that cell's screen point, each vehicle,
 	/// the stars and the total score.
 	/// </summary>
 	static void showLevel() {
 		Progressbar bar = Progressbar.progressbarInstance;
-		if (bar) Console.WriteLine("progress bar: " + Mathf.Round(bar.transform.Find("holder/progressbar").GetComponent<Image>().fillAmount * 100) + "%");
+		if (bar && bar.transform.Find("holder").gameObject.activeSelf)
+			Console.WriteLine("progress bar: " + Mathf.Round(bar.transform.Find("holder/progressbar").GetComponent<Image>().fillAmount * 100) + "%");
 		if (UI.state != UI.State.level && UI.state != UI.State.editor) return;
 		if (grid.gridData == null || grid.items == null) return;
 		Console.WriteLine("level " + levelManager.currentLevelName + " in " + grid.gridData.scene + (ocean.audioSource.isPlaying ? ", ocean loop playing" : ""));
