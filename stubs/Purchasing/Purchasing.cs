@@ -23,14 +23,12 @@ namespace UnityEngine.Purchasing
 
 	public enum ProductType
 	{
-		Consumable,
 		NonConsumable,
 	}
 
 	public enum PurchaseProcessingResult
 	{
 		Complete,
-		Pending,
 	}
 
 	public enum PurchaseFailureReason
@@ -40,18 +38,13 @@ namespace UnityEngine.Purchasing
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
 	}
 
 	public interface IPurchasingModule
 	{
 	}
 
-	public abstract class AbstractPurchasingModule : IPurchasingModule
-	{
-	}
-
-	public class StandardPurchasingModule : AbstractPurchasingModule
+	public class StandardPurchasingModule : IPurchasingModule
 	{
 		static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
 
@@ -65,28 +58,26 @@ namespace UnityEngine.Purchasing
 	{
 		internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(IPurchasingModule first)
 		{
 			return new ConfigurationBuilder();
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
 
 	public class ProductDefinition
 	{
-		public ProductDefinition(string id, ProductType type)
+		internal ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 	}
 
 	public class ProductMetadata

@@ -1,10 +1,9 @@
 // Stand-in for the Spine runtime (spine-csharp 3.4, namespace Spine); not the real library.
 // There is no skeleton art here, so every animation is a blank placeholder of the same length
 // (Animation.defaultDuration). AnimationState keeps what plays on each track and steps on the
-// engine's frame clock (see Spine.Unity.SkeletonAnimation): a non-looping entry raises Complete once
-// its duration has passed, a looping one at the end of every loop, and an entry queued with
-// AddAnimation becomes current once its delay, counted from the start of the entry before it, has
-// passed. No keyed events exist in the placeholder animations, so Event is never raised.
+// engine's frame clock (see Spine.Unity.SkeletonAnimation): an entry queued with AddAnimation becomes
+// current once its delay, counted from the start of the entry before it, has passed. No keyed events
+// exist in the placeholder animations, so Event is never raised.
 using System.Collections.Generic;
 
 namespace Spine
@@ -78,23 +77,19 @@ namespace Spine
 		internal float delay;         // when to start, after the start of the entry before
 		internal TrackEntry next;     // queued by AddAnimation
 
-		internal TrackEntry(Animation animation, bool loop)
+		internal TrackEntry(Animation animation)
 		{
 			Animation = animation;
-			Loop = loop;
 		}
 
-		public Animation Animation { get; private set; }
-		public bool Loop { get; private set; }
+		internal Animation Animation { get; private set; }
 	}
 
 	public class AnimationState
 	{
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
-		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
 
 		public event EventDelegate Event;
-		public event CompleteDelegate Complete;
 
 		readonly SkeletonData data;
 		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
@@ -107,7 +102,7 @@ namespace Spine
 		/// <summary>Plays the animation on the track now, dropping whatever played or waited there.</summary>
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			TrackEntry entry = new TrackEntry(data.FindAnimation(animationName), loop);
+			TrackEntry entry = new TrackEntry(data.FindAnimation(animationName));
 			tracks[trackIndex] = entry;
 			return entry;
 		}
@@ -116,7 +111,7 @@ namespace Spine
 		/// from the end of that one; a track with nothing on it starts the animation now.</summary>
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
-			TrackEntry entry = new TrackEntry(data.FindAnimation(animationName), loop);
+			TrackEntry entry = new TrackEntry(data.FindAnimation(animationName));
 			TrackEntry last;
 			if (!tracks.TryGetValue(trackIndex, out last))
 			{
@@ -129,13 +124,6 @@ namespace Spine
 				delay += last.Animation.duration;
 			entry.delay = delay;
 			last.next = entry;
-			return entry;
-		}
-
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			TrackEntry entry;
-			tracks.TryGetValue(trackIndex, out entry);
 			return entry;
 		}
 
@@ -155,29 +143,13 @@ namespace Spine
 				TrackEntry current;
 				if (!tracks.TryGetValue(index, out current))
 					continue;
-				float before = current.time;
 				current.time += delta;
 				while (current != null)
 				{
-					float duration = current.Animation.duration;
-					if (duration > 0f && Complete != null)
-					{
-						int loopsBefore = (int)((before + tolerance) / duration);
-						int loopsAfter = (int)((current.time + tolerance) / duration);
-						if (current.Loop ? loopsAfter > loopsBefore : loopsBefore == 0 && loopsAfter > 0)
-						{
-							Complete(this, index, loopsAfter);
-							// A handler may have changed the track.
-							TrackEntry now;
-							if (!tracks.TryGetValue(index, out now) || now != current)
-								break;
-						}
-					}
 					TrackEntry next = current.next;
 					if (next == null || current.time + tolerance < next.delay)
 						break;
 					// The queued entry takes over, with the time left over from this step.
-					before = 0f;
 					next.time = current.time - next.delay;
 					tracks[index] = next;
 					current = next;

@@ -12,16 +12,7 @@ namespace UnityEngine.EventSystems
 		// Enabled event systems, oldest first.
 		static readonly List<EventSystem> systems = new List<EventSystem>();
 
-		public static EventSystem current
-		{
-			get => systems.Count > 0 ? systems[systems.Count - 1] : null;
-			set
-			{
-				if (value == null) return;
-				systems.Remove(value);
-				systems.Add(value);
-			}
-		}
+		public static EventSystem current => systems.Count > 0 ? systems[systems.Count - 1] : null;
 
 		// Nothing is ever selected: no UI input reaches the stand-in.
 		public GameObject currentSelectedGameObject { get; private set; }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not the real engine): what a coroutine yields. YieldInstruction,
-// Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation (a scene load's is done once its
+// Coroutine, WaitForEndOfFrame, AsyncOperation (a scene load's is done once its
 // builder has run, others at once), and WWW, which downloads its url with HttpClient on a background
 // task; a coroutine that yields it waits until done.
 using System;
@@ -18,17 +18,9 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal bool done, atEnd;
 		internal int frame;			// the frame of the last yield
-		internal double until;		// for WaitForSeconds
 		internal object waitFor;	// a Coroutine, AsyncOperation or WWW
 
 		internal Coroutine() { }
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
@@ -44,7 +36,7 @@ namespace UnityEngine
 		public float progress => isDone ? 1f : 0f;
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<byte[]> download;
@@ -69,8 +61,6 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes => ok ? download.Result : new byte[0];
-
 		public string text => ok ? Encoding.UTF8.GetString(download.Result).TrimStart('\uFEFF') : "";
 
 		// A new texture of the downloaded image; null when there is none.
@@ -82,7 +72,5 @@ namespace UnityEngine
 				return ok && t.LoadImage(download.Result) ? t : null;
 			}
 		}
-
-		public void Dispose() { }
 	}
 }

@@ -215,12 +215,10 @@ namespace UnityEngine
 			co.waitFor = null;
 			co.atEnd = false;
 			switch (y) {
-				case WaitForSeconds w: co.until = clock + w.seconds; break;
 				case WaitForEndOfFrame _: co.atEnd = true; break;
 				case IEnumerator nested: co.waitFor = startRoutine(co.owner, nested); break;
 				case Coroutine _: case AsyncOperation _: case WWW _: co.waitFor = y; break;
 			}
-			if (!(y is WaitForSeconds)) co.until = 0;
 		}
 
 		static void finish(Coroutine co)
@@ -237,7 +235,7 @@ namespace UnityEngine
 
 		static bool ready(Coroutine co)
 		{
-			if (co.frame >= Time.frameCount || clock + 1e-6 < co.until) return false;
+			if (co.frame >= Time.frameCount) return false;
 			switch (co.waitFor) {
 				case Coroutine c: return c.done;
 				case AsyncOperation a: return a.isDone;

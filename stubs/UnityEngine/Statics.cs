@@ -16,8 +16,8 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	// The host sets the mouse, keys and touches; a button's Down and Up hold for the frame after it
-	// changed, a pressed key for one frame.
+	// The host sets the mouse position, keys and touches (nothing presses a mouse button); a button's
+	// Down and Up hold for the frame after it changed, a pressed key for one frame.
 	public static class Input
 	{
 		static readonly bool[] held = new bool[3], before = new bool[3];
@@ -25,8 +25,6 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
-
-		public static void setMouseButton(int button, bool down) => held[button] = down;
 
 		public static void pressKey(KeyCode key) => pressed.Add(key);
 
@@ -124,7 +122,6 @@ namespace UnityEngine
 		static string text(object message) => message == null ? "Null" : message.ToString();
 
 		public static void Log(object message) => Engine.write(text(message), false);
-		public static void LogWarning(object message) => Engine.write("Warning: " + text(message), false);
 		public static void LogError(object message) => Engine.logError(text(message));
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
@@ -132,8 +129,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) => rng = new System.Random(seed);
 
 		// max is excluded.
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
@@ -209,7 +204,6 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-		Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
+		OSXPlayer = 1, IPhonePlayer = 8,
 	}
 }

@@ -14,7 +14,6 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear,
 		easeOutQuad,
 		easeOutExpo,
 		easeOutCirc,
