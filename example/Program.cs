@@ -5,6 +5,10 @@
 //   tap NAME        press and release NAME as the event system delivers a touch, then a second
 //                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
 //   back            the Escape key (Android's back button), then a second
+//   down X Y        the first finger touches the screen at pixel X, Y (0, 0 is the bottom left)
+//   move X Y        the finger moves there
+//   up              the finger lifts; each touch command then runs 0.05 s, so that wait between
+//                   them makes taps, holds and drags
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
 // After each command it prints the UI state, what the game logged, the level tiles, the active buttons
@@ -55,9 +59,12 @@ public static partial class Example {
 			if (words[0] == "quit") break;
 			if (words[0] == "tap") tap(arg);
 			else if (words[0] == "back") back();
+			else if ((words[0] == "down" || words[0] == "move") && words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+				&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) touch(words[0], x, y);
+			else if (words[0] == "up") touch("up");
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | down X Y | move X Y | up | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -110,6 +117,31 @@ public static partial class Example {
 	public static void back() {
 		Input.pressKey(KeyCode.Escape);
 		run(1f);
+	}
+
+	/// <summary>
+	/// The first finger (fingerId 0) as the touch screen delivers it, mirrored into the mouse as a
+	/// device does: "down" at X, Y begins it, "move" to X, Y moves it, "up" lifts it. The new phase
+	/// holds for a frame, then the finger rests (Stationary) or is gone; then 0.05 s more.
+	/// </summary>
+	public static void touch(string act, float x = 0, float y = 0) {
+		Touch finger = Input.touchCount > 0 ? Input.GetTouch(0) : new Touch();
+		if (act != "down" && Input.touchCount == 0) {
+			Console.WriteLine("no finger is down");
+			return;
+		}
+		Vector2 at = act == "up" ? finger.position : new Vector2(x, y);
+		finger.phase = act == "down" ? TouchPhase.Began : act == "move" ? TouchPhase.Moved : TouchPhase.Ended;
+		finger.deltaPosition = act == "move" ? at - finger.position : Vector2.zero;
+		finger.position = at;
+		Input.touches = new[] { finger };
+		Input.mousePosition = at;
+		Input.setMouseButton(0, act != "up");
+		Host.frame();
+		finger.phase = TouchPhase.Stationary;
+		finger.deltaPosition = Vector2.zero;
+		Input.touches = act == "up" ? null : new[] { finger };
+		run(0.05f - step);
 	}
 
 	static T handler<T>(GameObject target) where T : class {

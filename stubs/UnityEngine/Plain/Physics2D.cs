@@ -1,6 +1,12 @@
-// Stand-in for part of the Unity engine: 2D physics, kept plain. No solver runs: ray casts hit
-// nothing, bodies keep the values they are given (forces do not move them), joints and effectors
-// hold their settings. Colliders answer bounds and OverlapPoint from their transform and shape.
+// Stand-in for part of the Unity engine: 2D physics, kept plain. No solver runs and no contact
+// message is sent: bodies keep the values they are given (forces do not move them), joints and
+// effectors hold their settings. Colliders answer bounds and OverlapPoint from their transform and
+// shape, and ray casts are answered from those bounds: a ray with a zero direction finds the active,
+// enabled colliders that hold the point, a ray with a direction those whose bounds it crosses within
+// its distance, nearest first; the layer mask is honoured.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public class Physics2D
@@ -8,10 +14,49 @@ namespace UnityEngine
 		// Layers a ray cast sees by default: all but "Ignore Raycast".
 		const int DefaultRaycastLayers = ~(1 << 2);
 
+		// The nearest hit, or an empty one.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			default(RaycastHit2D);
+			cast(origin, direction, distance, layerMask).FirstOrDefault();
 
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => new RaycastHit2D[0];
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
+			cast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
+
+		// The active, enabled colliders on the layers of the mask that the ray meets within the
+		// distance, nearest first (those at the same distance in the order they were made).
+		static RaycastHit2D[] cast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		{
+			var hits = new List<RaycastHit2D>();
+			foreach (GameObject go in Engine.objects) {
+				if (!go.live || (layerMask & (1 << go.layer)) == 0) continue;
+				foreach (Component c in go.components)
+					if (c is Collider2D collider && collider.enabledField && !collider.destroyed
+						&& entry(collider.bounds, origin, direction.normalized, out float d) && d <= distance)
+						hits.Add(new RaycastHit2D(collider, d));
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		// Where the ray enters the box (0 when it starts inside); a zero direction meets only a box
+		// that holds the origin.
+		static bool entry(Bounds b, Vector2 origin, Vector2 direction, out float distance)
+		{
+			Vector3 min = b.min, max = b.max;
+			float near = 0f, far = Mathf.Infinity;
+			bool meets = slab(origin.x, direction.x, min.x, max.x, ref near, ref far)
+				&& slab(origin.y, direction.y, min.y, max.y, ref near, ref far);
+			distance = near;
+			return meets && near <= far;
+		}
+
+		// Narrows the ray's stretch [near, far] to where it lies between lo and hi on one axis.
+		static bool slab(float o, float d, float lo, float hi, ref float near, ref float far)
+		{
+			if (d == 0f) return o >= lo && o <= hi;
+			float t1 = (lo - o) / d, t2 = (hi - o) / d;
+			near = Mathf.Max(near, Mathf.Min(t1, t2));
+			far = Mathf.Min(far, Mathf.Max(t1, t2));
+			return true;
+		}
 	}
 
 	public sealed class Rigidbody2D : Component

@@ -5,6 +5,12 @@ namespace UnityEngine
 	// What a 2D ray cast hit; an empty hit (no collider) converts to false.
 	public struct RaycastHit2D
 	{
+		internal RaycastHit2D(Collider2D collider, float distance)
+		{
+			this.collider = collider;
+			this.distance = distance;
+		}
+
 		public Collider2D collider { get; }
 		public float distance { get; set; }
 		public Transform transform => collider != null ? collider.transform : null;
