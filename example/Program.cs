@@ -9,10 +9,11 @@
 //   move X Y        the finger moves there
 //   up              the finger lifts; each touch command then runs 0.05 s, so that wait between
 //                   them makes taps, holds and drags
+//   pause           the app sent to the background and back (a frame between), then a second
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
-// After each command it prints the UI state, what the game logged, the level tiles, the active buttons
-// and the save folder. The save folder is Application.persistentDataPath: the environment variable
+// After each command it prints the UI state, what the game logged, the level tiles, the active buttons,
+// in a level what the player sees there (Level.cs), and the save folder. The save folder is Application.persistentDataPath: the environment variable
 // PERSISTENT_DATA_PATH.
 using System;
 using System.Collections.Generic;
@@ -62,9 +63,10 @@ public static partial class Example {
 			else if ((words[0] == "down" || words[0] == "move") && words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
 				&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) touch(words[0], x, y);
 			else if (words[0] == "up") touch("up");
+			else if (words[0] == "pause") pause();
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | down X Y | move X Y | up | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | down X Y | move X Y | up | pause | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -199,7 +201,7 @@ public static partial class Example {
 			+ ", music loops " + (GlobalSettings.data.musicLoops ? "on" : "off") + ", playing: " + playing);
 		for (; logShown < Host.log.Count; logShown++) Console.WriteLine("log: " + Host.log[logShown]);
 		if (debugLabel.text != debugShown) {
-			Console.WriteLine("debug label: " + debugLabel.text.Substring(debugShown.Length).Trim());
+			Console.WriteLine("debug label: " + (debugLabel.text.StartsWith(debugShown) ? debugLabel.text.Substring(debugShown.Length) : debugLabel.text).Trim());
 			debugShown = debugLabel.text;
 		}
 		List<string> levels = tiles().Select(b => b.levelName + string.Concat(shown(b.transform)
@@ -209,6 +211,7 @@ public static partial class Example {
 			.Where(g => (g.GetComponent<ButtonBase>() || g.GetComponent<StartButton>()) && !onTile(g.transform)).Select(g => g.name)));
 		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
+		showLevel();
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
 			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
 	}
