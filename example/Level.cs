@@ -180,7 +180,7 @@ public static partial class Example {
 		foreach (Vector3 ray in new[] { new Vector3(-2, 0, 0), new Vector3(2, 0, 0) })
 			make("Ray", item.rayHolder).transform.localPosition = ray;
 		item.preview = make("Preview", g.transform);
-		BoxCollider2D drag = add<BoxCollider2D>(make("DragCollider", g.transform));
+		BoxCollider2D drag = add<BoxCollider2D>(g);		// on the piece itself: a pick reads the ColliderItem beside the collider it hits
 		drag.size = new Vector2(global::Main.gridWidth * item.itemGridWidth, global::Main.gridWidth * item.itemGridHeight);
 		item.dragCollider = drag;
 		if (name == "Tunnel") {

@@ -5,7 +5,8 @@
 //   tap NAME        press and release NAME as the event system delivers a touch, then a second
 //                   (LEVEL/NAME: the object NAME on the tile of level LEVEL)
 //   back            the Escape key (Android's back button), then a second
-//   down X Y        the first finger touches the screen at pixel X, Y (0, 0 is the bottom left)
+//   down X Y [NAME] the first finger touches the screen at pixel X, Y (0, 0 is the bottom left);
+//                   with NAME it lands on that button, which gets the press (and the release on up)
 //   move X Y        the finger moves there
 //   up              the finger lifts; each touch command then runs 0.05 s, so that wait between
 //                   them makes taps, holds and drags
@@ -13,7 +14,8 @@
 //   wait SECONDS    run the frames for that long
 //   quit            end (so does the end of the input)
 // After each command it prints the UI state, what the game logged, the level tiles, the active buttons,
-// in a level what the player sees there (Level.cs), and the save folder. The save folder is Application.persistentDataPath: the environment variable
+// in a level what the player sees there (Level.cs) and in the editor its panel, tool and cars (Editor.cs),
+// and the save folder. The save folder is Application.persistentDataPath: the environment variable
 // PERSISTENT_DATA_PATH.
 using System;
 using System.Collections.Generic;
@@ -60,13 +62,13 @@ public static partial class Example {
 			if (words[0] == "quit") break;
 			if (words[0] == "tap") tap(arg);
 			else if (words[0] == "back") back();
-			else if ((words[0] == "down" || words[0] == "move") && words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
-				&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) touch(words[0], x, y);
+			else if ((words[0] == "down" || words[0] == "move") && words.Length >= 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+				&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) touch(words[0], x, y, words.Length > 3 ? words[3] : null);
 			else if (words[0] == "up") touch("up");
 			else if (words[0] == "pause") pause();
 			else if (words[0] == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) run(seconds);
 			else {
-				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | down X Y | move X Y | up | pause | wait SECONDS | quit");
+				Console.WriteLine("commands: tap NAME | tap LEVEL/NAME | back | down X Y [NAME] | move X Y | up | pause | wait SECONDS | quit");
 				continue;
 			}
 			show();
@@ -99,7 +101,7 @@ public static partial class Example {
 			Console.WriteLine(name + " takes no touch");
 			return;
 		}
-		PointerEventData data = new PointerEventData(EventSystem.current);
+		PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };	// where the pointer is
 		deliver(() => down?.OnPointerDown(data));
 		Host.frame();
 		deliver(() => up?.OnPointerUp(data));
@@ -123,16 +125,29 @@ public static partial class Example {
 
 	/// <summary>
 	/// The first finger (fingerId 0) as the touch screen delivers it, mirrored into the mouse as a
-	/// device does: "down" at X, Y begins it, "move" to X, Y moves it, "up" lifts it. The new phase
+	/// device does: "down" at X, Y begins it (on the named button: the event system delivers its
+	/// press first, and its release with "up"), "move" to X, Y moves it, "up" lifts it. The new phase
 	/// holds for a frame, then the finger rests (Stationary) or is gone; then 0.05 s more.
 	/// </summary>
-	public static void touch(string act, float x = 0, float y = 0) {
+	public static void touch(string act, float x = 0, float y = 0, string name = null) {
 		Touch finger = Input.touchCount > 0 ? Input.GetTouch(0) : new Touch();
 		if (act != "down" && Input.touchCount == 0) {
 			Console.WriteLine("no finger is down");
 			return;
 		}
+		if (act == "down") pressed = null;
+		if (act == "down" && name != null) {
+			GameObject target = find(name);
+			pressed = target ? handler<IPointerUpHandler>(target) : null;
+			IPointerDownHandler press = target ? handler<IPointerDownHandler>(target) : null;
+			if (press == null && pressed == null) {
+				Console.WriteLine(target ? name + " takes no touch" : "nothing shown is named " + name);
+				return;
+			}
+			deliver(() => press?.OnPointerDown(new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }));
+		}
 		Vector2 at = act == "up" ? finger.position : new Vector2(x, y);
+		if (act == "up" && pressed != null) deliver(() => pressed.OnPointerUp(new PointerEventData(EventSystem.current) { position = at }));
 		finger.phase = act == "down" ? TouchPhase.Began : act == "move" ? TouchPhase.Moved : TouchPhase.Ended;
 		finger.deltaPosition = act == "move" ? at - finger.position : Vector2.zero;
 		finger.position = at;
@@ -145,6 +160,8 @@ public static partial class Example {
 		Input.touches = act == "up" ? null : new[] { finger };
 		run(0.05f - step);
 	}
+
+	static IPointerUpHandler pressed;	// the button the finger went down on
 
 	static T handler<T>(GameObject target) where T : class {
 		for (Transform t = target.transform; t; t = t.parent) {
@@ -163,7 +180,9 @@ public static partial class Example {
 		LevelButton tile = tiles().FirstOrDefault(b => b.levelName == parts[0]);
 		if (parts.Length == 2) return tile ? shown(tile.transform).FirstOrDefault(g => g.name == parts[1]) : null;
 		if (tile) return tile.gameObject;
-		return shown(game.transform).FirstOrDefault(g => g.name == name && !onTile(g.transform));
+		// A button before a piece or car of the same name.
+		List<GameObject> named = shown(game.transform).Where(g => g.name == name && !onTile(g.transform)).ToList();
+		return named.FirstOrDefault(g => handler<IPointerDownHandler>(g) != null || handler<IPointerUpHandler>(g) != null) ?? named.FirstOrDefault();
 	}
 
 	/// <summary>
@@ -212,6 +231,7 @@ public static partial class Example {
 		if (gate.gameObject.activeInHierarchy) Console.WriteLine("parental gate: " + gate.taskLabel.text + " " + gate.resultLabel.text);
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
 		showLevel();
+		showEditor();
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
 			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
 	}

@@ -293,6 +293,7 @@ public class Pen : GridItemUtils
 					bool overwrite = ToolPanelUtils.overwriteItem(newColliderItem.rayList, newColliderItem, true, true);
 					setPreviewPosition(newColliderItem, newTouchPos);
 					newColliderItem.transform.localPosition = previewPos;
+					newColliderItem.setGridID(previewPos);
 				}else{
 					newColliderItem.deleteItem();
 				}
