@@ -22,7 +22,7 @@ public static partial class Example {
 		// pieces lie on layers: track on the collider layer, dirt on the deco layer (what overlays
 		// and overwrites compare). A car's trigger (a trigger collider, left on in the editor)
 		// names its car: what a pick and the eraser read.
-		foreach (GameObject p in pieces) {
+		foreach (GameObject p in instances.itemList) {
 			ColliderItem item = p.GetComponent<ColliderItem>();
 			int w = (int)global::Main.gridWidth;
 			item.renderer.sprite = Sprite.Create(new Texture2D(w, w), new Rect(0, 0, w, w), new Vector2(0.5f, 0.5f), 1);
