@@ -229,7 +229,14 @@ public class EditorTests : SceneTest
 	{
 		openEditor();
 		down(new Vector2(1900, 1400), "OverviewButton");
-		Assert.True(UI.instance.overviewCamera.enabled);
+		Camera overview = UI.instance.overviewCamera;
+		Assert.True(overview.enabled);
+		CameraController c = Main.cameraController;
+		foreach (Transform border in new[] { c.leftBorder, c.rightBorder, c.topBorder, c.bottomBorder }) {
+			Vector3 p = overview.WorldToScreenPoint(border.position);
+			Assert.InRange(p.x, 0, Screen.width);
+			Assert.InRange(p.y, 0, Screen.height);
+		}
 		Assert.True(UI.instance.carPointer.gameObject.activeSelf);
 		Assert.False(UI.instance.editor.activeSelf);
 		up();
