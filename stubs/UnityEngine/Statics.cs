@@ -16,8 +16,8 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	// The host sets the mouse position, keys and touches (nothing presses a mouse button); a button's
-	// Down and Up hold for the frame after it changed, a pressed key for one frame.
+	// The host sets the mouse, keys and touches; a button's Down and Up hold for the frame after it
+	// changed, a pressed key for one frame.
 	public static class Input
 	{
 		static readonly bool[] held = new bool[3], before = new bool[3];
@@ -25,6 +25,8 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
+
+		public static void setMouseButton(int button, bool down) => held[button] = down;
 
 		public static void pressKey(KeyCode key) => pressed.Add(key);
 
