@@ -5,6 +5,7 @@ using Spine.Unity;
 
 /// <summary>
 /// Adds press feedback and an idle pulse to a mission button.
+/// Its press and release start and stop the mission event through the mission manager.
 /// </summary>
 public class MissionEventButton : MonoBehaviour,IPointerDownHandler, IPointerUpHandler {
 
@@ -50,6 +51,7 @@ public class MissionEventButton : MonoBehaviour,IPointerDownHandler, IPointerUpH
 		LeanTween.scale(buttonBorder.gameObject,  new Vector3(1.18f,1.18f,1.18f), 0.3f).setEase(LeanTweenType.easeOutQuart).setDelay(0.05f);
 		LeanTween.scale(buttonFace.gameObject,  new Vector3(1.15f,1.15f,1.15f), 0.05f).setEase(LeanTweenType.easeOutCirc);
 		LeanTween.scale(iconHolder.gameObject,  new Vector3(0.7f,0.7f,0.7f), 0.05f).setEase(LeanTweenType.easeOutCirc);
+		Main.missionManager.startMissionEvent();
 	}
 	
 	
@@ -60,6 +62,7 @@ public class MissionEventButton : MonoBehaviour,IPointerDownHandler, IPointerUpH
 		LeanTween.scale(buttonBorder.gameObject,  new Vector3(1f,1f,1f), 0.2f).setEase(LeanTweenType.easeOutQuart).setDelay(0.05f);
 		LeanTween.scale(buttonFace.gameObject,  new Vector3(1f,1f,1f), 0.2f).setEase(LeanTweenType.easeOutCirc);
 		LeanTween.scale(iconHolder.gameObject,  new Vector3(1f,1f,1f), 0.2f).setEase(LeanTweenType.easeOutCirc);
+		Main.missionManager.stopMissionEvent();
 	}
 	
 	

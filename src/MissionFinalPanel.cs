@@ -149,6 +149,7 @@ public class MissionFinalPanel : MonoBehaviour {
 		Main.touchManager.setOpenUIPanel(false);
 		hideContent();
 		gameObject.SetActive(false);
+		Main.missionManager.replayMission();
 	}
 
 	/// <summary>

@@ -312,6 +312,7 @@ public class MissionManager : MonoBehaviour
     public void onDeleteMission()
     {
         Main.touchManager.setOpenUIPanel(false);
+        UI.setState(UI.State.level);
         print("onDeleteMission UI Missionbeenden");
     }
 

@@ -114,5 +114,6 @@ public class MissionStartPanel : MonoBehaviour
         UI.setState(UI.State.mission);
         Main.touchManager.setOpenUIPanel(false);
         gameObject.SetActive(false);
+        Main.missionManager.startMission();
     }
 }

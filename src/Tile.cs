@@ -32,6 +32,7 @@ public class Tile : MonoBehaviour {
         // Only tile 1 reacts. Turning it off shows tile 0 instead.
         if (enable && seletedID == 1) {
             currentTile.SetActive(true);
+            tileList[0].SetActive(false);
         } else if (!enable && seletedID == 1) {
             currentTile.SetActive(false);
             GameObject gameObject = tileList[0];
