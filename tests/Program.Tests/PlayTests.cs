@@ -1,0 +1,169 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using UnityEngine;
+using Xunit;
+
+// Playing a level in the start: its touches and taps; stars and missions entered through the contact
+// the engine would send.
+public class PlayTests : SceneTest
+{
+	// The player's first level written as given, then opened from the overview.
+	void openLevel(string cars, string items)
+	{
+		start();
+		File.WriteAllText(savePath("0000001.xml"), "<data fieldOfView=\"60\" editorFieldOfView=\"60\" protectedLevel=\"false\" scene=\"Scene01\"><cars>"
+			+ cars + "</cars><grid>" + items + "</grid></data>");
+		Example.tap("StartButton");
+		Example.tap("0000001");
+		frames(120);
+	}
+
+	static string carAt(string name, int x, bool active) =>
+		$"<car name=\"{name}\" xPos=\"{x}\" yPos=\"1\" direction=\"right\" rotation=\"0\" active=\"{active.ToString().ToLower()}\" />";
+
+	static string item(string name, int x, int y, int tile = 0) =>
+		$"<item name=\"{name}\" xPos=\"{x}\" yPos=\"{y}\" tile=\"{tile}\" tunnelID=\"0\" decoName=\"none\" />";
+
+	static WheelVehicle car() => Main.touchManager.activeVehicle;
+
+	// A touch held on a world point for the seconds, then lifted.
+	static void touch(Vector3 world, float seconds)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		Example.touch("down", p.x, p.y);
+		frames((int)(seconds * 60));
+		Example.touch("up");
+	}
+
+	// The contact message the engine sends the trigger's scripts when the other collider enters it.
+	static void contact(Component trigger, Collider2D other)
+	{
+		foreach (MonoBehaviour b in trigger.GetComponents<MonoBehaviour>())
+			b.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new object[] { other });
+	}
+
+	[Fact]
+	public void holdingASideDrivesTheCarThatWayOnItsPieceAndTheHintsSlideOut()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0) + item("Lane", 1, 0));
+		Assert.True(Example.leftDriveButton.gameObject.activeSelf && Example.rightDriveButton.isActice);
+
+		Example.touch("down", 1800, 1000);
+		Assert.Equal(VehicleBase.State.drive, car().state);
+		frames(60);
+		Assert.Equal(-car().maxSpeed, car().frontWheelJoint.motor.motorSpeed);
+		Assert.Equal(VehicleBase.Element.ground, car().element);
+		Assert.Equal(2, car().wheels.Count);		// both wheels' rays find the lane
+		Assert.False(Example.leftDriveButton.gameObject.activeSelf || Example.rightDriveButton.isActice);
+		Example.touch("up");
+		Assert.Equal(VehicleBase.State.stopDrive, car().state);
+		Assert.False(car().rearWheelJoint.useMotor);
+
+		Example.touch("down", 200, 1000);
+		frames(60);
+		Assert.Equal("left", car().direction);
+		Assert.Equal(-1, car().transform.localScale.x);
+		Assert.Equal(car().maxSpeed, car().rearWheelJoint.motor.motorSpeed);
+		Example.touch("up");
+		noExceptions();
+	}
+
+	[Fact]
+	public void tappingAnotherCarMakesItTheActiveOneSavedInTheLevel()
+	{
+		openLevel(carAt("Pickup", 3, true) + carAt("Jeep", 27, false), item("Lane", 0, 0) + item("Lane", 4, 0));
+		WheelVehicle jeep = Main.grid.vehicles.First(v => v.vehicleName == "Jeep");
+
+		touch(jeep.transform.position, 0.1f);
+		frames(30);
+		Assert.Same(jeep, car());
+		Assert.Equal(VehicleBase.State.stopDrive, jeep.state);
+		XElement saved = XDocument.Load(savePath("0000001.xml")).Root.Element("cars");
+		Assert.Equal("Jeep", saved.Elements("car").Single(c => (string)c.Attribute("active") == "true").Attribute("name").Value);
+		noExceptions();
+	}
+
+	[Fact]
+	public void theAnimationButtonShowsTheStillTileAndThenOnlyTheAnimatedOneAgain()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0, 1));
+		Tile lane = Main.grid.items.Single().GetComponent<Tile>();
+		Assert.Equal(new[] { false, true }, lane.tileList.Select(t => t.activeSelf));
+
+		Example.tap("ToggleAnimationButton");
+		Assert.Equal(new[] { true, false }, lane.tileList.Select(t => t.activeSelf));
+		Example.tap("ToggleAnimationButton");
+		Assert.Equal(new[] { false, true }, lane.tileList.Select(t => t.activeSelf));
+		noExceptions();
+	}
+
+	[Fact]
+	public void aStarCountsOnceAndTenComeBackWithOneMoreRow()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0));
+		Star first = Main.grid.stars[0];
+
+		contact(first, car().bodyCollider);
+		contact(first, car().bodyCollider);
+		Assert.Equal(1, ScoreData.data.score.totalScore);
+		Assert.Contains("totalScore=\"1\"", File.ReadAllText(savePath("score.xml")));
+		Assert.False(first.image.activeSelf);
+
+		foreach (Star star in Main.grid.stars.Skip(1))
+			contact(star, car().bodyCollider);
+		Assert.Equal(10, ScoreData.data.score.totalScore);
+		frames(60 * 5);
+		Assert.Equal(2, Main.grid.enableRows);
+		Assert.All(Main.grid.stars, s => Assert.True(s.image.activeSelf));
+		contact(first, car().bodyCollider);
+		Assert.Equal(11, ScoreData.data.score.totalScore);
+		noExceptions();
+	}
+
+	[Fact]
+	public void aMissionRunsFromItsBaseThroughItsTargetsToReplayAndCloseAndTheLevelPlaysAgain()
+	{
+		string cans = string.Concat(Enumerable.Range(3, 5).Select(x => item("Garbage", x, 1)));
+		openLevel(carAt("Garbagetruck", 3, true), item("Lane", 0, 0) + item("MissionBase", 0, 1) + cans);
+		MissionManager missions = Main.missionManager;
+		MissionBase missionBase = Main.grid.items.Single(i => i.name == "MissionBase").missionBase;
+
+		contact(missionBase, car().bodyCollider);
+		Assert.True(missionBase.startButton.gameObject.activeSelf);
+		touch(missionBase.startButton.transform.position, 0.1f);
+		frames(60 * 3);
+		Assert.Equal(UI.State.mission, UI.state);
+		Assert.Equal(5, missions.missionLen);
+		Assert.True(Example.missionCounter.gameObject.activeSelf && Example.missionMarker.gameObject.activeSelf);
+		Assert.False(missionBase.coll.enabled);
+
+		// Each target: the truck's picker enters the can, the event button throws it in.
+		Collider2D picker = car().GetComponent<Garbagetruck>().pickerCollider;
+		for (int i = 5; i > 0; i--) {
+			Assert.Equal(i.ToString(), Example.missionCounter.label.text);
+			contact(missions.currentMissionItem.garbage, picker);
+			Assert.True(missions.catchItem);
+			Example.tap("MissionEventButton");
+			frames(60 * 3);
+		}
+		Assert.True(Example.missionFinalPanel.gameObject.activeSelf);
+
+		frames(60 * 2);
+		Example.tap("ReplayMissionButton");
+		Assert.Equal(UI.State.mission, UI.state);
+		Assert.Equal(5, missions.currentSelection.Count);
+		Assert.Equal("5", Example.missionCounter.label.text);
+		Assert.True(missions.currentMissionItem.isActive);
+
+		Example.tap("CloseMissionButton");
+		Assert.Equal(UI.State.level, UI.state);
+		Assert.False(Example.missionCounter.gameObject.activeSelf);
+		Assert.True(missionBase.coll.enabled);
+		Example.touch("down", 1800, 1000);
+		Assert.Equal(VehicleBase.State.drive, car().state);
+		Example.touch("up");
+		noExceptions();
+	}
+}
