@@ -1,6 +1,8 @@
 // The start, continued: what playing a level reads beyond the level scene (see ../shared/level-jobs.md,
-// "Play"): the drive buttons TouchManager slides out, the drivers and the character panel, the
-// animation button, MissionManager's objects, a mission base and its targets, and the mission cars.
+// "Play"): the drive buttons TouchManager slides out, the cars' drivers, wheel dust and the character
+// panel, the pieces' paths, the star counter, the animation button, MissionManager's objects, a mission
+// base and its targets, and the mission cars.
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,11 +15,7 @@ public static partial class Example {
 	static readonly string[] moreDrivers = { "Hinnerk", "Hansen", "Emma", "Hein", "Oma" };
 	// The missions the panels and buttons show a part for.
 	static readonly string[] missions = { "firestation", "dustman", "builder", "gasstation" };
-	public static CharacterOverviewPanel characterPanel;
-	public static ToggleAnimationButton toggleAnimationButton;
-	public static MissionStartPanel missionStartPanel;
 	public static MissionFinalPanel missionFinalPanel;
-	public static MissionEventButton missionEventButton;
 	public static MissionCounter missionCounter;
 	public static MissionMarker missionMarker;
 
@@ -55,7 +53,7 @@ public static partial class Example {
 
 		// The character panel of the editor's car overview, a button for each driver.
 		GameObject panelObject = make("CharacterPanel", ui.editor.transform);
-		characterPanel = add<CharacterOverviewPanel>(panelObject);
+		CharacterOverviewPanel characterPanel = add<CharacterOverviewPanel>(panelObject);
 		characterPanel.rectTrans = rect(panelObject, 0, 0);
 		characterPanel.top = rect(make("Top", panelObject.transform), 0, 200);
 		foreach (string driver in drivers) {
@@ -68,13 +66,13 @@ public static partial class Example {
 		}
 		ui.characterPanel = characterPanel;
 
-		// Each track piece's path, the ground the wheels' rays look for, on in play: a strip across its
-		// cell, its top at the cell's middle, where a car placed one unit up stands.
+		// Each track piece's path, the ground the wheels' rays look for, on in play: a strip across the
+		// bottom of its cell (the piece sits in the cell's middle), on which a car placed one up stands.
 		foreach (string name in pieceNames) {
 			ColliderItem item = instances.itemList.First(p => p.name == name).GetComponent<ColliderItem>();
 			GameObject path = make("Path", item.transform);
 			path.tag = "vehiclePath";
-			path.transform.localPosition = new Vector3(0, -0.5f, 0);
+			path.transform.localPosition = new Vector3(0, 0.5f - global::Main.gridWidth / 2, 0);
 			BoxCollider2D pathCollider = add<BoxCollider2D>(path);
 			pathCollider.size = new Vector2(global::Main.gridWidth, 1);
 			item.gameColliderList.Add(pathCollider);
@@ -109,8 +107,7 @@ public static partial class Example {
 		starCounter.comboCountLabel = starLabel;
 
 		// The button that turns the pieces' animations off and on.
-		toggleAnimationButton = add<ToggleAnimationButton>(make("ToggleAnimationButton", levelUI));
-		toggleAnimationButton.grid = grid;
+		add<ToggleAnimationButton>(make("ToggleAnimationButton", levelUI)).grid = grid;
 		// A lane's two tiles, the second animated.
 		GameObject lane = instances.itemList.First(p => p.name == "Lane");
 		add<Tile>(lane).tileList.AddRange(new[] { make("Tile0", lane.transform), make("Tile1", lane.transform, false) });
@@ -127,7 +124,7 @@ public static partial class Example {
 
 		// The start panel: a circle that grows into its background, the headline, a part per mission.
 		GameObject startObject = make("MissionStartPanel", root);
-		missionStartPanel = add<MissionStartPanel>(startObject);
+		MissionStartPanel missionStartPanel = add<MissionStartPanel>(startObject);
 		missionStartPanel.circle = add<Image>(make("Circle", startObject.transform));
 		missionStartPanel.bg = add<Image>(make("Bg", startObject.transform));
 		missionStartPanel.headline = text("Headline", startObject.transform);
@@ -157,7 +154,7 @@ public static partial class Example {
 		missionCounter.baseImage = add<Image>(make("Base", counterObject.transform));
 		missionCounter.iconHolder = icons("Icons", counterObject.transform).transform;
 		GameObject eventObject = make("MissionEventButton", counterObject.transform);
-		missionEventButton = add<MissionEventButton>(eventObject);
+		MissionEventButton missionEventButton = add<MissionEventButton>(eventObject);
 		missionEventButton.buttonBorder = add<Image>(make("Border", eventObject.transform));
 		missionEventButton.buttonFace = add<Image>(make("Face", eventObject.transform));
 		missionEventButton.iconHolder = icons("Icons", eventObject.transform).transform;
@@ -249,5 +246,28 @@ public static partial class Example {
 			if (sprites) add<SpriteRenderer>(make(mission, holder.transform));
 			else add<Image>(make(mission, holder.transform));
 		return holder;
+	}
+
+	// ---------- what playing shows ----------
+
+	/// <summary>
+	/// In a level or a mission: the drive hints, the active car's driver, motor and ground, each car's
+	/// screen point (aim a touch there), the tiles animated pieces show, a running mission's targets left.
+	/// </summary>
+	static void showPlay() {
+		if (UI.state != UI.State.level && UI.state != UI.State.mission) return;
+		WheelVehicle car = touchManager.activeVehicle;
+		if (!car || !car.frontWheelJoint) return;
+		Console.WriteLine((leftDriveButton.gameObject.activeSelf ? "drive hints shown, " : "") + $"driver {grid.gridData.driver}, motor "
+			+ (car.frontWheelJoint.useMotor ? "on" : "off") + ", " + (car.wheels.Count > 0 ? "on the ground" : "in the air"));
+		Console.WriteLine("cars at: " + string.Join(" ", grid.vehicles.Where(v => v).Select(v => {
+			Vector3 p = camera.WorldToScreenPoint(v.transform.position);
+			return $"{v.vehicleName}@{Mathf.Round(p.x)},{Mathf.Round(p.y)}";
+		})));
+		string tiles = string.Join(" ", grid.items.Where(i => i && i.tile).Select(i => i.name + ":" + string.Join("+", i.tile.tileList.Where(t => t.activeSelf).Select(t => t.name))));
+		if (tiles != "") Console.WriteLine("tiles shown: " + tiles);
+		MissionManager manager = global::Main.missionManager;
+		if (!string.IsNullOrEmpty(manager.missionName))
+			Console.WriteLine($"mission {manager.missionName}: {manager.currentSelection.Count} of {manager.missionLen} targets left");
 	}
 }

@@ -15,6 +15,7 @@
 //   quit            end (so does the end of the input)
 // After each command it prints the UI state, what the game logged, the level tiles, the active buttons,
 // in a level what the player sees there (Level.cs) and in the editor its panel, tool and cars (Editor.cs),
+// in play the drive hints, driver, motor, ground, tiles and mission (Play.cs),
 // and the save folder. The save folder is Application.persistentDataPath: the environment variable
 // PERSISTENT_DATA_PATH.
 using System;
@@ -232,6 +233,7 @@ public static partial class Example {
 		if (BundleSettings.loadingIndicator) Console.WriteLine("loading indicator shown");
 		showLevel();
 		showEditor();
+		showPlay();
 		Console.WriteLine("save folder: " + string.Join(" ", new DirectoryInfo(Application.persistentDataPath).GetFiles()
 			.OrderBy(f => f.Name).Select(f => f.Name + " (" + f.Length + ")")));
 	}

@@ -54,8 +54,6 @@ public class PlayTests : SceneTest
 		Assert.Equal(VehicleBase.State.drive, car().state);
 		frames(60);
 		Assert.Equal(-car().maxSpeed, car().frontWheelJoint.motor.motorSpeed);
-		Assert.Equal(VehicleBase.Element.ground, car().element);
-		Assert.Equal(2, car().wheels.Count);		// both wheels' rays find the lane
 		Assert.False(Example.leftDriveButton.gameObject.activeSelf || Example.rightDriveButton.isActice);
 		Example.touch("up");
 		Assert.Equal(VehicleBase.State.stopDrive, car().state);
@@ -66,6 +64,9 @@ public class PlayTests : SceneTest
 		Assert.Equal("left", car().direction);
 		Assert.Equal(-1, car().transform.localScale.x);
 		Assert.Equal(car().maxSpeed, car().rearWheelJoint.motor.motorSpeed);
+		// Turned round, its wheels are set under it (no solver moves them): both rays find the lane.
+		Assert.Equal(2, car().wheels.Count);
+		Assert.Equal(VehicleBase.Element.ground, car().element);
 		Example.touch("up");
 		noExceptions();
 	}
@@ -82,6 +83,21 @@ public class PlayTests : SceneTest
 		Assert.Equal(VehicleBase.State.stopDrive, jeep.state);
 		XElement saved = XDocument.Load(savePath("0000001.xml")).Root.Element("cars");
 		Assert.Equal("Jeep", saved.Elements("car").Single(c => (string)c.Attribute("active") == "true").Attribute("name").Value);
+		noExceptions();
+	}
+
+	[Fact]
+	public void aDriverTappedInTheCarOverviewDrivesTheActiveCarAndIsSavedAsTheLevels()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0));
+		Example.tap("EditModeButton");
+		Example.tap("CarOverviewButton");
+		Example.tap("Hinnerk");
+		Driver driver = car().driver;
+		Assert.Equal("Hinnerk", driver.skeletonAnimation.name);
+		Assert.Equal(new[] { "Hinnerk" }, driver.animations.Where(a => a.gameObject.activeSelf).Select(a => a.name));
+		Example.tap("EditorBackButton");
+		Assert.Contains("driver=\"Hinnerk\"", File.ReadAllText(savePath("0000001.xml")));
 		noExceptions();
 	}
 
