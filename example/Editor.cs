@@ -18,23 +18,6 @@ public static partial class Example {
 		Transform editor = ui.editor.transform;
 		ui.editorBackButton.toolPanel = toolPanel;
 
-		// Each piece's blank art fills its cell (the snap to a cell reads the art's size), and the
-		// pieces lie on layers: track on the collider layer, dirt on the deco layer (what overlays
-		// and overwrites compare). A car's trigger (a trigger collider, left on in the editor)
-		// names its car: what a pick and the eraser read.
-		foreach (GameObject p in instances.itemList) {
-			ColliderItem item = p.GetComponent<ColliderItem>();
-			int w = (int)global::Main.gridWidth;
-			item.renderer.sprite = Sprite.Create(new Texture2D(w, w), new Rect(0, 0, w, w), new Vector2(0.5f, 0.5f), 1);
-			item.DECO = p.name == "Dirt";
-			item.COLLIDER = !item.DECO;
-		}
-		foreach (string name in carNames) {
-			WheelVehicle v = ((GameObject)Resources.Load("Vehicles/" + name)).transform.Find("body").GetComponent<WheelVehicle>();
-			add<VehicleTrigger>(v.vehicleTrigger.gameObject).wheelVehicle = v;
-			v.vehicleTrigger.GetComponent<Collider2D>().isTrigger = true;
-		}
-
 		// A locked item's button shows the lock icon, a UI object.
 		rect((GameObject)Resources.Load("ItemButtonAssets/LockIcon"), 0, 0);
 
@@ -77,16 +60,9 @@ public static partial class Example {
 		editorPanelManager.eraserButton = eraserButton;
 		editorPanelManager.dragButton = dragButton;
 
-		// The driver panel that moves in beside an overview.
-		GameObject characterObject = make("CharacterPanel", editor);
-		CharacterOverviewPanel characterPanel = add<CharacterOverviewPanel>(characterObject);
-		characterPanel.rectTrans = rect(characterObject, 0, 0);
-		characterPanel.top = rect(make("Top", characterObject.transform), 0, 300);
-
 		ui.itemPanel = itemPanel;
 		ui.itemOverviewPanel = itemOverviewPanel;
 		ui.carOverviewPanel = carOverviewPanel;
-		ui.characterPanel = characterPanel;
 
 		// Camera drag pans with the drag tool and lights the drag button.
 		CameraDrag cameraDrag = camera.GetComponent<CameraDrag>();

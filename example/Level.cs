@@ -20,8 +20,8 @@ public static partial class Example {
 		"Citroen", "Monstertruck", "Batmobil", "Camper", "Elephant", "Firetruck", "Forklift", "Hovercraft", "Lorry",
 		"Musclecar", "OldtimerBig", "Racecar", "Rocket", "Schoolbus", "Snowcrawler", "Taxi", "Train", "Tram",
 		"TruckBuilder", "TukTuk", "Ufo", "Unimog" };
-	// The drivers a car's Driver holds (the first is the fallback).
-	public static readonly string[] driverNames = { "Cyralia" };
+	// The drivers a car's Driver holds (the first is the fallback): the CharacterSoundEngine's sound sets.
+	public static readonly string[] driverNames = { "Cyralia", "Hinnerk", "Hansen", "Emma", "Hein", "Oma" };
 
 	// The level scene's objects that the editor and play parts extend.
 	public static ToolPanel toolPanel;
@@ -163,13 +163,19 @@ public static partial class Example {
 	}
 
 	/// <summary>
-	/// A track piece: a ColliderItem with its image, ray and drag-collider parts, one cell wide.
+	/// A track piece: a ColliderItem with its image, ray and drag-collider parts, one cell wide, and
+	/// its path. Its blank art fills its cell (the snap to a cell reads the art's size); it lies on a
+	/// layer: track on the collider layer, dirt on the deco layer (what overlays and overwrites compare).
 	/// </summary>
 	static GameObject piece(string name) {
 		GameObject g = make(name, prefabs);
 		ColliderItem item = add<ColliderItem>(g);
 		item.previewName = name;
 		item.renderer = add<SpriteRenderer>(g);
+		int w = (int)global::Main.gridWidth;
+		item.renderer.sprite = Sprite.Create(new Texture2D(w, w), new Rect(0, 0, w, w), new Vector2(0.5f, 0.5f), 1);
+		item.DECO = name == "Dirt";
+		item.COLLIDER = !item.DECO;
 		item.imageHolder = make("ImageHolder", g.transform).transform;
 		item.rayHolder = make("RayHolder", g.transform).transform;
 		foreach (Vector3 ray in new[] { new Vector3(-2, 0, 0), new Vector3(2, 0, 0) })
@@ -178,6 +184,17 @@ public static partial class Example {
 		BoxCollider2D drag = add<BoxCollider2D>(g);		// on the piece itself: a pick reads the ColliderItem beside the collider it hits
 		drag.size = new Vector2(global::Main.gridWidth * item.itemGridWidth, global::Main.gridWidth * item.itemGridHeight);
 		item.dragCollider = drag;
+		// The path, the ground the wheels' rays look for, on in play: a strip across the bottom of the
+		// cell (the piece sits in the cell's middle), on which a car placed one up stands.
+		GameObject path = make("Path", g.transform);
+		path.tag = "vehiclePath";
+		path.transform.localPosition = new Vector3(0, 0.5f - global::Main.gridWidth / 2, 0);
+		BoxCollider2D pathCollider = add<BoxCollider2D>(path);
+		pathCollider.size = new Vector2(global::Main.gridWidth, 1);
+		item.gameColliderList.Add(pathCollider);
+		// A lane's two tiles, the second animated.
+		if (name == "Lane")
+			add<Tile>(g).tileList.AddRange(new[] { make("Tile0", g.transform), make("Tile1", g.transform, false) });
 		if (name == "Tunnel") {
 			Tunnel tunnel = add<Tunnel>(g);
 			tunnel.colorShape = add<SpriteRenderer>(make("ColorShape", g.transform));
@@ -210,8 +227,15 @@ public static partial class Example {
 		v.frontWheelSprite = wheelSprite("frontWheelSprite", b, v.frontWheel);
 		v.rearWheelSprite = wheelSprite("rearWheelSprite", b, v.rearWheel);
 		v.flyingTrail = add<TrailRenderer>(make("flyingTrail", b));
+		// The dust of a start on the ground.
+		v.accelerateParticle = add<ParticleSystem>(make("accelerateParticle", b));
+		// The trigger (a trigger collider, left on in the editor) names its car: what a pick and the
+		// eraser read.
 		v.vehicleTrigger = make("vehicleTrigger", b).transform;
-		add<BoxCollider2D>(v.vehicleTrigger.gameObject).size = new Vector2(4, 2);
+		BoxCollider2D trigger = add<BoxCollider2D>(v.vehicleTrigger.gameObject);
+		trigger.size = new Vector2(4, 2);
+		trigger.isTrigger = true;
+		add<VehicleTrigger>(v.vehicleTrigger.gameObject).wheelVehicle = v;
 		// The driver: one Spine character per driver name under its holder.
 		GameObject driverObject = make("Driver", b);
 		v.driver = add<Driver>(driverObject);
@@ -231,11 +255,13 @@ public static partial class Example {
 		return g.transform;
 	}
 
-	// The drawn wheel that follows a wheel, with its "wheel" child.
+	// The drawn wheel that follows a wheel, with its "wheel" child and where its brake dust starts when
+	// the car turns round.
 	static VehicleWheel wheelSprite(string name, Transform body, Transform wheel) {
 		GameObject g = make(name, body);
 		VehicleWheel w = add<VehicleWheel>(g);
 		make("wheel", g.transform);
+		make("particle", g.transform);
 		w.body = wheel.GetComponent<Rigidbody2D>();
 		w.wheelCollider = wheel.GetComponent<CircleCollider2D>();
 		w.rayGround = make("rayGround", g.transform).transform;
@@ -260,6 +286,7 @@ public static partial class Example {
 		s.image = make("image", g.transform);
 		add<SpriteRenderer>(s.image);
 		s.coll = add<CircleCollider2D>(g);
+		s.value = 1;		// a star is worth one
 		s.explosionParticle = add<ParticleSystem>(make("Explosion", g.transform));
 		s.reanimationParticle = add<ParticleSystem>(make("Reanimation", g.transform));
 		s.reanimSound = add<AudioSource>(g);

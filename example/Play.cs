@@ -1,7 +1,7 @@
 // The start, continued: what playing a level reads beyond the level scene (see ../shared/level-jobs.md,
-// "Play"): the drive buttons TouchManager slides out, the cars' drivers, wheel dust and the character
-// panel, the pieces' paths, the star counter, the animation button, MissionManager's objects, a mission
-// base and its targets, and the mission cars.
+// "Play"): the drive buttons TouchManager slides out, the brake dust, the drivers' sound sets and the
+// character panel, the star counter, the animation button, MissionManager's objects, a mission base and
+// its targets, and the mission cars.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,9 +10,6 @@ using Spine.Unity;
 
 public static partial class Example {
 
-	// The drivers the car placeholders hold: Level.cs's first, then these (the character sound sets'
-	// names), each with its sound set.
-	static readonly string[] moreDrivers = { "Hinnerk", "Hansen", "Emma", "Hein", "Oma" };
 	// The missions the panels and buttons show a part for.
 	static readonly string[] missions = { "firestation", "dustman", "builder", "gasstation" };
 	public static MissionFinalPanel missionFinalPanel;
@@ -28,24 +25,13 @@ public static partial class Example {
 		Host.setPrefab("Vehicles/Garbagetruck", car("Garbagetruck"));
 		Host.setPrefab("VehicleSounds/soundEngine_Garbagetruck", soundEngine("Garbagetruck"));
 
-		// Every car holds the other drivers too; a sound set each, which the character button loads.
-		string[] drivers = driverNames.Concat(moreDrivers).ToArray();
-		foreach (string name in carNames.Append("Garbagetruck")) {
-			Transform holder = ((GameObject)Resources.Load("Vehicles/" + name)).transform.Find("body/Driver/holder");
-			foreach (string driver in moreDrivers)
-				add<SkeletonAnimation>(make(driver, holder));
-			// Where a wheel's brake dust starts when the car turns round, and the dust of a start on the ground.
-			Transform body = holder.parent.parent;
-			foreach (string wheel in new[] { "frontWheelSprite", "rearWheelSprite" })
-				make("particle", body.Find(wheel));
-			body.GetComponent<WheelVehicle>().accelerateParticle = add<ParticleSystem>(make("accelerateParticle", body));
-		}
+		// The brake dust; a sound set for each driver, which the character button loads.
 		GameObject dust = make("BrakeParticles", prefabs);
 		add<ParticleSystem>(dust);
 		add<DisposableParticle>(dust);
 		instances.itemList = instances.itemList.Append(dust).ToArray();
 		add<CharacterSoundEngine>(make("CharacterSoundEngine", root));
-		foreach (string driver in drivers) {
+		foreach (string driver in driverNames) {
 			GameObject sounds = make(driver, prefabs);
 			add<CharacterSounds>(sounds).audioSource = add<AudioSource>(sounds);
 			Host.setPrefab("CharacterSounds/" + driver, sounds);
@@ -56,7 +42,7 @@ public static partial class Example {
 		CharacterOverviewPanel characterPanel = add<CharacterOverviewPanel>(panelObject);
 		characterPanel.rectTrans = rect(panelObject, 0, 0);
 		characterPanel.top = rect(make("Top", panelObject.transform), 0, 200);
-		foreach (string driver in drivers) {
+		foreach (string driver in driverNames) {
 			CharacterButton b = add<CharacterButton>(make(driver, panelObject.transform));
 			b.characterOverviewPanel = characterPanel;
 			b.characterName = driver;
@@ -66,21 +52,8 @@ public static partial class Example {
 		}
 		ui.characterPanel = characterPanel;
 
-		// Each track piece's path, the ground the wheels' rays look for, on in play: a strip across the
-		// bottom of its cell (the piece sits in the cell's middle), on which a car placed one up stands.
-		foreach (string name in pieceNames) {
-			ColliderItem item = instances.itemList.First(p => p.name == name).GetComponent<ColliderItem>();
-			GameObject path = make("Path", item.transform);
-			path.tag = "vehiclePath";
-			path.transform.localPosition = new Vector3(0, 0.5f - global::Main.gridWidth / 2, 0);
-			BoxCollider2D pathCollider = add<BoxCollider2D>(path);
-			pathCollider.size = new Vector2(global::Main.gridWidth, 1);
-			item.gameColliderList.Add(pathCollider);
-		}
-
-		// A star is worth one. The star counter in UI's counter, and the label that pops up for a star
+		// The star counter in UI's counter, and the label that pops up for a star
 		// with the stars that fly from it to the counter.
-		((GameObject)Resources.Load("Stars/Star1")).GetComponent<Star>().value = 1;
 		GameObject starsObject = make("StarCounter", ui.counter.transform);
 		rect(starsObject, 0, 100);
 		StarCounter starCounter = add<StarCounter>(starsObject);
@@ -108,9 +81,6 @@ public static partial class Example {
 
 		// The button that turns the pieces' animations off and on.
 		add<ToggleAnimationButton>(make("ToggleAnimationButton", levelUI)).grid = grid;
-		// A lane's two tiles, the second animated.
-		GameObject lane = instances.itemList.First(p => p.name == "Lane");
-		add<Tile>(lane).tileList.AddRange(new[] { make("Tile0", lane.transform), make("Tile1", lane.transform, false) });
 
 		buildMissions();
 	}
