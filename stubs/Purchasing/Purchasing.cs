@@ -82,7 +82,7 @@ namespace UnityEngine.Purchasing
 
 	public class ProductMetadata
 	{
-		public ProductMetadata(string localizedPriceString)
+		internal ProductMetadata(string localizedPriceString)
 		{
 			this.localizedPriceString = localizedPriceString;
 		}

@@ -1,8 +1,7 @@
 // Stand-in for the Spine runtime (spine-csharp 3.4, namespace Spine); not the real library.
 // There is no skeleton art here, so every animation is a blank placeholder of the same length
-// (Animation.defaultDuration). AnimationState keeps what plays on each track and steps on the
-// engine's frame clock (see Spine.Unity.SkeletonAnimation): an entry queued with AddAnimation becomes
-// current once its delay, counted from the start of the entry before it, has passed. No keyed events
+// (Animation.defaultDuration). AnimationState keeps what was set on each track and what AddAnimation
+// queued after it; nothing asks what plays, so no time is stepped on the tracks. No keyed events
 // exist in the placeholder animations, so Event is never raised.
 using System.Collections.Generic;
 
@@ -11,17 +10,14 @@ namespace Spine
 	public class Animation
 	{
 		/// <summary>The length of every placeholder animation, in seconds.</summary>
-		public const float defaultDuration = 1f;
+		internal const float defaultDuration = 1f;
 
 		public float duration;
 
-		public Animation(string name, float duration)
+		internal Animation(float duration)
 		{
-			Name = name;
 			this.duration = duration;
 		}
-
-		public string Name { get; private set; }
 	}
 
 	public class SkeletonData
@@ -33,7 +29,7 @@ namespace Spine
 			Animation a;
 			if (!animations.TryGetValue(animationName, out a))
 			{
-				a = new Animation(animationName, Animation.defaultDuration);
+				a = new Animation(Animation.defaultDuration);
 				animations[animationName] = a;
 			}
 			return a;
@@ -53,28 +49,16 @@ namespace Spine
 
 	public class EventData
 	{
-		public EventData(string name)
-		{
-			Name = name;
-		}
-
 		public string Name { get; private set; }
 	}
 
 	public class Event
 	{
-		public Event(EventData data)
-		{
-			Data = data;
-		}
-
 		public EventData Data { get; private set; }
 	}
 
 	public class TrackEntry
 	{
-		internal float time;          // seconds played
-		internal float delay;         // when to start, after the start of the entry before
 		internal TrackEntry next;     // queued by AddAnimation
 
 		internal TrackEntry(Animation animation)
@@ -94,7 +78,7 @@ namespace Spine
 		readonly SkeletonData data;
 		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
 
-		public AnimationState(SkeletonData data)
+		internal AnimationState(SkeletonData data)
 		{
 			this.data = data;
 		}
@@ -107,8 +91,8 @@ namespace Spine
 			return entry;
 		}
 
-		/// <summary>Queues the animation after the last one on the track. A delay of 0 or less counts
-		/// from the end of that one; a track with nothing on it starts the animation now.</summary>
+		/// <summary>Queues the animation after the last one on the track; a track with nothing on it
+		/// starts the animation now.</summary>
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
 			TrackEntry entry = new TrackEntry(data.FindAnimation(animationName));
@@ -120,9 +104,6 @@ namespace Spine
 			}
 			while (last.next != null)
 				last = last.next;
-			if (delay <= 0f)
-				delay += last.Animation.duration;
-			entry.delay = delay;
 			last.next = entry;
 			return entry;
 		}
@@ -130,31 +111,6 @@ namespace Spine
 		public void ClearTracks()
 		{
 			tracks.Clear();
-		}
-
-		// Keeps a sum of float frame steps from missing an end by a rounding error.
-		const float tolerance = 0.00001f;
-
-		// Steps every track by delta seconds (already scaled by the component's timeScale).
-		internal void update(float delta)
-		{
-			foreach (int index in new List<int>(tracks.Keys))
-			{
-				TrackEntry current;
-				if (!tracks.TryGetValue(index, out current))
-					continue;
-				current.time += delta;
-				while (current != null)
-				{
-					TrackEntry next = current.next;
-					if (next == null || current.time + tolerance < next.delay)
-						break;
-					// The queued entry takes over, with the time left over from this step.
-					next.time = current.time - next.delay;
-					tracks[index] = next;
-					current = next;
-				}
-			}
 		}
 	}
 }

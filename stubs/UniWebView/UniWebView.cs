@@ -6,7 +6,6 @@
 // "uniwebview://..." link, and shown tells whether Show has been called.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -111,56 +110,33 @@ public class UniWebView : MonoBehaviour
 	}
 }
 
+// There is no view to place, so the insets are not kept.
 public class UniWebViewEdgeInsets
 {
-	public int top, left, bottom, right;
-
 	public UniWebViewEdgeInsets(int aTop, int aLeft, int aBottom, int aRight)
 	{
-		top = aTop;
-		left = aLeft;
-		bottom = aBottom;
-		right = aRight;
 	}
 }
 
-/// <summary>A "scheme://path?key=value&..." message from a page.</summary>
+/// <summary>A "scheme://path?key=value&..." message from a page; only its path is read.</summary>
 public struct UniWebViewMessage
 {
-	public UniWebViewMessage(string rawMessage)
+	internal UniWebViewMessage(string rawMessage)
 	{
-		this.rawMessage = rawMessage;
-		args = new Dictionary<string, string>();
 		string rest = rawMessage ?? "";
 		int schemeEnd = rest.IndexOf("://", StringComparison.Ordinal);
-		scheme = schemeEnd >= 0 ? rest.Substring(0, schemeEnd) : "";
 		if (schemeEnd >= 0)
 			rest = rest.Substring(schemeEnd + 3);
 		int query = rest.IndexOf('?');
 		path = Uri.UnescapeDataString(query >= 0 ? rest.Substring(0, query) : rest);
-		if (query >= 0)
-		{
-			foreach (string pair in rest.Substring(query + 1).Split('&'))
-			{
-				if (pair.Length == 0)
-					continue;
-				int eq = pair.IndexOf('=');
-				string key = Uri.UnescapeDataString(eq >= 0 ? pair.Substring(0, eq) : pair);
-				args[key] = eq >= 0 ? Uri.UnescapeDataString(pair.Substring(eq + 1)) : "";
-			}
-		}
 	}
 
-	public string rawMessage { get; private set; }
-	public string scheme { get; private set; }
 	public string path { get; private set; }
-	public Dictionary<string, string> args { get; private set; }
 }
 
 public enum UniWebViewOrientation
 {
 	Portrait,
-	LandScape,
 }
 
 public enum UniWebViewTransitionEdge

@@ -29,7 +29,7 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		public RectTransform content { get; set; }
+		public RectTransform content { get; }
 		public bool horizontal { get; set; } = true;
 	}
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		static readonly List<Camera> all = new List<Camera>();
 
-		public Camera() { all.Add(this); }
+		internal Camera() { all.Add(this); }
 
 		public static Camera main
 		{

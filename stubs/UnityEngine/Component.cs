@@ -16,7 +16,6 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return gameObjectField.tag; }
-			set { gameObjectField.tag = value; }
 		}
 
 		public T GetComponent<T>() => gameObjectField.GetComponent<T>();
@@ -41,8 +40,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled => enabledField && gameObjectField is not null && gameObjectField.live;
 	}
 
 	public class MonoBehaviour : Behaviour

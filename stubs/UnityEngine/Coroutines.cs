@@ -46,7 +46,7 @@ namespace UnityEngine
 			download = Task.Run(() => client.GetByteArrayAsync(url));
 		}
 
-		public bool isDone => download.IsCompleted;
+		internal bool isDone => download.IsCompleted;
 
 		bool ok => download.IsCompletedSuccessfully;
 

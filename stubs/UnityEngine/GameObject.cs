@@ -114,7 +114,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponents<T>()
+		internal T[] GetComponents<T>()
 		{
 			var list = new List<T>();
 			foreach (Component c in components)

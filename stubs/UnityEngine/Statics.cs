@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not the real engine): the static services Time, Input, Screen,
 // Application, Debug, Random and Resources, and the SystemLanguage and RuntimePlatform enums.
-// Time is driven by Host.frame; Input, Screen and Application are plain values the host sets.
+// Time is driven by Host.frame; Input and Screen are plain values the host sets, and Application
+// answers a player on an iPhone, in English.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,11 +83,11 @@ namespace UnityEngine
 			}
 		}
 
-		// A player on a mobile device unless the host says otherwise.
-		public static bool isEditor { get; set; }
-		public static bool isMobilePlatform { get; set; } = true;
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.IPhonePlayer;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		// A player on a mobile device.
+		public static bool isEditor { get; private set; }
+		public static bool isMobilePlatform { get; private set; } = true;
+		public static RuntimePlatform platform { get; private set; } = RuntimePlatform.IPhonePlayer;
+		public static SystemLanguage systemLanguage { get; private set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool quitRequested { get; private set; }	// set by Quit
 
@@ -195,13 +196,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6,
-		Czech = 7, Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13,
-		French = 14, German = 15, Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19,
-		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
-		Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31,
-		Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-		Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42,
+		English = 10,
 	}
 
 	public enum RuntimePlatform

@@ -141,11 +141,11 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT1 = 10, DXT5 = 12,
+		DXT1 = 10,
 	}
 
 	public enum TextureWrapMode
 	{
-		Repeat = 0, Clamp = 1,
+		Repeat = 0,
 	}
 }

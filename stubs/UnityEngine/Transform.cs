@@ -56,7 +56,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
+			internal set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
 		public Vector3 up => rotation * Vector3.up;

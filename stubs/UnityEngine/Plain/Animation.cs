@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		public float duration { get; } = 5f;
 		public bool loop { get; set; } = true;
-		public int maxParticles { get; set; } = 1000;
+		public int maxParticles { get; } = 1000;
 		public float gravityModifier { get; set; }
 
 		// Whether Play or Stop was called last.

@@ -89,7 +89,7 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
+		internal Vector2 offset { get; set; }
 
 		// The world box around the shape, through the transform's position, rotation and scale.
 		public Bounds bounds => worldBounds();
@@ -115,7 +115,7 @@ namespace UnityEngine
 
 	public sealed class CircleCollider2D : Collider2D
 	{
-		public float radius { get; set; } = 0.5f;
+		internal float radius { get; set; } = 0.5f;
 
 		// A circle stays round: its radius grows with the larger of the x and y scales.
 		protected override Bounds worldBounds()
@@ -127,12 +127,12 @@ namespace UnityEngine
 		}
 	}
 
-	// What a collision message carries; a host sets the members when it sends one.
+	// What a collision message carries; none is sent, so the members keep their defaults.
 	public class Collision2D
 	{
-		public Collider2D collider { get; set; }
-		public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
-		public Vector2 relativeVelocity { get; set; }
+		public Collider2D collider { get; }
+		public ContactPoint2D[] contacts { get; } = new ContactPoint2D[0];
+		public Vector2 relativeVelocity { get; }
 		public Transform transform => collider != null ? collider.transform : null;
 	}
 
@@ -143,7 +143,7 @@ namespace UnityEngine
 
 	public class AnchoredJoint2D : Joint2D
 	{
-		public Vector2 anchor { get; set; }
+		public Vector2 anchor { get; }
 		public Vector2 connectedAnchor { get; set; }
 	}
 

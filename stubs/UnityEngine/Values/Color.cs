@@ -4,14 +4,14 @@ namespace UnityEngine
 {
 	public struct Color
 	{
-		public float r;
-		public float g;
-		public float b;
+		internal float r;
+		internal float g;
+		internal float b;
 		public float a;
 
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		internal Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-		public static Color white => new Color(1f, 1f, 1f, 1f);
+		internal static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 	}
@@ -21,7 +21,7 @@ namespace UnityEngine
 		public byte r;
 		public byte g;
 		public byte b;
-		public byte a;
+		internal byte a;
 
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 

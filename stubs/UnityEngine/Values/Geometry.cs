@@ -6,14 +6,13 @@ namespace UnityEngine
 {
 	public struct Rect
 	{
-		public float x { get; set; }
-		public float y { get; set; }
-		public float width { get; set; }
-		public float height { get; set; }
+		internal float width { get; set; }
+		internal float height { get; set; }
 
+		// Only the size is read.
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x; this.y = y; this.width = width; this.height = height;
+			this.width = width; this.height = height;
 		}
 	}
 
@@ -30,8 +29,7 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center { get => m_Center; set => m_Center = value; }
-		public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
+		public Vector3 size => m_Extents * 2f;
 		public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
 		public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
 
@@ -87,7 +85,7 @@ namespace UnityEngine
 			m_Direction = direction.normalized;
 		}
 
-		public Vector2 origin { get; set; }
-		public Vector2 direction { get => m_Direction; set => m_Direction = value.normalized; }
+		public Vector2 origin { get; }
+		public Vector2 direction => m_Direction;
 	}
 }

@@ -5,9 +5,9 @@ namespace UnityEngine
 {
 	public struct Mathf
 	{
-		public const float Infinity = float.PositiveInfinity;
+		internal const float Infinity = float.PositiveInfinity;
 		public const float PI = MathF.PI;
-		public const float Deg2Rad = MathF.PI / 180f;
+		internal const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Abs(float f) => MathF.Abs(f);
@@ -22,12 +22,12 @@ namespace UnityEngine
 		public static float Round(float f) => MathF.Round(f);
 		// 1 for zero and positive numbers, -1 for negative ones.
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
+		internal static float Min(float a, float b) => a < b ? a : b;
+		internal static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-		public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+		internal static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		}
 
 		public Collider2D collider { get; }
-		public float distance { get; set; }
+		public float distance { get; }
 		public Transform transform => collider != null ? collider.transform : null;
 
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	public struct ContactPoint2D
 	{
-		public Vector2 point { get; set; }
+		public Vector2 point { get; }
 	}
 
 	public struct JointAngleLimits2D

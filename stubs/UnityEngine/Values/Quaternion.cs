@@ -7,14 +7,14 @@ namespace UnityEngine
 {
 	public struct Quaternion
 	{
-		public float x;
+		internal float x;
 		public float y;
 		public float z;
-		public float w;
+		internal float w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+		internal static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -55,7 +55,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value.x, value.y, value.z); }
 		}
 
 		static float Wrap(float degrees)
@@ -65,7 +64,7 @@ namespace UnityEngine
 			return a >= 360f || a == 0f ? 0f : a;	// also turns -0 into 0
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
 			float h = angle * Mathf.Deg2Rad * 0.5f;
@@ -73,7 +72,7 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, MathF.Cos(h));
 		}
 
-		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+		internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

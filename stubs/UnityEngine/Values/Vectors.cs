@@ -19,10 +19,10 @@ namespace UnityEngine
 		public static Vector2 left => new Vector2(-1f, 0f);
 		public static Vector2 right => new Vector2(1f, 0f);
 
-		public float sqrMagnitude => x * x + y * y;
+		internal float sqrMagnitude => x * x + y * y;
 		public float magnitude => MathF.Sqrt(x * x + y * y);
 
-		public Vector2 normalized
+		internal Vector2 normalized
 		{
 			get
 			{
@@ -61,14 +61,14 @@ namespace UnityEngine
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
-		public static Vector3 one => new Vector3(1f, 1f, 1f);
+		internal static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
-		public float sqrMagnitude => x * x + y * y + z * z;
-		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
+		internal float sqrMagnitude => x * x + y * y + z * z;
+		internal float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
-		public Vector3 normalized
+		internal Vector3 normalized
 		{
 			get
 			{
@@ -78,7 +78,7 @@ namespace UnityEngine
 		}
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
