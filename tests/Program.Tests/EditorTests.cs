@@ -53,6 +53,16 @@ public class EditorTests : SceneTest
 
 	static WheelVehicle car(string name) => Vehicles.getVehicleInScene(name);
 
+	// The pieces placed, then saved by going back to play, then read back by a fresh start.
+	void assertPlacedSavedAndReopened(string[] expected)
+	{
+		Assert.Equal(expected, placed());
+		Example.tap("EditorBackButton");
+		Assert.Equal(expected, saved());
+		reopen();
+		Assert.Equal(expected, placed());
+	}
+
 	[Fact]
 	public void aPieceIsPlacedByItsButtonAndACellOrDraggedOutOfItsButton()
 	{
@@ -65,11 +75,7 @@ public class EditorTests : SceneTest
 		up();
 		seconds(0.5f);
 		string[] expected = { "KickerRight 2,1", "Lane 0,0", "Lane 0,2", "RampLeft 3,2", "RampRight 1,0" };
-		Assert.Equal(expected, placed());
-		Example.tap("EditorBackButton");
-		Assert.Equal(expected, saved());
-		reopen();
-		Assert.Equal(expected, placed());
+		assertPlacedSavedAndReopened(expected);
 		noExceptions();
 	}
 
@@ -83,11 +89,7 @@ public class EditorTests : SceneTest
 		move(cell(4, 3));
 		up();
 		string[] expected = { "KickerRight 4,3", "Lane 0,0", "RampRight 1,0" };
-		Assert.Equal(expected, placed());
-		Example.tap("EditorBackButton");
-		Assert.Equal(expected, saved());
-		reopen();
-		Assert.Equal(expected, placed());
+		assertPlacedSavedAndReopened(expected);
 		noExceptions();
 	}
 
@@ -103,11 +105,7 @@ public class EditorTests : SceneTest
 		seconds(0.3f);
 		move(cell(2, 1));
 		up();
-		Assert.Empty(placed());
-		Example.tap("EditorBackButton");
-		Assert.Empty(saved());
-		reopen();
-		Assert.Empty(placed());
+		assertPlacedSavedAndReopened(new string[0]);
 		noExceptions();
 	}
 
