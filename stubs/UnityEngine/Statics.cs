@@ -84,10 +84,10 @@ namespace UnityEngine
 		}
 
 		// A player on a mobile device.
-		public static bool isEditor { get; private set; }
-		public static bool isMobilePlatform { get; private set; } = true;
-		public static RuntimePlatform platform { get; private set; } = RuntimePlatform.IPhonePlayer;
-		public static SystemLanguage systemLanguage { get; private set; } = SystemLanguage.English;
+		public static bool isEditor => false;
+		public static bool isMobilePlatform => true;
+		public static RuntimePlatform platform => RuntimePlatform.IPhonePlayer;
+		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool quitRequested { get; private set; }	// set by Quit
 
@@ -111,10 +111,6 @@ namespace UnityEngine
 
 		internal static void reset()
 		{
-			isEditor = false;
-			isMobilePlatform = true;
-			platform = RuntimePlatform.IPhonePlayer;
-			systemLanguage = SystemLanguage.English;
 			targetFrameRate = -1;
 			quitRequested = false;
 		}
