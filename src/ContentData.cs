@@ -16,12 +16,9 @@ public static class ContentData {
 	}
 
 	/// <summary>
-	/// The label in the device's language, else in English. Loads the labels first when asked before loadData.
+	/// The label in the device's language, else in English.
 	/// </summary>
 	public static string getLabelText(string key){
-		if(content == null){
-			loadData();
-		}
 		XmlNode label = content.DocumentElement.SelectSingleNode(key);
 		XmlNode text = label.SelectSingleNode(LanguageConverter.convertLan(Application.systemLanguage.ToString().ToLower()));
 		if(text == null){

@@ -6,11 +6,7 @@ using System.Collections.Generic;
 public static class LanguageConverter {
 
 	static Dictionary<string, string> codes = new Dictionary<string, string>{
-		{"english", "en"}, {"german", "de"}, {"french", "fr"}, {"spanish", "es"}, {"italian", "it"},
-		{"dutch", "nl"}, {"portuguese", "pt"}, {"danish", "da"}, {"swedish", "sv"}, {"norwegian", "no"},
-		{"finnish", "fi"}, {"polish", "pl"}, {"czech", "cs"}, {"russian", "ru"}, {"turkish", "tr"},
-		{"greek", "el"}, {"japanese", "ja"}, {"korean", "ko"}, {"chinese", "zh"}, {"chinesesimplified", "zh"},
-		{"chinesetraditional", "zh"}
+		{"english", "en"}, {"german", "de"}
 	};
 
 	/// <summary>

@@ -82,12 +82,8 @@ namespace UnityEngine.Purchasing
 
 	public class ProductMetadata
 	{
-		internal ProductMetadata(string localizedPriceString)
-		{
-			this.localizedPriceString = localizedPriceString;
-		}
-
-		public string localizedPriceString { get; private set; }
+		/// <summary>The stand-in store has no price to report.</summary>
+		public string localizedPriceString { get { return string.Empty; } }
 	}
 
 	public class Product
@@ -165,14 +161,11 @@ namespace UnityEngine.Purchasing
 
 	public abstract class UnityPurchasing
 	{
-		/// <summary>The price the stand-in store shows for every product.</summary>
-		internal const string price = "$0.99";
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			List<Product> products = new List<Product>();
 			foreach (ProductDefinition d in builder.products)
-				products.Add(new Product(d, new ProductMetadata(price)));
+				products.Add(new Product(d, new ProductMetadata()));
 			Store store = new Store(listener, new ProductCollection(products.ToArray()));
 			listener.OnInitialized(store, store);
 		}
