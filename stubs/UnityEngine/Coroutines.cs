@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal bool done, atEnd;
 		internal int frame;			// the frame of the last yield
-		internal object waitFor;	// a Coroutine, AsyncOperation or WWW
+		internal WWW waitFor;
 
 		internal Coroutine() { }
 	}

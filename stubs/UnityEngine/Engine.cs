@@ -212,13 +212,8 @@ namespace UnityEngine
 				return;
 			}
 			co.frame = Time.frameCount;
-			co.waitFor = null;
-			co.atEnd = false;
-			switch (y) {
-				case WaitForEndOfFrame _: co.atEnd = true; break;
-				case IEnumerator nested: co.waitFor = startRoutine(co.owner, nested); break;
-				case Coroutine _: case AsyncOperation _: case WWW _: co.waitFor = y; break;
-			}
+			co.atEnd = y is WaitForEndOfFrame;
+			co.waitFor = y as WWW;
 		}
 
 		static void finish(Coroutine co)
@@ -235,13 +230,7 @@ namespace UnityEngine
 
 		static bool ready(Coroutine co)
 		{
-			if (co.frame >= Time.frameCount) return false;
-			switch (co.waitFor) {
-				case Coroutine c: return c.done;
-				case AsyncOperation a: return a.isDone;
-				case WWW w: return w.isDone;
-				default: return true;
-			}
+			return co.frame < Time.frameCount && (co.waitFor == null || co.waitFor.isDone);
 		}
 
 		internal static void routinePass(bool endOfFrame)

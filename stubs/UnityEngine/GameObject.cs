@@ -129,21 +129,18 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !mb.destroyed) Engine.send(mb, method, args);
 		}
 
-		// By name among active objects; a name with "/" is a path of names down the hierarchy
-		// (a leading "/" makes the first one a root).
+		// By name among active objects; a name with "/" is a path of names down the hierarchy.
 		public static GameObject Find(string name)
 		{
-			if (name == null) return null;
 			if (!name.Contains('/')) {
 				foreach (GameObject g in Engine.objects)
 					if (g.ownName == name && g.live) return g;
 				return null;
 			}
-			bool rooted = name.StartsWith("/");
-			string[] parts = name.Trim('/').Split('/');
+			string[] parts = name.Split('/');
 			string rest = string.Join("/", parts, 1, parts.Length - 1);
 			foreach (GameObject g in Engine.objects) {
-				if (g.ownName != parts[0] || !g.live || (rooted && g.tr.parentField is not null)) continue;
+				if (g.ownName != parts[0] || !g.live) continue;
 				Transform t = rest.Length == 0 ? g.tr : g.tr.Find(rest);
 				if (t is not null && t.gameObject.live) return t.gameObject;
 			}

@@ -51,13 +51,9 @@ namespace UnityEngine
 			Input.endFrame();
 		}
 
-		// Resources.Load(path) returns the prefab (null hands the path back).
+		// Resources.Load(path) returns the prefab.
 		public static void setPrefab(string path, GameObject prefab)
 		{
-			if (prefab is null) {
-				Engine.prefabs.Remove(path);
-				return;
-			}
 			bool wasLive = prefab.live;
 			prefab.asset = true;
 			if (wasLive) Engine.deactivate(prefab);

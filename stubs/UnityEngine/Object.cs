@@ -56,17 +56,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (gone(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			var cloner = new Cloner();
-			if (original is GameObject go) return cloner.cloneTree(go);
-			if (original is Component c) {
-				cloner.cloneTree(c.gameObject);
-				return (Object)cloner.map[c];
-			}
-			Object copy = (Object)Cloner.create(original.GetType());
-			cloner.map[original] = copy;
-			cloner.copyFields(original, copy);
-			copy.ownName = original.ownName + "(Clone)";
-			return copy;
+			return new Cloner().cloneTree((GameObject)original);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
@@ -78,7 +68,7 @@ namespace UnityEngine
 	// are copied, and delegates and other system objects keep the clone's own freshly made value.
 	sealed class Cloner
 	{
-		internal readonly Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+		readonly Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 		readonly List<Component> sources = new List<Component>();
 		readonly List<GameObject> made = new List<GameObject>();
 		static readonly object keep = new object();
@@ -138,7 +128,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static object create(Type t)
+		static object create(Type t)
 		{
 			try {
 				return Activator.CreateInstance(t, true);
@@ -160,7 +150,7 @@ namespace UnityEngine
 			return fieldsOf[type] = list.ToArray();
 		}
 
-		internal void copyFields(object src, object dst)
+		void copyFields(object src, object dst)
 		{
 			foreach (FieldInfo f in fields(src.GetType())) {
 				object v = value(f.GetValue(src));

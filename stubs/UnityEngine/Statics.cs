@@ -170,23 +170,11 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(true);
 
-		// Matches each name regardless of case, as Unity does, preferring an exact match.
 		static string locate(string path)
 		{
-			string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-			string[] parts = path.Split('/');
-			for (int i = 0; i < parts.Length; i++) {
-				if (!Directory.Exists(dir)) return null;
-				bool last = i == parts.Length - 1;
-				IEnumerable<string> found = last
-					? Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f).Equals(parts[i], StringComparison.OrdinalIgnoreCase))
-					: Directory.GetDirectories(dir).Where(d => Path.GetFileName(d).Equals(parts[i], StringComparison.OrdinalIgnoreCase));
-				string hit = found.OrderBy(f => Path.GetFileNameWithoutExtension(f) == parts[i] ? 0 : 1).ThenBy(f => f, StringComparer.Ordinal).FirstOrDefault();
-				if (hit == null) return null;
-				if (last) return hit;
-				dir = hit;
-			}
-			return null;
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+			if (!Directory.Exists(dir)) return null;
+			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path));
 		}
 	}
 

@@ -15,7 +15,7 @@ public class StartTests : SceneTest
 		Assert.True(GlobalSettings.data.musicLoops);
 		Assert.False(BundleSettings.unlocked);
 		Assert.Equal("Restore purchase", UI.instance.bundlePreviewPanel.restorePurchaseButton.label.text);
-		Assert.Equal("FULL VERSION", UI.instance.openIPAButton.titleLabel.text);
+		Assert.Equal("ALL PIECES AND CARS", UI.instance.openIPAButton.label.text);
 		string[] levels = { "0000001", "0000002" };
 		Assert.Equal(levels, Main.levelManager.levelList.OrderBy(n => n));
 		for (int i = 0; i < 2; i++) {

@@ -28,8 +28,8 @@ namespace UnityEngine
 		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
 		public static implicit operator Color32(Color c) =>
-			new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+			new Color32(toByte(c.r), toByte(c.g), toByte(c.b), toByte(c.a));
 
-		static byte ToByte(float f) => (byte)Mathf.Round(Mathf.Clamp01(f) * 255f);
+		static byte toByte(float f) => (byte)Mathf.Round(Mathf.Clamp01(f) * 255f);
 	}
 }

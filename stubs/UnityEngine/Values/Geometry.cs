@@ -20,23 +20,23 @@ namespace UnityEngine
 	// other corner and recomputes center and extents.
 	public struct Bounds
 	{
-		Vector3 m_Center;
-		Vector3 m_Extents;
+		Vector3 center;
+		Vector3 extents;
 
 		public Bounds(Vector3 center, Vector3 size)
 		{
-			m_Center = center;
-			m_Extents = size * 0.5f;
+			this.center = center;
+			extents = size * 0.5f;
 		}
 
-		public Vector3 size => m_Extents * 2f;
-		public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
-		public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
+		public Vector3 size => extents * 2f;
+		public Vector3 min { get => center - extents; set => setMinMax(value, max); }
+		public Vector3 max { get => center + extents; set => setMinMax(min, value); }
 
-		void SetMinMax(Vector3 min, Vector3 max)
+		void setMinMax(Vector3 min, Vector3 max)
 		{
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
+			extents = (max - min) * 0.5f;
+			center = min + extents;
 		}
 
 		// The world box around a flat local rectangle (center and half size in the transform's
@@ -76,16 +76,14 @@ namespace UnityEngine
 
 	public struct Ray2D
 	{
-		Vector2 m_Direction;
-
 		// The direction is stored normalized.
 		public Ray2D(Vector2 origin, Vector2 direction)
 		{
 			this.origin = origin;
-			m_Direction = direction.normalized;
+			this.direction = direction.normalized;
 		}
 
 		public Vector2 origin { get; }
-		public Vector2 direction => m_Direction;
+		public Vector2 direction { get; }
 	}
 }

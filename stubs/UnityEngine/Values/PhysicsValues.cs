@@ -45,7 +45,7 @@ namespace UnityEngine
 	// so its layers get the first user numbers from 8 on).
 	public struct LayerMask
 	{
-		int m_Mask;
+		int mask;
 
 		static readonly string[] layerNames = {
 			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
@@ -56,7 +56,7 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) =>
 			layerName == null ? -1 : System.Array.IndexOf(layerNames, layerName);
 
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
+		public static implicit operator int(LayerMask layerMask) => layerMask.mask;
 	}
 
 	public enum ForceMode2D

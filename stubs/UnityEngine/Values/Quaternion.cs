@@ -53,11 +53,11 @@ namespace UnityEngine
 					ay = MathF.Atan2(MathF.Sign(sx) * r01, r00);
 					az = 0f;
 				}
-				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
+				return new Vector3(wrap(ax * Mathf.Rad2Deg), wrap(ay * Mathf.Rad2Deg), wrap(az * Mathf.Rad2Deg));
 			}
 		}
 
-		static float Wrap(float degrees)
+		static float wrap(float degrees)
 		{
 			float a = degrees % 360f;
 			if (a < 0f) a += 360f;
