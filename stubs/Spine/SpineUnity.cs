@@ -1,7 +1,7 @@
 // Stand-in for the Spine Unity components (spine-unity 3.4, namespace Spine.Unity); not the real library.
 // Each component has its own Skeleton and AnimationState, made on first use (a copy made by
-// Instantiate gets fresh ones, as in Unity, where they are not serialized). timeScale is kept; no
-// time is stepped on the state (see Spine.AnimationState).
+// Instantiate gets fresh ones, as in Unity, where they are not serialized). timeScale is kept; the
+// state keeps nothing (see Spine.AnimationState).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -26,7 +26,7 @@ namespace Spine.Unity
 
 		public Spine.AnimationState state
 		{
-			get { return states.GetValue(this, a => new Spine.AnimationState(a.skeleton.data)); }
+			get { return states.GetValue(this, a => new Spine.AnimationState()); }
 		}
 	}
 }

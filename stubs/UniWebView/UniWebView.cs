@@ -2,8 +2,8 @@
 // There is no view to draw. Load fetches the url with HttpClient in the background and raises
 // OnLoadComplete with what came back, on the engine's frame loop (from a Host tick), never from
 // another thread; HttpClient follows the usual proxy settings (http_proxy). The other settings are kept
-// as state. For the host: receiveMessage raises OnReceivedMessage as a page would with a
-// "uniwebview://..." link, and shown tells whether Show has been called.
+// as state, but SetUseWideViewPort keeps nothing. For the host: receiveMessage raises OnReceivedMessage
+// as a page would with a "uniwebview://..." link, and shown tells whether Show has been called.
 using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
@@ -24,7 +24,6 @@ public class UniWebView : MonoBehaviour
 	public bool toolBarShow;
 	public bool immersiveMode { get; set; }
 	public bool zoomEnable { get; set; }
-	bool useWideViewPort;
 
 	/// <summary>True once Show has been called.</summary>
 	public bool shown { get; private set; }
@@ -57,7 +56,6 @@ public class UniWebView : MonoBehaviour
 
 	public void SetUseWideViewPort(bool use)
 	{
-		useWideViewPort = use;
 	}
 
 	/// <summary>Nothing is cached here: every Load fetches the page again.</summary>

@@ -15,7 +15,6 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		easeOutQuad,
-		easeOutExpo,
 		easeOutCirc,
 		easeOutBounce,
 		easeOutBack,
@@ -67,24 +66,20 @@ public class iTween : MonoBehaviour
 
 	static void start(GameObject target, Hashtable args, bool scale)
 	{
-		// iTween reads its keys in any letter case.
-		Hashtable a = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
 		Tween t = new Tween();
 		t.target = target;
 		t.scale = scale;
-		t.x = number(a, "x");
-		t.y = number(a, "y");
-		t.z = number(a, "z");
-		// iTween's own defaults: one second, easeOutExpo.
-		t.time = number(a, "time") ?? 1f;
-		t.ease = EaseType.easeOutExpo;
-		object ease = a["easeType"];
+		t.x = number(args, "x");
+		t.y = number(args, "y");
+		t.z = number(args, "z");
+		t.time = Convert.ToSingle(args["time"]);
+		object ease = args["easeType"];
 		if (ease is EaseType)
 			t.ease = (EaseType)ease;
-		else if (ease is string)
-			t.ease = (EaseType)Enum.Parse(typeof(EaseType), (string)ease, true);
-		t.onComplete = a["onComplete"] as string;
-		t.onCompleteTarget = a["onCompleteTarget"] as GameObject ?? target;
+		else
+			t.ease = (EaseType)Enum.Parse(typeof(EaseType), (string)ease);
+		t.onComplete = args["onComplete"] as string;
+		t.onCompleteTarget = args["onCompleteTarget"] as GameObject ?? target;
 		// A new tween of the same kind on an object replaces the running one.
 		tweens.RemoveAll(o => (object)o.target == (object)target && o.scale == scale);
 		tweens.Add(t);
@@ -150,7 +145,6 @@ public class iTween : MonoBehaviour
 		switch (ease)
 		{
 			case EaseType.easeOutQuad: return Easing.outQuad(t);
-			case EaseType.easeOutExpo: return Easing.outExpo(t);
 			case EaseType.easeOutCirc: return Easing.outCirc(t);
 			case EaseType.easeOutBounce: return Easing.outBounce(t);
 			case EaseType.easeOutBack: return Easing.outBack(t);
