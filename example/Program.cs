@@ -125,7 +125,8 @@ public static partial class Example {
 		run(1f);
 	}
 
-	// The script's public onDown, onExit or onUp, as an event trigger calls it; null if it has none.
+	// The script's public onDown or onUp (the method named, taking nothing), as an event trigger calls it;
+	// null if it has none.
 	static Action trigger(MonoBehaviour b, string method) {
 		MethodInfo m = b?.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
 		return m == null ? null : m.CreateDelegate<Action>(b);

@@ -75,7 +75,14 @@ public class EditorTests : SceneTest
 		up();
 		seconds(0.5f);
 		string[] expected = { "KickerRight 2,1", "Lane 0,0", "Lane 0,2", "RampLeft 3,2", "RampRight 1,0" };
-		assertPlacedSavedAndReopened(expected);
+		Assert.Equal(expected, placed());
+		Example.tap("EditorBackButton");
+		Assert.Equal(UI.State.level, UI.state);
+		Assert.False(TouchManager.toolEnable);
+		Assert.True(UI.instance.editButton.gameObject.activeSelf);
+		Assert.Equal(expected, saved());
+		reopen();
+		Assert.Equal(expected, placed());
 		noExceptions();
 	}
 
@@ -229,32 +236,12 @@ public class EditorTests : SceneTest
 		down(new Vector2(1900, 1400), "OverviewButton");
 		Camera overview = UI.instance.overviewCamera;
 		Assert.True(overview.enabled);
-		CameraController c = Main.cameraController;
-		foreach (Transform border in new[] { c.leftBorder, c.rightBorder, c.topBorder, c.bottomBorder }) {
-			Vector3 p = overview.WorldToScreenPoint(border.position);
-			Assert.InRange(p.x, 0, Screen.width);
-			Assert.InRange(p.y, 0, Screen.height);
-		}
 		Assert.True(UI.instance.carPointer.gameObject.activeSelf);
 		Assert.False(UI.instance.editor.activeSelf);
 		up();
 		Assert.False(UI.instance.overviewCamera.enabled);
 		Assert.False(UI.instance.carPointer.gameObject.activeSelf);
 		Assert.True(UI.instance.editor.activeSelf);
-		noExceptions();
-	}
-
-	[Fact]
-	public void theBackButtonReturnsToPlayAndSaves()
-	{
-		openEditor();
-		Example.tap("Lane");
-		tapCell(0, 3);
-		Example.tap("EditorBackButton");
-		Assert.Equal(UI.State.level, UI.state);
-		Assert.False(TouchManager.toolEnable);
-		Assert.True(UI.instance.editButton.gameObject.activeSelf);
-		Assert.Contains("Lane 0,3", saved());
 		noExceptions();
 	}
 

@@ -22,7 +22,6 @@ public class StartTests : SceneTest
 			Assert.Equal("Level0" + (i + 1), XDocument.Load(savePath(levels[i] + ".xml")).Root.Attribute("originLevel").Value);
 			Assert.True(File.Exists(savePath(levels[i] + "_Texture.jpg")));
 			Assert.Equal(16, tile(levels[i]).image.sprite.texture.width);		// the shipped 16x16 image, not the 4x4 placeholder
-			Assert.NotNull(tile(levels[i]));
 		}
 		noExceptions();
 
