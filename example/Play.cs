@@ -17,7 +17,7 @@ public static partial class Example {
 	public static MissionMarker missionMarker;
 
 	static void buildPlay() {
-		// TouchManager slides the level's drive buttons (their hints) out on the first drive.
+		// TouchManager slides the level's drive buttons (their hints) out on the first press in play (see the README).
 		touchManager.leftDriveButton = leftDriveButton;
 		touchManager.rightDriveButton = rightDriveButton;
 

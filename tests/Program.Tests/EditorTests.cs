@@ -58,6 +58,9 @@ public class EditorTests : SceneTest
 	{
 		Assert.Equal(expected, placed());
 		Example.tap("EditorBackButton");
+		Assert.Equal(UI.State.level, UI.state);
+		Assert.False(TouchManager.toolEnable);
+		Assert.True(UI.instance.editButton.gameObject.activeSelf);
 		Assert.Equal(expected, saved());
 		reopen();
 		Assert.Equal(expected, placed());
@@ -75,14 +78,7 @@ public class EditorTests : SceneTest
 		up();
 		seconds(0.5f);
 		string[] expected = { "KickerRight 2,1", "Lane 0,0", "Lane 0,2", "RampLeft 3,2", "RampRight 1,0" };
-		Assert.Equal(expected, placed());
-		Example.tap("EditorBackButton");
-		Assert.Equal(UI.State.level, UI.state);
-		Assert.False(TouchManager.toolEnable);
-		Assert.True(UI.instance.editButton.gameObject.activeSelf);
-		Assert.Equal(expected, saved());
-		reopen();
-		Assert.Equal(expected, placed());
+		assertPlacedSavedAndReopened(expected);
 		noExceptions();
 	}
 
