@@ -161,7 +161,6 @@ public static partial class Example {
 		startButton.iconHolder = icons("Icons", startButtonObject.transform, true).transform;
 		add<BoxCollider2D>(startButtonObject).size = new Vector2(3, 3);
 		missionBase.startButton = startButton;
-		basePiece.GetComponent<ColliderItem>().missionBase = missionBase;
 		GameObject garbagePiece = piece("Garbage");
 		ColliderItem garbageItem = garbagePiece.GetComponent<ColliderItem>();
 		garbageItem.missionItem = add<MissionItem>(garbagePiece);

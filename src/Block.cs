@@ -241,7 +241,7 @@ public class Block : MonoBehaviour {
         else
         {
             // Unbreakable: the block above is deleted only when nothing is stacked on top of it.
-            if (topNeighbor)
+            if (topNeighbor && topNeighbor.block)
             {
                 ColliderItem headTopNeighbor = topNeighbor.block.getTopNeighbor();
                 if (!headTopNeighbor)

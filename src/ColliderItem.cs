@@ -341,6 +341,7 @@ public class ColliderItem : GridItemUtils {
 		foreach(Transform gameObjectTransform in transform) {
 			MissionBase missionBase = gameObjectTransform.GetComponent<MissionBase>();
 			if(missionBase) {
+				this.missionBase = missionBase;
 				Main.missionManager.addMissionBase(missionBase);
 			}
 		}

@@ -46,7 +46,7 @@ public class ColliderSwitch : MonoBehaviour {
 		}
 
 		foreach(Transform myTransform in parentTransform) {
-			MissionItem missionItem = parentTransform.GetComponent<MissionItem>();
+			MissionItem missionItem = myTransform.GetComponent<MissionItem>();
 			if(!missionItem) {
 				Collider2D collider = myTransform.GetComponent<Collider2D>();
 				if(collider && !protectedCollider.Contains(collider)) {
@@ -68,7 +68,7 @@ public class ColliderSwitch : MonoBehaviour {
 		}
 
 		foreach(Transform myTransform in parentTransform) {
-			MissionItem missionItem = parentTransform.GetComponent<MissionItem>();
+			MissionItem missionItem = myTransform.GetComponent<MissionItem>();
 			if(!missionItem) {
 				Collider2D collider = myTransform.GetComponent<Collider2D>();
 				if(collider && !protectedCollider.Contains(collider)) {

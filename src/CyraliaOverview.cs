@@ -29,7 +29,7 @@ public class CyraliaOverview : MonoBehaviour
 	public void onTouch() 
 	{
 		skeletonAnimation.state.SetAnimation (0, "look_right", false);	//Load spine model
-		float duration = skeletonAnimation.skeleton.data.FindAnimation ("look_right_idle").duration;
+		float duration = skeletonAnimation.skeleton.data.FindAnimation ("look_right").duration;
 		skeletonAnimation.state.AddAnimation (0, "look_right_idle", true, duration);
 	}
 

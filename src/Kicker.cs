@@ -15,6 +15,10 @@ public class Kicker : MonoBehaviour
     /// Starts false, so the kicker does nothing until KickerEntry calls setEnable.
     /// </summary>
     bool enable;
+    /// <summary>
+    /// Set when an entry fires; the exit that follows starts the loop salto and clears it.
+    /// </summary>
+    bool fired;
 
     private void setTriggerEvent(WheelVehicle vehicle)
     {
@@ -60,6 +64,7 @@ public class Kicker : MonoBehaviour
             {
                 setTriggerEvent(vehicleTrigger.wheelVehicle);
                 enable = false;
+                fired = true;
             }
         }
     }
@@ -69,12 +74,13 @@ public class Kicker : MonoBehaviour
         {
 
             VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
-            // Exit acts only while disarmed, i.e. after an entry has fired. The kicker stays
-            // disarmed until KickerEntry arms it again.
-            if (!enable && vehicleTrigger && vehicleTrigger.wheelVehicle.active)
+            // Exit acts only after an entry has fired. The kicker stays disarmed until KickerEntry
+            // arms it again.
+            if (fired && vehicleTrigger && vehicleTrigger.wheelVehicle.active)
             {
                 setTriggerExitEvent(vehicleTrigger.wheelVehicle);
                 enable = false;
+                fired = false;
             }
         }
     }

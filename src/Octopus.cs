@@ -52,6 +52,7 @@ public class Octopus : MonoBehaviour
 	void setTriggerEvent(VehicleBase veh)
 	{
 		vehicle = veh;
+		CancelInvoke("reset");	//A reset pending from a cancelled sequence must not end this one
 		// vehicle is stored here because throwCar reads it later.
 		InvokeRepeating("startAnim", 0.35f, 0f);	//Call this method after a short delay of 0.35 seconds
 	}
@@ -96,7 +97,7 @@ public class Octopus : MonoBehaviour
 		vehicle.rearWheelSprite.playWatersplashAnim ();
 
 		// Turns the trigger back on at once, so a vehicle still inside can start a new sequence
-		// before reset sets idle.
+		// before reset sets idle; that sequence cancels the pending reset.
 		enable = true;	//Events occur only once
 	}
 

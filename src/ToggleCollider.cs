@@ -48,7 +48,7 @@ public class ToggleCollider : UnityEngine.MonoBehaviour {
     }
 
     /// <summary>
-    /// This path turns no switch collider off. Nothing in this class switches back.
+    /// The same swap as on entry. Nothing in this class switches back.
     /// </summary>
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (triggerExit) {
@@ -56,6 +56,9 @@ public class ToggleCollider : UnityEngine.MonoBehaviour {
             if ((UnityEngine.Object)component) {
                 activeCollider.enabled = true;
                 inactiveCollider.enabled = false;
+                if ((UnityEngine.Object)inactiveColliderSwitch) {
+                    inactiveColliderSwitch.enabled = false;
+                }
                 if ((UnityEngine.Object)activeColliderSwitch) {
                     activeColliderSwitch.enabled = true;
                 }

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -37,11 +39,20 @@ public class PlayTests : SceneTest
 		Example.touch("up");
 	}
 
-	// The contact message the engine sends the trigger's scripts when the other collider enters it.
-	static void contact(Component trigger, Collider2D other)
+	// The contact message the engine sends the trigger's scripts when the other collider enters it
+	// (or stays in it, or leaves it).
+	static void contact(Component trigger, Collider2D other, string message = "OnTriggerEnter2D")
 	{
 		foreach (MonoBehaviour b in trigger.GetComponents<MonoBehaviour>())
-			b.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new object[] { other });
+			b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new object[] { other });
+	}
+
+	// A new object under the parent, with the component.
+	static T child<T>(string name, Component parent) where T : Component
+	{
+		GameObject g = new GameObject(name);
+		g.transform.SetParent(parent.transform);
+		return g.AddComponent<T>();
 	}
 
 	[Fact]
@@ -180,6 +191,81 @@ public class PlayTests : SceneTest
 		Example.touch("down", 1800, 1000);
 		Assert.Equal(VehicleBase.State.drive, car().state);
 		Example.touch("up");
+		noExceptions();
+	}
+
+	[Fact]
+	public void aDeletedMissionBaseLeavesTheMissionManager()
+	{
+		openLevel(carAt("Pickup", 3, true), item("MissionBase", 0, 1));
+		var bases = (List<MissionBase>)typeof(MissionManager).GetField("missionBases", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main.missionManager);
+		Assert.Single(bases);
+		Main.grid.items.Single().deleteItem();		// what a double tap in the editor calls
+		Assert.Empty(bases);
+		noExceptions();
+	}
+
+	[Fact]
+	public void anUnbreakableBlockUnderAPieceThatIsNoBlockBreaksAndCountsAStar()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Bricks", 0, 0) + item("Lane", 0, 1));
+		ColliderItem bricks = Main.grid.items.Single(i => i.name == "Bricks"), lane = Main.grid.items.Single(i => i.name == "Lane");
+		bricks.gameObject.SetActive(false);
+		Block block = bricks.gameObject.AddComponent<Block>();
+		block.colliderItem = bricks;
+		block.unbreakable = true;
+		block.wall = block.lane = new GameObject("Wall");
+		block.bottomRayHolder = bricks.rayHolder;
+		bricks.gameObject.SetActive(true);
+		// A ray of the block reaches into the cell above, where the lane's collider is.
+		bricks.rayList[0].position = lane.transform.position;
+		lane.dragCollider.enabled = true;
+		block.destroyBlock();
+		Assert.Equal(1, ScoreData.data.score.totalScore);
+		noExceptions();
+	}
+
+	[Fact]
+	public void aSwitchTheActiveCarPassesLeavesAMissionItemOnItsPieceAlone()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0));
+		ColliderItem lane = Main.grid.items.Single();
+		Collider2D target = child<BoxCollider2D>("Fire", lane);
+		target.gameObject.AddComponent<MissionItem>();
+		GameObject switches = new GameObject("Switches");
+		switches.transform.SetParent(lane.transform);
+		ColliderSwitch onOff = child<ColliderSwitch>("Switch", switches.transform);
+		onOff.colliderItem = lane;
+		onOff.on = onOff.off = true;
+		frames(1);
+		// Off on entry, on on exit: the mission item's collider keeps what it had.
+		contact(onOff, car().bodyCollider);
+		Assert.True(target.enabled);
+		target.enabled = false;
+		contact(onOff, car().bodyCollider, "OnTriggerExit2D");
+		Assert.False(target.enabled);
+		noExceptions();
+	}
+
+	[Fact]
+	public void anOctopusThrowsACarThatLeftAndCameBackInOnce()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0));
+		GameObject o = new GameObject("Octopus");
+		o.AddComponent<SkeletonAnimation>();
+		o.AddComponent<MeshRenderer>();
+		Octopus octopus = o.AddComponent<Octopus>();
+		Example.instances.itemList = Example.instances.itemList.Append(new GameObject("WaterSplash")).ToArray();
+		// The car leaves mid-sequence and comes back at once; the engine sends stay while it is in.
+		Collider2D body = car().bodyCollider;
+		contact(octopus, body);
+		contact(octopus, body, "OnTriggerExit2D");
+		contact(octopus, body);
+		for (int i = 0; i < 60 * 4; i++) {
+			contact(octopus, body, "OnTriggerStay2D");
+			frames(1);
+		}
+		Assert.Equal(40, car().body.velocity.x);
 		noExceptions();
 	}
 }
