@@ -119,7 +119,7 @@ public class SoundClip : MonoBehaviour
 						// Below 30 units/s horizontal speed, volume drops faster and idle is
 						// restarted.
 						if (Mathf.Abs (soundEngine.wheelVehicle.body.velocity.x) < 30) {
-								if (sound.pitch - 0.02f> 0) {
+								if (sound.volume - 0.02f > 0) {
 										sound.volume -= 0.02f;
 								} else {
 										stop ();

@@ -2748,7 +2748,7 @@ public class VehicleBase : MonoBehaviour
             {
                 if (fxState != FXState.salto)
                 {
-                    if (body.angularDrag != defaultAngularDrag)
+                    if (body.angularDrag != maxAngularDrag)
                     {
                         setAngularDrag(maxAngularDrag);
                     }
@@ -2822,7 +2822,7 @@ public class VehicleBase : MonoBehaviour
                 Rigidbody2D[] rigidBodies = t.GetComponents<Rigidbody2D>();
                 foreach (Rigidbody2D rb in rigidBodies)
                 {
-                    body.bodyType = RigidbodyType2D.Dynamic;
+                    rb.bodyType = RigidbodyType2D.Dynamic;
                 }
 
                 Joint2D[] joints = t.GetComponents<Joint2D>();
@@ -2870,7 +2870,7 @@ public class VehicleBase : MonoBehaviour
                 Rigidbody2D[] rigidBodies = t.GetComponents<Rigidbody2D>();
                 foreach (Rigidbody2D rb in rigidBodies)
                 {
-                    body.bodyType = RigidbodyType2D.Static;
+                    rb.bodyType = RigidbodyType2D.Static;
                 }
 
                 Joint2D[] joints = t.GetComponents<Joint2D>();
@@ -3056,7 +3056,7 @@ public class VehicleBase : MonoBehaviour
 					{
 						if (Mathf.Abs(coll.relativeVelocity.y) >= 50 && verticalDirection == VerticalDirection.down)
 						{
-							driver.shakeOnhit = false;
+							driver.shakeOnhit = true;
 						}
                         
                         if (coll.transform.tag == "Wall")

@@ -362,6 +362,7 @@ public class VehicleSoundEngine : MonoBehaviour {
 	/// </summary>
 	void setSilenceState(){
 		stopAllSounds ();
+		CancelInvoke ("startIdle");
 		accelerateClip.stopTween ();
 		driveClip.stopTween ();
 		idleClip.stopTween ();
@@ -386,7 +387,7 @@ public class VehicleSoundEngine : MonoBehaviour {
 		driveClip.stop();
 		jumpUpClip.stop();
 		jumpDownClip.stop();
-		idleClip.stop();
+		startClip.stop();
 		SoundFX.stopSound ("dive");
 	}
 

@@ -167,6 +167,13 @@ public class VehicleWheel : MonoBehaviour {
 
 				}
 			}
+			// No ground, path or box below at all: the wheel is off the ground as well.
+			if (!isOnGround && scope.fxState != VehicleBase.FXState.grabber) {
+				scope.setWheelsOnGround (this, false);
+				if (!TouchManager.toolEnable) {
+					toggleFlyingTrail (true);
+				}
+			}
 		}
 		
 	}

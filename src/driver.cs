@@ -244,6 +244,9 @@ public class Driver : MonoBehaviour
 		if(!inList){
 			skeletonAnimation = animations[0];
 			skeletonAnimation.gameObject.SetActive(true);
+			currentAnimObject = skeletonAnimation.gameObject;
+			defaultPosition = currentAnimObject.transform.localPosition;
+			defaultRotation = currentAnimObject.transform.localEulerAngles;
 			Main.grid.gridData.driver = skeletonAnimation.transform.name;
 		}
 	}

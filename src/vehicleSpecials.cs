@@ -187,10 +187,10 @@ public class BuildertruckAnimation : MonoBehaviour
 			// Follows the active vehicle's direction, not necessarily this truck's. The fire truck
 			// uses opposite yaw values.
 			if(Main.touchManager.activeVehicle.direction == "right"){
-				Quaternion euler = Quaternion.Euler(0, 180f, particle.transform.rotation.z);
+				Quaternion euler = Quaternion.Euler(0, 180f, particle.transform.eulerAngles.z);
 				particle.transform.rotation = euler;
 			}else{
-				Quaternion euler = Quaternion.Euler(0, 0f, particle.transform.rotation.z);
+				Quaternion euler = Quaternion.Euler(0, 0f, particle.transform.eulerAngles.z);
 				particle.transform.rotation = euler;
 			}
 			
@@ -245,10 +245,10 @@ public class FireTruckAnimation : MonoBehaviour
 	private void Update () {
 		if(Main.touchManager && Main.touchManager.activeVehicle){
 			if(Main.touchManager.activeVehicle.direction == "right"){
-				Quaternion euler = Quaternion.Euler(0, 0f, particle.transform.rotation.z);
+				Quaternion euler = Quaternion.Euler(0, 0f, particle.transform.eulerAngles.z);
 				particle.transform.rotation = euler;
 			}else{
-				Quaternion euler = Quaternion.Euler(0, -180f, particle.transform.rotation.z);
+				Quaternion euler = Quaternion.Euler(0, -180f, particle.transform.eulerAngles.z);
 				particle.transform.rotation = euler;
 			}
 			

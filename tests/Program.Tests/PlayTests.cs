@@ -72,6 +72,31 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
+	public void releasedAfterADriveTheEngineSoundHandsOverToIdle()
+	{
+		openLevel(carAt("Pickup", 3, true), item("Lane", 0, 0));
+		Example.touch("down", 1800, 1000);
+		frames(180);
+		Example.touch("up");
+		frames(120);
+		Assert.Equal(VehicleSoundEngine.State.idle, car().soundEngine.state);
+		Assert.False(car().soundEngine.driveClip.sound.isPlaying);
+		noExceptions();
+	}
+
+	[Fact]
+	public void theFireTrucksHoseAndTheBuildersSandKeepTheirTilt()
+	{
+		openLevel(carAt("Firetruck", 3, true) + carAt("TruckBuilder", 27, false), item("Lane", 0, 0));
+		Transform water = car().GetComponent<Firetruck>().animation.particle.transform;
+		Transform sand = Main.grid.vehicles.First(v => v.vehicleName == "TruckBuilder").GetComponent<Buildertruck>().animation.particle.transform;
+		water.localEulerAngles = sand.localEulerAngles = new Vector3(0, 0, 30);
+		frames(10);
+		Assert.Equal(30, water.eulerAngles.z, 2);
+		Assert.Equal(30, sand.eulerAngles.z, 2);
+	}
+
+	[Fact]
 	public void tappingAnotherCarMakesItTheActiveOneSavedInTheLevel()
 	{
 		openLevel(carAt("Pickup", 3, true) + carAt("Jeep", 27, false), item("Lane", 0, 0) + item("Lane", 4, 0));
