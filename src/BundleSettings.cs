@@ -56,7 +56,7 @@ public class BundleSettings : MonoBehaviour, IStoreListener
     static BundleSettingData loadData()
     {
         XmlSerializer serializer = new XmlSerializer(typeof(BundleSettingData));
-        FileStream stream = new FileStream(Path.Combine(Application.persistentDataPath, "bundleSettings.xml"), FileMode.Open);
+        using FileStream stream = new FileStream(Path.Combine(Application.persistentDataPath, "bundleSettings.xml"), FileMode.Open);
 
         data = serializer.Deserialize(stream) as BundleSettingData;
 

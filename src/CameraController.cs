@@ -166,7 +166,7 @@ public class CameraController : MonoBehaviour
 	
 	public void moveToZoom (float fov)
 	{
-		
+		Main.currentFieldOfView = fov;
 		camera.fieldOfView = Main.currentFieldOfView;
 		
 		setVerticalOffsetProps ();

@@ -49,8 +49,8 @@ public class EditorToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUp
     }
 
     /// <summary>
-    /// Leaving during a press cancels the visual feedback: an unselected button drops its
-    /// highlight, a selected one keeps it. exitButton turns the following release into a no-op.
+    /// Leaving during a press cancels it: an unselected button drops its highlight, a selected
+    /// one keeps it and stays active. exitButton makes the following release only give touch back.
     /// </summary>
     public void OnPointerExit(PointerEventData eventData) {
         if(mouseIsDown) {
@@ -59,6 +59,7 @@ public class EditorToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUp
                 LeanTween.scale(highlight.gameObject, new Vector3(0, 0, 0), 0.15f).setEase(LeanTweenType.easeInBack);
             }
             else {
+                active = true;
                 LeanTween.scale(highlight.gameObject, new Vector3(1, 1, 1), 0.2f).setEase(LeanTweenType.easeOutCirc);
             }
 
@@ -103,6 +104,10 @@ public class EditorToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUp
             }
 
             LeanTween.scale(icon, new Vector3(1, 1, 1), 0.2f).setEase(LeanTweenType.easeOutCirc);
+            mouseIsDown = false;
+            TouchManager.touchEnable = true;
+        }
+        else if(mouseIsDown && exitButton) {
             mouseIsDown = false;
             TouchManager.touchEnable = true;
         }

@@ -80,7 +80,6 @@ public class Eraser : MonoBehaviour {
 
     public void stopDrag() {
         isActive = false;
-        dragging = false;
         enable = true;
         gameObject.SetActive(false);
         eraser.SetActive(false);
@@ -89,5 +88,6 @@ public class Eraser : MonoBehaviour {
         if(!dragging) {
             eraseItem();
         }
+        dragging = false;
     }
 }

@@ -88,8 +88,8 @@ public class GridItemUtils : MonoBehaviour {
 		float gridX = touchX * multi.x;
 		float gridY = touchY * multi.y;
 		
-		// The int cast truncates toward zero, so -0.5 would become 0. Values from -1 to 0 are
-		// mapped to -1 below.
+		// The int cast truncates toward zero, so -0.5 would become 0. Y values from -1 to 0 are
+		// mapped to row -1 below.
 		this.gridID.x = (int)gridX;
 		this.gridID.y = (int)gridY;
 		

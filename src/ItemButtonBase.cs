@@ -64,7 +64,6 @@ public class ItemButtonBase : MonoBehaviour {
             }
             addLockIcon("LockIcon");
         }
-        available = true;
     }
 
     public void setUnavailable() {

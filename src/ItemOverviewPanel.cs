@@ -115,7 +115,6 @@ public class ItemOverviewPanel : MonoBehaviour
 				}
 			}
 		}
-		defaultYPos = holder.anchoredPosition.y;
 	}
 	private void stopMovePanel(){
 		killTweens();

@@ -298,7 +298,7 @@ public class LevelButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	/// The delay is in tenths of a second: 3 gives 0.3 s.
 	/// </summary>
 	public void setFadeInPosition(float delay){
-		transform.position = new Vector3(defaultPosition.x, Utils.getScreenSize().y, defaultPosition.z);
+		transform.localPosition = new Vector3(defaultPosition.x, Utils.getScreenSize().y, defaultPosition.z);
 		LeanTween.moveLocal(gameObject,defaultPosition,0.35f).setEase(LeanTweenType.easeOutExpo).setDelay(delay/10f);
 
 	}

@@ -216,7 +216,7 @@ public class LevelManager : MonoBehaviour{
 		// reused.
 		if(currentLevelName != lastLevelName || loadNewLevel){
 			XmlSerializer serializer = new XmlSerializer(typeof(GridData));
-			Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, levelName + ".xml"), FileMode.Open);
+			using Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, levelName + ".xml"), FileMode.Open);
 			gridData = serializer.Deserialize(stream) as GridData;
 			stream.Close();
 			

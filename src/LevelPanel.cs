@@ -269,7 +269,7 @@ public class LevelPanel : MonoBehaviour
         {
             naviDots.addDot();
         }
-        endPos = 0;
+        endPos = -(Utils.getScreenSize().x * currentActiveNavi);
 
         // Five levels plus the "newLevel" tile still fit on one page, so dots appear only from six
         // levels.

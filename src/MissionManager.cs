@@ -287,6 +287,7 @@ public class MissionManager : MonoBehaviour
     /// </summary>
     public void deleteMission()
     {
+        CancelInvoke("selectItem");
         missionCounter.deleteMission();
         missionMarker.deactivate();
         if (firetruck)

@@ -62,8 +62,8 @@ public class Pen : GridItemUtils
 		firstDrawingPos = new Vector2(-100, -100);
 		
 		GameObject newItem = Instances.getItem(currentItemName);
-		newItem.name = currentItemName;
 		if(newItem){
+			newItem.name = currentItemName;
 			colliderItem = newItem.GetComponent<ColliderItem>();
 			block = colliderItem.transform.GetComponent<Block>();
 		}

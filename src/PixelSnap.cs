@@ -80,7 +80,7 @@ public class PixelSnap : MonoBehaviour {
 			float tilemapUnitDiv = 1/assetToTilemapScale;
 
 			// tilemap aligned scale
-			float objectScaleDifference = pixelsPerView / sprite.pixelsPerUnit;
+			float objectScaleDifference = pixelsPerView / (sprite != null ? sprite.pixelsPerUnit : assetToTilemapScale);
 			camSnapOffset.x /= objectScaleDifference;
 			camSnapOffset.y /= objectScaleDifference;
 

@@ -48,15 +48,14 @@ class ScrollPanel : MonoBehaviour
 						rectComponent.horizontal = true;
 						Vector3 finalPos = new Vector3 (rectTrans.transform.position.x, rectTrans.transform.position.y, -Camera.main.transform.position.z);
 						Vector3 p = Camera.main.ScreenToWorldPoint (finalPos);
-						Vector3 newTarget = new Vector3 (p.x - offset, target.transform.position.y, target.transform.position.z);
-						target.transform.position = newTarget;
-
-						// The first scrolled frame records target's x as offset. Later frames
-						// subtract it from the scrolled position.
+						// The first scrolled frame records how far target's x lies from the scrolled
+						// position. Every frame subtracts that offset from the scrolled position.
 						if (!isInit) {
 								isInit = true;
-								offset = target.transform.position.x;
+								offset = p.x - target.transform.position.x;
 						}
+						Vector3 newTarget = new Vector3 (p.x - offset, target.transform.position.y, target.transform.position.z);
+						target.transform.position = newTarget;
 				} else {
 						// While scrollEnable is false, dragging is blocked and target is not
 						// moved.

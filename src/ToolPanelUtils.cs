@@ -296,8 +296,9 @@ public class ToolPanelUtils:MonoBehaviour
 					ColliderItem colliderItem = h.collider.transform.GetComponent<ColliderItem>();
 					if(colliderItem && colliderItem != targetItem)
 					{
-							// Only hits with a protected tag make this false.
-							noItem=  getDeletableItem(colliderItem.tag, targetItem);
+							// A hit with a protected tag makes this false; no later hit undoes it.
+							if(!getDeletableItem(colliderItem.tag, targetItem))
+								noItem = false;
 					}
 				}
 			}

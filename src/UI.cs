@@ -433,8 +433,8 @@ public class UI : MonoBehaviour {
         }
         if (state == UI.State.editor) {
             // An open purchase teaser takes priority: back closes it before any editor panel
-            // handling.
-            if (!instance.iapTeaser.gameObject.activeSelf) {
+            // handling. Once the full version is unlocked, initIAP has destroyed it.
+            if (!instance.iapTeaser || !instance.iapTeaser.gameObject.activeSelf) {
                 if (EditorPanelManager.state == EditorPanelManager.State.bottomTray) {
                     instance.editorBackButton.onCLick();
                 }

@@ -9,6 +9,7 @@ public class ZoomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 	public GameObject icon;
 
 	public bool zoomOut;
+	bool pressed;
 
 	void Start () {
 		
@@ -29,16 +30,17 @@ public class ZoomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 		// held. The cancel on gameObject in onEnd ends the loop.
 		LeanTween.delayedCall ( gameObject, 0f, setZoom );
 		SoundFX.playSound ("gui _buttoDown");
+		pressed = true;
 
 		TouchManager.touchUIElement = true;
 		
 	}
 	
 	/// <summary>
-	/// Sliding off the button ends the hold the same way lifting does.
+	/// Sliding off the button ends the hold the same way lifting does; with no hold it does nothing.
 	/// </summary>
 	public void OnPointerExit (PointerEventData eventData) {
-		
+		if (!pressed) return;
 		onEnd ();
 		Main.cameraController.stopZoom ();
 	}
@@ -56,7 +58,7 @@ public class ZoomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 	}
 
 	void onEnd () {
-
+		pressed = false;
 		LeanTween.cancel (gameObject);
 		
 		cancelTweens ();

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 // Editing a level through the start's scene, its taps and touches. Level 0000001 holds a Lane in
@@ -268,5 +270,56 @@ public class EditorTests : SceneTest
 		reopen();
 		Assert.Contains("Dirt " + shown.x + "," + shown.y, placed());
 		noExceptions();
+	}
+
+	[Fact]
+	public void aToggleTheFingerSlidesOffBeforeItsReleaseGivesTheGridItsTouchesBack()
+	{
+		openEditor();
+		Example.tap("Lane");
+		down(new Vector2(100, 900), "EraserButton");
+		move(new Vector2(300, 900));
+		// The engine tells the button the finger has left it; the start's touches send no exit.
+		GameObject.Find("EraserButton").GetComponent<EditorToggleButton>().OnPointerExit(new PointerEventData(EventSystem.current));
+		up();
+		tapCell(0, 2);
+		Assert.Contains("Lane 0,2", placed());
+		noExceptions();
+	}
+
+	[Fact]
+	public void theItemOverviewDraggedPastItsTopComesBackToItsTop()
+	{
+		openEditor();
+		Example.tap("ItemOverviewButton");
+		RectTransform holder = Example.itemOverviewPanel.holder;
+		float top = holder.anchoredPosition.y;
+		down(new Vector2(1024, 600));
+		move(new Vector2(1024, 1100));
+		up();
+		seconds(0.5f);
+		Assert.Equal(top, holder.anchoredPosition.y);
+		noExceptions();
+	}
+
+	// A piece whose collider holds the origin, tagged with its name.
+	static ColliderItem pieceAtOrigin(string tag)
+	{
+		GameObject g = new GameObject(tag) { tag = tag };
+		g.SetActive(false);
+		ColliderItem item = g.AddComponent<ColliderItem>();
+		item.imageHolder = item.rayHolder = new GameObject("Holder").transform;
+		g.AddComponent<BoxCollider2D>();
+		g.SetActive(true);
+		return item;
+	}
+
+	[Fact]
+	public void aPlaceWithAProtectedPieceIsNotFreeWhateverElseLiesThere()
+	{
+		ColliderItem target = pieceAtOrigin("Target"), kept = pieceAtOrigin("Kept");
+		pieceAtOrigin("Other");
+		target.protectedItems.Add(kept);
+		Assert.False(ToolPanelUtils.checkPosition(target, new List<Transform> { target.transform }));
 	}
 }

@@ -200,4 +200,14 @@ public class LevelTests : SceneTest
 		Assert.Equal(new[] { "Pickup 3 -2 350 left False", "Jeep 1 1 0 right True" }, cars(levels.gridData));
 		noExceptions();
 	}
+
+	[Fact]
+	public void moveToZoomShowsTheZoomItIsGiven()
+	{
+		openLevel("0000001");
+		float fov = Camera.main.fieldOfView + 10;
+		Main.cameraController.moveToZoom(fov);
+		Assert.Equal(fov, Camera.main.fieldOfView);
+		noExceptions();
+	}
 }

@@ -182,4 +182,23 @@ public class PlayTests : SceneTest
 		Example.touch("up");
 		noExceptions();
 	}
+
+	[Fact]
+	public void aMissionClosedRightAfterATargetLeavesNoTargetActive()
+	{
+		string cans = string.Concat(Enumerable.Range(3, 5).Select(x => item("Garbage", x, 1)));
+		openLevel(carAt("Garbagetruck", 3, true), item("Lane", 0, 0) + item("MissionBase", 0, 1) + cans);
+		MissionManager missions = Main.missionManager;
+		MissionBase missionBase = Main.grid.items.Single(i => i.name == "MissionBase").missionBase;
+		contact(missionBase, car().bodyCollider);
+		touch(missionBase.startButton.transform.position, 0.1f);
+		frames(60 * 3);
+		contact(missions.currentMissionItem.garbage, car().GetComponent<Garbagetruck>().pickerCollider);
+		Example.tap("MissionEventButton");
+		Assert.Equal("4", Example.missionCounter.label.text);
+		Example.tap("CloseMissionButton");
+		frames(60 * 2);
+		Assert.DoesNotContain(missions.currentSelection, i => i.isActive);
+		noExceptions();
+	}
 }
