@@ -209,10 +209,15 @@ public class PlayTests : SceneTest
 		Assert.Equal("5", Example.missionCounter.label.text);
 		Assert.True(missions.currentMissionItem.isActive);
 
+		// Closed right after a target: the next target that was due is not shown.
+		contact(missions.currentMissionItem.garbage, picker);
+		Example.tap("MissionEventButton");
 		Example.tap("CloseMissionButton");
 		Assert.Equal(UI.State.level, UI.state);
 		Assert.False(Example.missionCounter.gameObject.activeSelf);
 		Assert.True(missionBase.coll.enabled);
+		frames(60 * 2);
+		Assert.DoesNotContain(missions.currentSelection, i => i.isActive);
 		Example.touch("down", 1800, 1000);
 		Assert.Equal(VehicleBase.State.drive, car().state);
 		Example.touch("up");
@@ -291,25 +296,6 @@ public class PlayTests : SceneTest
 			frames(1);
 		}
 		Assert.Equal(40, car().body.velocity.x);
-		noExceptions();
-	}
-
-	[Fact]
-	public void aMissionClosedRightAfterATargetLeavesNoTargetActive()
-	{
-		string cans = string.Concat(Enumerable.Range(3, 5).Select(x => item("Garbage", x, 1)));
-		openLevel(carAt("Garbagetruck", 3, true), item("Lane", 0, 0) + item("MissionBase", 0, 1) + cans);
-		MissionManager missions = Main.missionManager;
-		MissionBase missionBase = Main.grid.items.Single(i => i.name == "MissionBase").missionBase;
-		contact(missionBase, car().bodyCollider);
-		touch(missionBase.startButton.transform.position, 0.1f);
-		frames(60 * 3);
-		contact(missions.currentMissionItem.garbage, car().GetComponent<Garbagetruck>().pickerCollider);
-		Example.tap("MissionEventButton");
-		Assert.Equal("4", Example.missionCounter.label.text);
-		Example.tap("CloseMissionButton");
-		frames(60 * 2);
-		Assert.DoesNotContain(missions.currentSelection, i => i.isActive);
 		noExceptions();
 	}
 }
