@@ -46,7 +46,7 @@ public class ZoomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 	}
 
 	public void OnPointerUp (PointerEventData eventData) {
-
+		if (!pressed) return;	// the finger already slid off
 		onEnd ();
 		Main.cameraController.stopZoom ();
 	}
