@@ -5,9 +5,9 @@ public class LiftSwitch : UnityEngine.MonoBehaviour {
     public Lift lift;
     private void OnTriggerEnter2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component && component.wheelVehicle.active) {
-                WheelVehicle wheelVehicle = component.wheelVehicle;
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger && vehicleTrigger.wheelVehicle.active) {
+                WheelVehicle wheelVehicle = vehicleTrigger.wheelVehicle;
                 // The vehicle's bottom is its y plus the bottom child's local y. At or above
                 // laneOpen minus 7 above the lift, a lift at the bottom goes up. Below that, a
                 // lift at the top comes down.
@@ -24,8 +24,8 @@ public class LiftSwitch : UnityEngine.MonoBehaviour {
 
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component && component.wheelVehicle.active) {
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger && vehicleTrigger.wheelVehicle.active) {
                 // Any active vehicle leaving the switch hands control back to the lift.
                 lift.setExitState();
             }

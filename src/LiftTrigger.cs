@@ -6,14 +6,14 @@ public class LiftTrigger : UnityEngine.MonoBehaviour {
     public bool enable = true;
     private void OnTriggerStay2D(UnityEngine.Collider2D coll) {
         if (enable && !TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component && component.wheelVehicle.active) {
-                WheelVehicle wheelVehicle = component.wheelVehicle;
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger && vehicleTrigger.wheelVehicle.active) {
+                WheelVehicle wheelVehicle = vehicleTrigger.wheelVehicle;
                 // Only vehicles in the none or water effect state are lifted.
                 if (wheelVehicle.fxState == VehicleBase.FXState.none || wheelVehicle.fxState == VehicleBase.FXState.water) {
                     // The vehicle must be within 1 unit of the trigger's x, counted in its driving
                     // direction, before the lift starts.
-                    if (wheelVehicle.direction == "right" && component.transform.position.x >= base.transform.position.x - 1f || wheelVehicle.direction == "left" && component.transform.position.x <= base.transform.position.x + 1f) {
+                    if (wheelVehicle.direction == "right" && vehicleTrigger.transform.position.x >= base.transform.position.x - 1f || wheelVehicle.direction == "left" && vehicleTrigger.transform.position.x <= base.transform.position.x + 1f) {
                         // Cleared so this per-step callback calls move once. Only an exit sets it
                         // again.
                         enable = false;
@@ -26,8 +26,8 @@ public class LiftTrigger : UnityEngine.MonoBehaviour {
 
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component && component.wheelVehicle.active) {
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger && vehicleTrigger.wheelVehicle.active) {
                 enable = true;
                 lift.setExitState();
             }
