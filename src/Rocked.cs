@@ -26,8 +26,8 @@ public class Rocked : UnityEngine.MonoBehaviour {
             multiplier += 20f;
             // Adds a sideways offset of up to ±0.5 units to the current x each frame. The offsets
             // add up until reset restores rocketPos.
-            float num = UnityEngine.Random.insideUnitSphere.x * 0.5f;
-            rocketBody.transform.position = new UnityEngine.Vector3(rocketBody.transform.position.x + num, rocketBody.transform.position.y, rocketBody.transform.position.z);
+            float sideOffset = UnityEngine.Random.insideUnitSphere.x * 0.5f;
+            rocketBody.transform.position = new UnityEngine.Vector3(rocketBody.transform.position.x + sideOffset, rocketBody.transform.position.y, rocketBody.transform.position.z);
         }
     }
 
@@ -51,9 +51,9 @@ public class Rocked : UnityEngine.MonoBehaviour {
 
     private void OnTriggerEnter2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component) {
-                VehicleBase wheelVehicle = component.wheelVehicle;
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger) {
+                VehicleBase wheelVehicle = vehicleTrigger.wheelVehicle;
                 // enter stays true until reset, so a running launch cannot be restarted.
                 if (!enter && wheelVehicle.transform.position.y - wheelVehicle.bottom.transform.localPosition.y >= base.transform.position.y) {
                     enter = true;
@@ -65,8 +65,8 @@ public class Rocked : UnityEngine.MonoBehaviour {
 
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component) {
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger) {
                 rocketSwitch.transform.position = switchPos;
             }
         }
