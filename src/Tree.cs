@@ -17,25 +17,25 @@ public class Tree : UnityEngine.MonoBehaviour {
 
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleTrigger component = coll.transform.GetComponent<VehicleTrigger>();
-            if ((UnityEngine.Object)component) {
-                WheelVehicle wheelVehicle = component.wheelVehicle;
-                if ((UnityEngine.Object)wheelVehicle) {
-                    UnityEngine.Quaternion b = UnityEngine.Quaternion.Euler(0f, 90f, 90f);
-                    float num = -1f;
+            VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
+            if (vehicleTrigger) {
+                WheelVehicle wheelVehicle = vehicleTrigger.wheelVehicle;
+                if (wheelVehicle) {
+                    UnityEngine.Quaternion particleRotation = UnityEngine.Quaternion.Euler(0f, 90f, 90f);
+                    float leanSign = -1f;
                     // Rightward or zero speed gives a negative lean and a +90° particle yaw.
                     // Leftward speed gives a positive lean and −90°.
                     if (wheelVehicle.body.velocity.x < 0f) {
-                        b = UnityEngine.Quaternion.Euler(0f, -90f, 90f);
-                        num = 1f;
+                        particleRotation = UnityEngine.Quaternion.Euler(0f, -90f, 90f);
+                        leanSign = 1f;
                     }
-                    particle.transform.rotation = b;
+                    particle.transform.rotation = particleRotation;
                     // Particles play only above 70 units of horizontal speed.
                     if (UnityEngine.Mathf.Abs(wheelVehicle.body.velocity.x) > 70f) {
                         particle.Play();
                     }
                     // The angle is speed divided by 4. At 80 to the right, the tree leans −20°.
-                    startAngle = num * (UnityEngine.Mathf.Abs(wheelVehicle.body.velocity.x) / 4f);
+                    startAngle = leanSign * (UnityEngine.Mathf.Abs(wheelVehicle.body.velocity.x) / 4f);
                     if (animEnable) {
                         shake();
                     }
