@@ -81,7 +81,7 @@ public class Conveyor : MonoBehaviour
                 VehicleBase vehicle = vehicleTrigger.wheelVehicle;
                 // Only a vehicle whose y minus its bottom's local y is at or above the conveyor's
                 // y counts, so contacts from below are ignored.
-                if ((bool)vehicle && (vehicle.transform.position.y - vehicle.bottom.transform.localPosition.y >= transform.position.y))
+                if (vehicle && (vehicle.transform.position.y - vehicle.bottom.transform.localPosition.y >= transform.position.y))
                 {
                     setTriggerEvent(vehicle);
                     // Disarmed so further contacts from the same pass don't boost again.

@@ -32,8 +32,8 @@ public class Sheep : UnityEngine.MonoBehaviour {
     private void OnTriggerEnter2D(UnityEngine.Collider2D coll) {
         // Enter reacts only while a vehicle is being touched. Stay reacts only while none is.
         if (!TouchManager.toolEnable && TouchManager.touchVehicle) {
-            VehicleBase component = coll.transform.GetComponent<VehicleBase>();
-            if ((UnityEngine.Object)component && enable) {
+            VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
+            if (vehicle && enable) {
                 enable = false;
                 setTriggerEvent();
             }
@@ -42,8 +42,8 @@ public class Sheep : UnityEngine.MonoBehaviour {
 
     private void OnTriggerStay2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            VehicleBase component = coll.transform.GetComponent<VehicleBase>();
-            if ((UnityEngine.Object)component && enable) {
+            VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
+            if (vehicle && enable) {
                 enable = false;
                 setTriggerEvent();
             }

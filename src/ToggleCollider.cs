@@ -14,14 +14,14 @@ public class ToggleCollider : UnityEngine.MonoBehaviour {
         // activeCollider and inactiveCollider must be assigned. The switch colliders may be left
         // empty.
         if (!triggerExit) {
-            VehicleBase component = coll.transform.GetComponent<VehicleBase>();
-            if ((UnityEngine.Object)component) {
+            VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
+            if (vehicle) {
                 activeCollider.enabled = true;
                 inactiveCollider.enabled = false;
-                if ((UnityEngine.Object)inactiveColliderSwitch) {
+                if (inactiveColliderSwitch) {
                     inactiveColliderSwitch.enabled = false;
                 }
-                if ((UnityEngine.Object)activeColliderSwitch) {
+                if (activeColliderSwitch) {
                     activeColliderSwitch.enabled = true;
                 }
             }
@@ -33,14 +33,14 @@ public class ToggleCollider : UnityEngine.MonoBehaviour {
     /// </summary>
     private void OnTriggerStay2D(UnityEngine.Collider2D coll) {
         if (!triggerExit) {
-            VehicleBase component = coll.transform.GetComponent<VehicleBase>();
-            if ((UnityEngine.Object)component) {
+            VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
+            if (vehicle) {
                 activeCollider.enabled = true;
                 inactiveCollider.enabled = false;
-                if ((UnityEngine.Object)inactiveColliderSwitch) {
+                if (inactiveColliderSwitch) {
                     inactiveColliderSwitch.enabled = false;
                 }
-                if ((UnityEngine.Object)activeColliderSwitch) {
+                if (activeColliderSwitch) {
                     activeColliderSwitch.enabled = true;
                 }
             }
@@ -52,14 +52,14 @@ public class ToggleCollider : UnityEngine.MonoBehaviour {
     /// </summary>
     private void OnTriggerExit2D(UnityEngine.Collider2D coll) {
         if (triggerExit) {
-            VehicleBase component = coll.transform.GetComponent<VehicleBase>();
-            if ((UnityEngine.Object)component) {
+            VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
+            if (vehicle) {
                 activeCollider.enabled = true;
                 inactiveCollider.enabled = false;
-                if ((UnityEngine.Object)inactiveColliderSwitch) {
+                if (inactiveColliderSwitch) {
                     inactiveColliderSwitch.enabled = false;
                 }
-                if ((UnityEngine.Object)activeColliderSwitch) {
+                if (activeColliderSwitch) {
                     activeColliderSwitch.enabled = true;
                 }
             }
