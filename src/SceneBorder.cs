@@ -11,7 +11,7 @@ public class SceneBorder : UnityEngine.MonoBehaviour {
     private WheelVehicle wheelVehicle;
     private void OnCollisionEnter2D(UnityEngine.Collision2D coll) {
         wheelVehicle = coll.transform.GetComponent<WheelVehicle>();
-        if ((UnityEngine.Object)wheelVehicle) {
+        if (wheelVehicle) {
             // The pushed vehicle is whichever one the collision callbacks stored last.
             LeanTween.delayedCall(base.gameObject, 0.2f, ejectVehilce);
         }
@@ -22,13 +22,12 @@ public class SceneBorder : UnityEngine.MonoBehaviour {
     }
 
     private void ejectVehilce() {
-        if ((UnityEngine.Object)wheelVehicle) {
+        if (wheelVehicle) {
             // Drops the other delayed calls queued on this object, so one push is applied.
             LeanTween.cancel(base.gameObject);
-            UnityEngine.Vector2 relativeForce = new UnityEngine.Vector3(-50000f, 2000f);
             // The force is relative to the body, so its world direction follows the vehicle's
             // rotation.
-            relativeForce = new UnityEngine.Vector3(-150000f, -12000f);
+            UnityEngine.Vector2 relativeForce = new UnityEngine.Vector3(-150000f, -12000f);
             wheelVehicle.body.AddRelativeForce(relativeForce);
             wheelVehicle = null;
         }
@@ -38,7 +37,7 @@ public class SceneBorder : UnityEngine.MonoBehaviour {
     private void OnCollisionExit2D(UnityEngine.Collision2D coll) {
         // Any exit leaves no vehicle stored, so a pending push does nothing.
         wheelVehicle = coll.transform.GetComponent<WheelVehicle>();
-        if ((UnityEngine.Object)wheelVehicle) {
+        if (wheelVehicle) {
             wheelVehicle = null;
         }
     }
