@@ -13,7 +13,7 @@ public class Tunnel : MonoBehaviour {
     public string frontLayerName;
     public ParticleSystem particleIn;
     private WheelVehicle currentVehicle;
-    private Tunnel tragetTunnel;
+    private Tunnel targetTunnel;
     public bool init;
     public string direction;
     public Transform carPosition;
@@ -29,7 +29,7 @@ public class Tunnel : MonoBehaviour {
     }
 
     private void absorb() {
-        tragetTunnel = TunnelSystem.searchCounterpart(this);
+        targetTunnel = TunnelSystem.searchCounterpart(this);
         // The counterpart gets the vehicle's direction before the transfer, because it ejects with
         // its own direction field.
         direction = currentVehicle.direction;
@@ -39,14 +39,14 @@ public class Tunnel : MonoBehaviour {
         particleIn.Play();
         SoundFX.playSound("tunnelAbsorb");
         float delay = 1f;
-        if ((UnityEngine.Object)tragetTunnel) {
-            tragetTunnel.direction = currentVehicle.direction;
+        if (targetTunnel) {
+            targetTunnel.direction = currentVehicle.direction;
             // Clears tweens still running on the vehicle, so only the transfer move acts on it.
             LeanTween.cancel(currentVehicle.gameObject);
-            Vector3 to = new Vector3(tragetTunnel.transform.position.x, tragetTunnel.transform.position.y, currentVehicle.transform.position.z);
+            Vector3 to = new Vector3(targetTunnel.transform.position.x, targetTunnel.transform.position.y, currentVehicle.transform.position.z);
             // Starts after 0.3 s and takes 0.9 s, ending at 1.2 s. Reset is set to 1.3 s so it
             // comes after the arrival.
-            LeanTween.move(currentVehicle.gameObject, to, 0.9f).setEase(LeanTweenType.easeOutCirc).setOnComplete(tragetTunnel.eject)
+            LeanTween.move(currentVehicle.gameObject, to, 0.9f).setEase(LeanTweenType.easeOutCirc).setOnComplete(targetTunnel.eject)
                 .setDelay(0.3f);
             delay = 1.3f;
         } else {
@@ -71,8 +71,8 @@ public class Tunnel : MonoBehaviour {
         // manager.
         currentVehicle = Main.touchManager.activeVehicle;
         // Shifts the vehicle down by its bottom offset, so its bottom sits at carPosition.
-        Vector3 vector = new Vector3(carPosition.position.x, carPosition.position.y - currentVehicle.bottom.localPosition.y, currentVehicle.transform.position.z);
-        currentVehicle.ejectFromTunnel(vector, direction);
+        Vector3 exitPosition = new Vector3(carPosition.position.x, carPosition.position.y - currentVehicle.bottom.localPosition.y, currentVehicle.transform.position.z);
+        currentVehicle.ejectFromTunnel(exitPosition, direction);
         TouchManager.touchEnable = true;
         SoundFX.playSound("tunnelEject");
         particleIn.Play();
@@ -81,7 +81,7 @@ public class Tunnel : MonoBehaviour {
 
     private void reset() {
         // Only the no-partner case turns touch on here. In the transfer case eject does it.
-        if (!tragetTunnel) {
+        if (!targetTunnel) {
             TouchManager.touchEnable = true;
         }
         enable = true;
@@ -89,10 +89,10 @@ public class Tunnel : MonoBehaviour {
 
     private void OnTriggerEnter2D(UnityEngine.Collider2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            WheelVehicle component = coll.transform.GetComponent<WheelVehicle>();
-            if (enable && (bool)(UnityEngine.Object)component && component.active) {
+            WheelVehicle vehicle = coll.transform.GetComponent<WheelVehicle>();
+            if (enable && vehicle && vehicle.active) {
                 enable = false;
-                currentVehicle = component;
+                currentVehicle = vehicle;
                 absorb();
             }
         }
