@@ -13,18 +13,18 @@ public class Ming : UnityEngine.MonoBehaviour {
 
     private void OnCollisionEnter2D(UnityEngine.Collision2D coll) {
         if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-            bool flag = false;
+            bool hardHit = false;
             lastPos = base.transform.position;
             // Either relative velocity component above 8 counts as a hard hit.
             if (UnityEngine.Mathf.Abs(coll.relativeVelocity.x) > 8f || UnityEngine.Mathf.Abs(coll.relativeVelocity.y) > 8f) {
-                flag = true;
+                hardHit = true;
             }
-            WheelVehicle component = coll.transform.GetComponent<WheelVehicle>();
-            ColliderController component2 = coll.transform.GetComponent<ColliderController>();
-            if ((UnityEngine.Object)component2) {
-                component = component2.scope.scope;
+            WheelVehicle vehicle = coll.transform.GetComponent<WheelVehicle>();
+            ColliderController controller = coll.transform.GetComponent<ColliderController>();
+            if (controller) {
+                vehicle = controller.scope.scope;
             }
-            if (flag) {
+            if (hardHit) {
                 playAnimation();
             }
         }
@@ -37,11 +37,11 @@ public class Ming : UnityEngine.MonoBehaviour {
         image.SetActive(false);
         particle.Play();
         // Destruction waits 1 s so the particles can play out.
-        LeanTween.delayedCall(base.gameObject, 1f, destoryItem);
+        LeanTween.delayedCall(base.gameObject, 1f, destroyItem);
         SoundFX.playSound("ming");
     }
 
-    private void destoryItem() {
+    private void destroyItem() {
         UnityEngine.Object.Destroy(base.gameObject);
     }
 }
