@@ -30,27 +30,27 @@ public class TunnelSystem : MonoBehaviour {
     }
 
     public static void setCurrentTunnelID() {
-        int num = 0;
-        int num2 = 0;
-        int num3 = 0;
+        int id0Count = 0;
+        int id1Count = 0;
+        int id2Count = 0;
         foreach (Tunnel tunnel in tunnelList) {
             if (tunnel.tunnelID == 0) {
-                num++;
+                id0Count++;
             }
             if (tunnel.tunnelID == 1) {
-                num2++;
+                id1Count++;
             }
             if (tunnel.tunnelID == 2) {
-                num3++;
+                id2Count++;
             }
         }
         // Picks the lowest ID with fewer than two tunnels. With IDs {0,0,1}, currentID becomes 1.
         // Once all three pairs are full, it stays unchanged.
-        if (num < 2) {
+        if (id0Count < 2) {
             currentID = 0;
-        } else if (num == 2 && num2 < 2) {
+        } else if (id0Count == 2 && id1Count < 2) {
             currentID = 1;
-        } else if (num == 2 && num2 == 2 && num3 < 2) {
+        } else if (id0Count == 2 && id1Count == 2 && id2Count < 2) {
             currentID = 2;
         }
         setItemButtons();
