@@ -11,11 +11,11 @@ public class Tile : MonoBehaviour {
     /// become 0, so tile 0 is picked 3 times in 5.
     /// </summary>
     public void setRandomTile() {
-        int num = Random.Range(0, tileList.Count + rate);
-        if (num > tileList.Count - 1) {
-            num = 0;
+        int index = Random.Range(0, tileList.Count + rate);
+        if (index > tileList.Count - 1) {
+            index = 0;
         }
-        setTile(num);
+        setTile(index);
     }
 
     public void setTile(int id) {
@@ -35,8 +35,7 @@ public class Tile : MonoBehaviour {
             tileList[0].SetActive(false);
         } else if (!enable && seletedID == 1) {
             currentTile.SetActive(false);
-            GameObject gameObject = tileList[0];
-            gameObject.SetActive(true);
+            tileList[0].SetActive(true);
         }
     }
 }

@@ -17,8 +17,8 @@ public class TileAnimation : MonoBehaviour
 			skeletonAnimation = GetComponent <SkeletonAnimation> ();
 			// The int overload excludes 8, so the delay is 0 to 7 s and tiles start idle out of
 			// step.
-			int randMax = UnityEngine.Random.Range (0, 8);
-			InvokeRepeating("startIdle", randMax, 0f);	//Call this method after randMax seconds
+			int delay = UnityEngine.Random.Range (0, 8);
+			InvokeRepeating("startIdle", delay, 0f);	//Call this method after delay seconds
 		}
     }
 
