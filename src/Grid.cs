@@ -152,11 +152,11 @@ public class Grid : MonoBehaviour {
 		GameObject scene = this.getScene(gridData.scene);
 
 		// instantiate new scene
-		GameObject currentGameObject = (GameObject)Instantiate(scene);
+		GameObject currentGameObject = Instantiate(scene);
 		currentGameObject.name = gridData.scene;
 
 		// set reference
-		currentScene = (Scene)currentGameObject.GetComponent<Scene>();
+		currentScene = currentGameObject.GetComponent<Scene>();
 		currentGameObject.transform.SetParent(bgHolder);
 		
 
@@ -255,7 +255,7 @@ public class Grid : MonoBehaviour {
 				GameObject vehicle = (GameObject)Instantiate(Resources.Load("Vehicles/" + carData.name));
 				vehicle.name = carData.name;
 				vehicle.transform.SetParent(vehicleHolder);
-				WheelVehicle wheelVehicle = (WheelVehicle)vehicle.transform.Find("body").GetComponent<WheelVehicle>();
+				WheelVehicle wheelVehicle = vehicle.transform.Find("body").GetComponent<WheelVehicle>();
 				wheelVehicle.vehicleName = carData.name;
 				wheelVehicle.active = carData.active;
 				// vehicleCount is already incremented, so start props are 1-based: the first car
@@ -402,7 +402,7 @@ public class Grid : MonoBehaviour {
 		GameObject vehicle = (GameObject)Instantiate(Resources.Load("Vehicles/" + vehicleName));
 		vehicle.name = vehicleName;
 		vehicle.transform.SetParent(vehicleHolder);
-		WheelVehicle wheelVehicle = (WheelVehicle)vehicle.transform.Find("body").GetComponent<WheelVehicle>();
+		WheelVehicle wheelVehicle = vehicle.transform.Find("body").GetComponent<WheelVehicle>();
 		wheelVehicle.vehicleName = vehicleName;
 		wheelVehicle.active = false;
 		// Vehicles.vehicles.Count + 1 continues the 1-based numbering used during level load.
@@ -523,8 +523,8 @@ public class Grid : MonoBehaviour {
 		}
 		
 		for(int i = 0; i < items.Count; i++) {
-			ColliderItem itemGameObject = items[i];
-			itemGameObject.setToGameMode();
+			ColliderItem item = items[i];
+			item.setToGameMode();
 
 		}
 	}
@@ -614,16 +614,16 @@ public class Grid : MonoBehaviour {
 		// set visibility of hidden items
 		if(UI.state == UI.State.level) {
 			for(int i = hiddenItems.Length -1; i >= 0; i--) {
-				GameObject animatedItem = hiddenItems[i];
-				Vector2 pos = new Vector2(animatedItem.transform.position.x, animatedItem.transform.position.y);
+				GameObject hiddenItem = hiddenItems[i];
+				Vector2 pos = new Vector2(hiddenItem.transform.position.x, hiddenItem.transform.position.y);
 				Bounds bounds = new Bounds(pos, new Vector3(24, 24, 0));
 				if(bounds.Intersects(camBounds)) {
 					// activate
-					animatedItem.SetActive(true);
+					hiddenItem.SetActive(true);
 				}
 				else {
 					// deactivate
-					animatedItem.SetActive(false);
+					hiddenItem.SetActive(false);
 				}
 			}
 		}
