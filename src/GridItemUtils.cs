@@ -150,8 +150,8 @@ public class GridItemUtils : MonoBehaviour {
 		float x = rasterPos.x * gridSize.x;
 		float y = rasterPos.y * gridSize.y;
 
-		float localGridX = Mathf.Abs(((float)touchPos.x * multiplier.x) - rasterPos.x);
-		float localGridY = Mathf.Abs(((float)touchPos.y * multiplier.y) - rasterPos.y);
+		float localGridX = Mathf.Abs((touchPos.x * multiplier.x) - rasterPos.x);
+		float localGridY = Mathf.Abs((touchPos.y * multiplier.y) - rasterPos.y);
 		
 		// Example with gridSize 10 and touch x 27: raster 2, local 0.7, so posX = 30 - 5 *
 		// moduloX. That is 25 for odd widths and 30 for even ones.
