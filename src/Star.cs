@@ -27,7 +27,7 @@ public class Star : MonoBehaviour {
 	int minY = 1;
 	int maxY = 114;
 	
-	bool hitStart = false;
+	bool hitStar = false;
 	
 	Vector3 position;
 	
@@ -45,7 +45,7 @@ public class Star : MonoBehaviour {
 		
 		// -100 marks "no previous cell". setPosition treats any y at or below -50 as unset.
 		firstGridID = new Vector2(-100, -100);
-		hitStart = false;
+		hitStar = false;
 		
 		setPosition(); 
 		transform.position = position;
@@ -64,7 +64,7 @@ public class Star : MonoBehaviour {
 		int y=0;
 		
 		
-		if(firstGridID.y<=-50||hitStart){
+		if(firstGridID.y<=-50||hitStar){
 			x = Random.Range((int)grid.starBounds.min.x, (int)grid.starBounds.max.x);
 			// The upper bound is exclusive, so rows run from starBounds.min.y up to enableRows
 			// minus one.
@@ -87,18 +87,18 @@ public class Star : MonoBehaviour {
 			
 		RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction);
 			
-		foreach (RaycastHit2D h in hits) {
+		foreach (RaycastHit2D hit in hits) {
 				
-			Collider2D coll = h.collider;
+			Collider2D hitCollider = hit.collider;
 			// The cell counts as taken when it holds the vehicle trigger, another star or a star
 			// trigger.
-			if(coll.transform.name=="vehicleTrigger"||coll.transform.tag=="Star"||coll.transform.tag=="starTrigger"){
+			if(hitCollider.transform.name=="vehicleTrigger"||hitCollider.transform.tag=="Star"||hitCollider.transform.tag=="starTrigger"){
 				clear = false;
-				if(coll.transform.tag=="Star"){
-					hitStart = true;
+				if(hitCollider.transform.tag=="Star"){
+					hitStar = true;
 				}
-				if(coll.transform.tag=="starTrigger"){
-					hitStart = false;
+				if(hitCollider.transform.tag=="starTrigger"){
+					hitStar = false;
 				}
 			}
 		}
@@ -172,9 +172,9 @@ public class Star : MonoBehaviour {
 		// Stars score only while no tool is active and the vehicle is not being touched.
 		if(!TouchManager.toolEnable&&!TouchManager.touchVehicle){
 			VehicleBase vehicle = coll.transform.GetComponent<VehicleBase>();
-			VehicleTrigger vTrigger = coll.transform.GetComponent<VehicleTrigger>();
+			VehicleTrigger vehicleTrigger = coll.transform.GetComponent<VehicleTrigger>();
 		
-			if(vehicle||vTrigger){
+			if(vehicle||vehicleTrigger){
 				if(enable){
 					
 					setTriggerEvent();
