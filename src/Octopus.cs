@@ -105,12 +105,12 @@ public class Octopus : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D coll)
 	{
 		if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-			VehicleBase vehTrigger = coll.transform.GetComponent<VehicleBase> ();
+			VehicleBase otherVehicle = coll.transform.GetComponent<VehicleBase> ();
 			// This repeats Enter's check, so a vehicle already inside when enable returns to true
 			// is caught.
-			if (vehTrigger && enable) {	//Events occur only once
+			if (otherVehicle && enable) {	//Events occur only once
 				enable = false;	//Events occur only once
-				setTriggerEvent (vehTrigger);
+				setTriggerEvent (otherVehicle);
 			}
 		}
 	}
@@ -119,10 +119,10 @@ public class Octopus : MonoBehaviour
 	void OnTriggerStay2D(Collider2D coll) 
 	{
 		if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
-			VehicleBase vehTrigger = coll.transform.GetComponent<VehicleBase> ();
-			if (vehTrigger && enable) {	//Events occur only once
+			VehicleBase otherVehicle = coll.transform.GetComponent<VehicleBase> ();
+			if (otherVehicle && enable) {	//Events occur only once
 				enable = false;	//Events occur only once
-				setTriggerEvent (vehTrigger); //Start the trigger interaction
+				setTriggerEvent (otherVehicle); //Start the trigger interaction
 			}
 		}
 	}
@@ -132,9 +132,9 @@ public class Octopus : MonoBehaviour
 	{
 		// touchVehicle is not checked here, so dragging the vehicle out still cancels.
 		if (!TouchManager.toolEnable) {
-			VehicleBase vehTrigger = coll.transform.GetComponent<VehicleBase> ();
+			VehicleBase otherVehicle = coll.transform.GetComponent<VehicleBase> ();
 			// Cancels only while a sequence is running.
-			if (vehTrigger && !enable) {	//Events occur only once
+			if (otherVehicle && !enable) {	//Events occur only once
 				cancelAnimation();		//Stop the trigger interaction
 			}
 		}
