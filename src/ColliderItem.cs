@@ -75,7 +75,7 @@ public class ColliderItem : GridItemUtils {
 	private Vector3				startPos;
 	private Vector2				pivotPoint;
 	private Vector3				offset;
-	private int					defaultSortingOder;
+	private int					defaultSortingOrder;
 	private string				defaultSortingLayer;
 	private bool				movable;
 
@@ -133,8 +133,8 @@ public class ColliderItem : GridItemUtils {
 		rayList = new List<Transform>();
 		// Every direct child of rayHolder becomes a probe used for overlap detection while
 		// dragging.
-		foreach(Transform transformTmp in rayHolder) {
-			rayList.Add(transformTmp);
+		foreach(Transform ray in rayHolder) {
+			rayList.Add(ray);
 		}
 
 		tile = transform.GetComponent<Tile>();
@@ -213,10 +213,10 @@ public class ColliderItem : GridItemUtils {
 	}
 
 	/// <summary>
-	/// FX pieces are not snapped and sit at the touch point. All others snap to inheritGirdID.
-	/// Either way gridID becomes inheritGirdID.
+	/// FX pieces are not snapped and sit at the touch point. All others snap to inheritGridID.
+	/// Either way gridID becomes inheritGridID.
 	/// </summary>
-	public void inheritPosition (Vector2 inheritGirdID, Vector3 touchPos) {
+	public void inheritPosition (Vector2 inheritGridID, Vector3 touchPos) {
 		setModuol(renderer);
 		transform.SetParent(Main.colliderHolder);
 
@@ -227,8 +227,8 @@ public class ColliderItem : GridItemUtils {
 			gridSize = new Vector2(Main.gridWidth, Main.gridWidth);
 			halfGridSize = new Vector2(gridSize.x * 0.5f, gridSize.y * 0.5f);
 
-			xPos = inheritGirdID.x * gridSize.x + halfGridSize.x * moduloX;
-			yPos = inheritGirdID.y * gridSize.y + halfGridSize.y * moduloY;
+			xPos = inheritGridID.x * gridSize.x + halfGridSize.x * moduloX;
+			yPos = inheritGridID.y * gridSize.y + halfGridSize.y * moduloY;
 			
 			transform.localPosition = new Vector3(xPos, yPos, 0);
 
@@ -245,7 +245,7 @@ public class ColliderItem : GridItemUtils {
 			this.preview.transform.position = this.previewPos;
 		}
 
-		this.gridID = inheritGirdID;
+		this.gridID = inheritGridID;
 		lastGridID = gridID;
 
 		grid.addItem(this);
@@ -372,20 +372,20 @@ public class ColliderItem : GridItemUtils {
 	/// forced to not-deleted.
 	/// </summary>
 	public bool setDeleteFlag (bool delete, ColliderItem activeItem) {
-		bool tmpDelete = false;
+		bool neighborsComplete = false;
 
 		if(block && activeItem) {
 			if(activeItem.block) {
-				tmpDelete = block.dectectNeighborBlock();
+				neighborsComplete = block.dectectNeighborBlock();
 
 			}
 
 			if(activeItem.blockCover) {
-				tmpDelete = block.dectectNeighborBlock();
+				neighborsComplete = block.dectectNeighborBlock();
 			}
 		}
 
-		if(!tmpDelete) {
+		if(!neighborsComplete) {
 			setAlpha(delete);
 
 			deleteFlag = delete;
