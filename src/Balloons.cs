@@ -16,7 +16,7 @@ public class Balloons : MonoBehaviour
     public bool captured = false;
     public float reanimationTime = 60f;
 
-    int ballonCount = 0;
+    int balloonCount = 0;
     Vector3 defaultPosition;
     Rigidbody2D body;
     WheelVehicle vehicle;
@@ -24,7 +24,7 @@ public class Balloons : MonoBehaviour
     void Start()
     {
         captured = false;
-        ballonCount = 0;
+        balloonCount = 0;
         setDefaultposition();
         body = transform.GetComponent<Rigidbody2D>();
     }
@@ -82,11 +82,11 @@ public class Balloons : MonoBehaviour
 
     public void countBallons()
     {
-        ballonCount++;
+        balloonCount++;
         SoundFX.playSound("balloon");
         // Once as many pops as balloon bodies have been counted, the vehicle is released and a
         // respawn is scheduled.
-        if(ballonCount>=bodies.Count) {
+        if(balloonCount>=bodies.Count) {
             vehicle.removeBalloons(this);
             InvokeRepeating("reanimate", reanimationTime, 0);
             SoundFX.stopSound("balloonFly");

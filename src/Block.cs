@@ -200,9 +200,9 @@ public class Block : MonoBehaviour {
             prefab = "BricksParticle";
         }
 
-        GameObject particalObj = Instances.getItem(prefab);
-        if(particalObj) {
-            DisposableParticle particle = particalObj.transform.GetComponent<DisposableParticle>();
+        GameObject particleObj = Instances.getItem(prefab);
+        if(particleObj) {
+            DisposableParticle particle = particleObj.transform.GetComponent<DisposableParticle>();
             if(particle) {
                 particle.init(transform.position, transform.parent.transform, true);
             }

@@ -3,16 +3,16 @@ public class CrossroadGate : MonoBehaviour
 {
     public GameObject colliderTriggger;
 
-    private bool isAtcive;
+    private bool isActive;
     private string inGate;
     /// <summary>
     /// The first gate entered is latched until a different gate is exited. Entering from "bottom"
     /// also hides colliderTriggger.
     /// </summary>
     public void registerTrigger(string gateType){
-        if (!isAtcive)
+        if (!isActive)
         {
-            isAtcive = true;
+            isActive = true;
             inGate = gateType;
             if (gateType == "bottom")
             {
@@ -27,7 +27,7 @@ public class CrossroadGate : MonoBehaviour
         // shows the trigger again.
         if (gateType != inGate)
         {
-            isAtcive = false;
+            isActive = false;
             inGate = string.Empty;
             colliderTriggger.SetActive(true);
         }
