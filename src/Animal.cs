@@ -34,9 +34,9 @@ public class Animal : MonoBehaviour
 		skeletonAnimation = transform.GetComponent<SkeletonAnimation> ();
 		// Only direct children are searched for AudioSources.
 		foreach (Transform child in transform) {
-			AudioSource audioClip = child.GetComponent<AudioSource> ();
-			if (audioClip) {
-				sounds.Add (audioClip);
+			AudioSource audioSource = child.GetComponent<AudioSource> ();
+			if (audioSource) {
+				sounds.Add (audioSource);
 			}
 		}
 		setIdle ();

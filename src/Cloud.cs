@@ -10,18 +10,18 @@ public class Cloud : MonoBehaviour {
         WheelVehicle vehicle = coll.transform.GetComponent<WheelVehicle>();
         if (vehicle)
         {
-            Transform p = null;
+            Transform burst = null;
             // A vehicle at or below the cloud's centre triggers the bottom burst, one above it the
             // top burst.
             if (vehicle.transform.position.y <= transform.position.y) {
                 hitBottom.Play();
-                p = hitBottom.transform;
+                burst = hitBottom.transform;
             } else {
                 hitTop.Play();
-                p = hitTop.transform;
+                burst = hitTop.transform;
             }
             // The burst is moved to the vehicle's position.
-            p.position = vehicle.transform.position;
+            burst.position = vehicle.transform.position;
             vehicle.setCloudState();
             SoundFX.playSound("cloud");
         }

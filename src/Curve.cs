@@ -166,8 +166,8 @@ public class Curve : MonoBehaviour
     /// </summary>
     public void dectectOvelays(){
         for (int i = 0; i < rayList.Count; i++) {
-            Transform angleObj = rayList [i];
-            Ray2D ray = new Ray2D (new Vector2 (angleObj.position.x, angleObj.position.y), Vector3.forward);
+            Transform probe = rayList [i];
+            Ray2D ray = new Ray2D (new Vector2 (probe.position.x, probe.position.y), Vector3.forward);
             RaycastHit2D[] rayCastHits = Physics2D.RaycastAll (ray.origin, ray.direction);
             foreach (RaycastHit2D rayCastHit in rayCastHits) {
                 if (rayCastHit && rayCastHit.collider && rayCastHit.collider.gameObject) {

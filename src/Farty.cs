@@ -54,7 +54,7 @@ public class Farty : MonoBehaviour
 			vehicle.body.velocity = new Vector2(vehicle.body.velocity.x, 0);
             // The upward force is gravityScale·mass·700, e.g. 1·2·700 = 1400. A near-stationary
             // vehicle (|vx| < 5) also gets gravityScale·mass·60 sideways in its direction.
-            float value = vehicle.body.gravityScale * vehicle.body.mass * 700;
+            float vertical = vehicle.body.gravityScale * vehicle.body.mass * 700;
             float horizontal = 0;
             if (Mathf.Abs(vehicle.body.velocity.x) < 5)
             {
@@ -64,7 +64,7 @@ public class Farty : MonoBehaviour
                     horizontal = -horizontal;
                 }
             }
-            vehicle.body.AddForce (new Vector2(horizontal, value));
+            vehicle.body.AddForce (new Vector2(horizontal, vertical));
 
 			particle01.Play ();
 			particle02.Play ();

@@ -19,8 +19,8 @@ public class FixedSizeItem : MonoBehaviour {
 		print ("TODO: FixedSizeItem toggleZoom ---> Button Scale");
 		Vector3 targetPosition = defaultPosition;
 
-		float val = defaultScale.x ;
-		Vector3 targetScale = new Vector3 (val, val, val);
+		float scale = defaultScale.x ;
+		Vector3 targetScale = new Vector3 (scale, scale, scale);
 
 		targetPosition = new Vector3 (targetPosition.x, targetPosition.y, targetPosition.z);
 

@@ -43,9 +43,9 @@ public class Loop : MonoBehaviour
 				}
 				LeanTween.value (gameObject, audioSource.volume, defaultVolume, 1).setOnUpdate (setVolume);
 		}
-		public void setVolume (float val)
+		public void setVolume (float volume)
 		{
-				audioSource.volume = val;
+				audioSource.volume = volume;
 		}
 
 }
