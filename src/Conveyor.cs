@@ -37,8 +37,7 @@ public class Conveyor : MonoBehaviour
             Vector2 velocity = new Vector2(150, 0);
             if (state != State.both)
             {
-                Quaternion rotation = Quaternion.Euler(0, 0, 22.5f);
-                vehicle.transform.rotation = rotation;
+                vehicle.transform.rotation = Quaternion.Euler(0, 0, 22.5f);
                 vehicle.body.freezeRotation = true;
                 velocity = new Vector2(90, 45);
             }
@@ -54,8 +53,7 @@ public class Conveyor : MonoBehaviour
             Vector2 velocity = new Vector2(-150, 0);
             if (state != State.both)
             {
-                Quaternion rotation = Quaternion.Euler(0, 0, -22.5f);
-                vehicle.transform.rotation = rotation;
+                vehicle.transform.rotation = Quaternion.Euler(0, 0, -22.5f);
                 vehicle.body.freezeRotation = true;
                 velocity = new Vector2(-90, 45);
             }

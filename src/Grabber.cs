@@ -114,8 +114,7 @@ public class Grabber : MonoBehaviour
 
         skeletonAnimation.state.SetAnimation(0, "active", true);
         currentSpeed = 0;
-        Quaternion rotation = Quaternion.Euler(0, 0, 0);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.Euler(0, 0, 0);
         resetWheelVehicle();
         reset();
     }
