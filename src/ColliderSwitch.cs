@@ -24,8 +24,8 @@ public class ColliderSwitch : MonoBehaviour {
 
 		// Colliders on this object's siblings, itself included, are protected, so the switch never
 		// toggles its own trigger.
-		foreach(Transform myTransform in transform.parent) {
-			Collider2D col = myTransform.GetComponent<Collider2D>();
+		foreach(Transform sibling in transform.parent) {
+			Collider2D col = sibling.GetComponent<Collider2D>();
 			if(col && !protectedCollider.Contains(col)) {
 				protectedCollider.Add(col);
 			}
@@ -45,19 +45,19 @@ public class ColliderSwitch : MonoBehaviour {
 			sprToggle.setToActiveLayer();
 		}
 
-		foreach(Transform myTransform in parentTransform) {
-			MissionItem missionItem = myTransform.GetComponent<MissionItem>();
+		foreach(Transform child in parentTransform) {
+			MissionItem missionItem = child.GetComponent<MissionItem>();
 			if(!missionItem) {
-				Collider2D collider = myTransform.GetComponent<Collider2D>();
+				Collider2D collider = child.GetComponent<Collider2D>();
 				if(collider && !protectedCollider.Contains(collider)) {
 					collider.enabled = true;
 				}
-				Effector2D effector = myTransform.GetComponent<Effector2D>();
+				Effector2D effector = child.GetComponent<Effector2D>();
 				if(effector) {
 					effector.enabled = true;
 				}
 
-				activateCollider(myTransform);
+				activateCollider(child);
 			}
 		}
 	}
@@ -67,19 +67,19 @@ public class ColliderSwitch : MonoBehaviour {
 			sprToggle.setToInactiveLayer();
 		}
 
-		foreach(Transform myTransform in parentTransform) {
-			MissionItem missionItem = myTransform.GetComponent<MissionItem>();
+		foreach(Transform child in parentTransform) {
+			MissionItem missionItem = child.GetComponent<MissionItem>();
 			if(!missionItem) {
-				Collider2D collider = myTransform.GetComponent<Collider2D>();
+				Collider2D collider = child.GetComponent<Collider2D>();
 				if(collider && !protectedCollider.Contains(collider)) {
 					collider.enabled = false;
 				}
-				Effector2D effector = myTransform.GetComponent<Effector2D>();
+				Effector2D effector = child.GetComponent<Effector2D>();
 				if(effector) {
 					effector.enabled = false;
 				}
 
-				deactivateCollider(myTransform);
+				deactivateCollider(child);
 			}
 		}
 	}
