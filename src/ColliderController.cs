@@ -14,13 +14,13 @@ public class ColliderController : MonoBehaviour
 	/// <summary>
 	/// Only collisions of the active vehicle are handled.
 	/// </summary>
-	void OnCollisionEnter2D (Collision2D coll)
+	void OnCollisionEnter2D (Collision2D collision)
 	{
         if (Main.touchManager.activeVehicle == vehicle)
         {
             if (scope)
             {
-                vehicle.setHit(coll);
+                vehicle.setHit(collision);
             }
             if (vehicle)
             {
