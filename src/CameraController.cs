@@ -27,9 +27,9 @@ public class CameraController : MonoBehaviour
 	private Vector3 influence;
 
 	private float camTargetHPosSmooth;
-	private float prevCameTargetHPosSmooth;
+	private float prevCamTargetHPosSmooth;
 	private float camTargetVPosSmooth;
-	private float prevCameTargetVPosSmooth;
+	private float prevCamTargetVPosSmooth;
 
     [HideInInspector]
     public Transform target;
@@ -84,7 +84,7 @@ public class CameraController : MonoBehaviour
 	public static CameraController instance;
 
 	float currentLeftFocus;
-	float currenRightFocus;
+	float currentRightFocus;
 	
 	Vector3 lastDeltaMovement;
 	Vector3 deltaMovement;
@@ -98,7 +98,7 @@ public class CameraController : MonoBehaviour
 		instance = this;
 
 		currentLeftFocus = leftFocus;
-		currenRightFocus = rightFocus;
+		currentRightFocus = rightFocus;
 	}	
 
 	/// <summary>
@@ -110,9 +110,9 @@ public class CameraController : MonoBehaviour
 		target = newTarget;
 		vehicle = target.GetComponent<WheelVehicle> ();		
 		camTargetHPosSmooth = target.position.x;
-		prevCameTargetHPosSmooth = camTargetHPosSmooth;
+		prevCamTargetHPosSmooth = camTargetHPosSmooth;
 		camTargetVPosSmooth = target.position.y;
-		prevCameTargetVPosSmooth = camTargetVPosSmooth;
+		prevCamTargetVPosSmooth = camTargetVPosSmooth;
 
 		setFieldOfView();
 
@@ -142,8 +142,8 @@ public class CameraController : MonoBehaviour
 	public void setToStartPosition ()
 	{
 		if (Main.touchManager.activeVehicle) {
-			Vector3 vel = new Vector3 (Main.touchManager.activeVehicle.transform.position.x, Main.touchManager.activeVehicle.transform.position.y, transform.position.z);
-			transform.position = vel;	
+			Vector3 pos = new Vector3 (Main.touchManager.activeVehicle.transform.position.x, Main.touchManager.activeVehicle.transform.position.y, transform.position.z);
+			transform.position = pos;	
 		}
 	}
 
@@ -171,9 +171,9 @@ public class CameraController : MonoBehaviour
 		
 		setVerticalOffsetProps ();
 		
-		Vector3 vel = transform.position;
-		vel.y = zeroCamOffset;
-		transform.position = vel;
+		Vector3 pos = transform.position;
+		pos.y = zeroCamOffset;
+		transform.position = pos;
 	}
 	
 	public void zoom (bool zoomOut)
@@ -232,7 +232,7 @@ public class CameraController : MonoBehaviour
 		float currentFactor = Camera.main.fieldOfView / minZoom * (camera.fieldOfView / 70);
 		
 		currentLeftFocus = leftFocus * currentFactor;
-		currenRightFocus = rightFocus * currentFactor;
+		currentRightFocus = rightFocus * currentFactor;
 		
 		float height = camera.orthographicSize * 2;
 		float width = height / Screen.height * Screen.width;
@@ -275,16 +275,16 @@ public class CameraController : MonoBehaviour
 	/// </summary>
 	void forceZoom (float fov, float speed, bool zoomToCenter)
 	{
-		var vel = camera.transform.position;
-		if (vel.x + (frustrumSize.x * 0.5f) >= rightBorder.position.x + 1.5f) {
-			vel.x = rightBorder.position.x + 1.5f - (frustrumSize.x * 0.5f);
+		var pos = camera.transform.position;
+		if (pos.x + (frustrumSize.x * 0.5f) >= rightBorder.position.x + 1.5f) {
+			pos.x = rightBorder.position.x + 1.5f - (frustrumSize.x * 0.5f);
 		}
 		
-		if (vel.x - (frustrumSize.x * 0.5f) <= leftBorder.position.x - 1.5f) {
-			vel.x = leftBorder.position.x - 1.5f + (frustrumSize.x * 0.5f);
+		if (pos.x - (frustrumSize.x * 0.5f) <= leftBorder.position.x - 1.5f) {
+			pos.x = leftBorder.position.x - 1.5f + (frustrumSize.x * 0.5f);
 		}
 		
-		camera.transform.position = vel;
+		camera.transform.position = pos;
 		
 		LeanTween.cancel (zoomTrigger);
 		
@@ -369,11 +369,11 @@ public class CameraController : MonoBehaviour
 
 			// Both past arguments hold the same value, so each frame leaves (1 - e^-t)/t of the
 			// gap, where t = deltaTime / hFollowSmooth. At t = 0.04 about 98% of the gap remains.
-			camTargetHPosSmooth = smoothApproach (camTargetHPosSmooth, prevCameTargetHPosSmooth, targetPos.x, 1 / hFollowSmooth, deltaTime);
-			prevCameTargetHPosSmooth = camTargetHPosSmooth;
+			camTargetHPosSmooth = smoothApproach (camTargetHPosSmooth, prevCamTargetHPosSmooth, targetPos.x, 1 / hFollowSmooth, deltaTime);
+			prevCamTargetHPosSmooth = camTargetHPosSmooth;
 			
-			camTargetVPosSmooth = smoothApproach (camTargetVPosSmooth, prevCameTargetVPosSmooth, targetPos.y, 1 / vFollowSmooth, deltaTime);
-			prevCameTargetVPosSmooth = camTargetVPosSmooth;
+			camTargetVPosSmooth = smoothApproach (camTargetVPosSmooth, prevCamTargetVPosSmooth, targetPos.y, 1 / vFollowSmooth, deltaTime);
+			prevCamTargetVPosSmooth = camTargetVPosSmooth;
 			
 			float deltaMovementX = camTargetHPosSmooth - transform.localPosition.x;
 			float deltaMovementY = camTargetVPosSmooth - transform.localPosition.y;
@@ -499,7 +499,7 @@ public class CameraController : MonoBehaviour
 		
 		// For example, rightFocus 0.2 with factor 1.75 and size.x 20 caps forward look-ahead at 7
 		// units.
-		camHInfluenceVel = Mathf.Clamp((camHInfluenceVel * SpeedMultiplier), -currentLeftFocus * size.x, currenRightFocus * size.x);
+		camHInfluenceVel = Mathf.Clamp((camHInfluenceVel * SpeedMultiplier), -currentLeftFocus * size.x, currentRightFocus * size.x);
 		camVInfluenceVel = Mathf.Clamp((camVInfluenceVel * SpeedMultiplier), -bottomFocus * size.y, topFocus * size.y);			
 		
 		// A smaller value in the same direction, or one near zero, keeps the previous value.
@@ -513,7 +513,7 @@ public class CameraController : MonoBehaviour
 				camVInfluenceVel = vVel;
 			}
 		}
-		camHInfluenceVel = Mathf.Clamp (camHInfluenceVel, -currentLeftFocus * size.x, currenRightFocus * size.x);
+		camHInfluenceVel = Mathf.Clamp (camHInfluenceVel, -currentLeftFocus * size.x, currentRightFocus * size.x);
 		camVInfluenceVel = Mathf.Clamp (camVInfluenceVel, -bottomFocus * size.y, topFocus * size.y);
 			
 		hVel = Mathf.SmoothDamp (hVel, camHInfluenceVel, ref hVelSmooth, transitionSmoothness);
@@ -556,7 +556,6 @@ public class CameraController : MonoBehaviour
 	public void jumpToActiveVehicle (Vector3 vehiclePos)
 	{
 		Vector3 pos = vehiclePos;
-		pos.y = pos.y;
 		pos.z = transform.position.z;
 		
 		if (pos.x + (frustrumSize.x * 0.5f) >= rightBorder.position.x + 1.5f) {
