@@ -100,11 +100,11 @@ public class CameraDrag : MonoBehaviour
 				}				
 			}
 		} else {
-			OnSceeenTouch ();				
+			OnScreenTouch ();				
 		}
 	}
 	
-	void OnSceeenTouch ()
+	void OnScreenTouch ()
 	{			
 		if (Input.touchCount <= 0) {
 			return;
@@ -260,9 +260,8 @@ public class CameraDrag : MonoBehaviour
 	{		
 		// Depth is measured from the camera: with the camera at z -10, points land 20 units in
 		// front of it.
-		Vector3 vel = new Vector3 (screenTouchPosition.x, screenTouchPosition.y, - targetCamera.transform.position.z * 2);		
-		Vector3 v = targetCamera.ScreenToWorldPoint (vel);
-		return v;
+		Vector3 screenPoint = new Vector3 (screenTouchPosition.x, screenTouchPosition.y, - targetCamera.transform.position.z * 2);		
+		return targetCamera.ScreenToWorldPoint (screenPoint);
 	}
 	
     void TouchBegan (Vector3 screenTouchPosition)
