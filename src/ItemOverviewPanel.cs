@@ -34,21 +34,21 @@ public class ItemOverviewPanel : MonoBehaviour
 	
 	private void Awake(){
 		buttons = new List<ItemOverviewButton>();
-		seachButtons(transform);
+		searchButtons(transform);
 		defaultYPos = holder.anchoredPosition.y;
 		setToBottomPosition();
 	}
 	/// <summary>
 	/// Recursion stops at a button, so buttons nested inside another button are never registered.
 	/// </summary>
-	private void seachButtons(Transform parentTransform){
+	private void searchButtons(Transform parentTransform){
 		foreach(Transform child in parentTransform){
 			ItemOverviewButton button = child.GetComponent <ItemOverviewButton>();
 			if(button){
 				button.init(this);
 				buttons.Add(button);
 			}else{
-				seachButtons(child);
+				searchButtons(child);
 			}
 		}
 	}
@@ -120,11 +120,11 @@ public class ItemOverviewPanel : MonoBehaviour
 		killTweens();
 		touchBegan = false;
 		float endPoint = holder.anchoredPosition.y;
-		bool upDown = true;
-		// upDown is false when the list moved down (y decreased) since the press. That decides
+		bool movedUp = true;
+		// movedUp is false when the list moved down (y decreased) since the press. That decides
 		// which neighbouring row to snap to.
 		if(lastYPos > endPoint){
-			upDown = false;
+			movedUp = false;
 		}
 		// Lower bound: the list may not scroll below sizer height minus top.
 		if(holder.anchoredPosition.y < (sizer.sizeDelta.y - top.anchoredPosition.y)){
@@ -135,7 +135,7 @@ public class ItemOverviewPanel : MonoBehaviour
 			// Example: rowHeight 100 and y = -250 give currentRow 2. Moving down snaps to -300,
 			// moving up snaps to -200. Abs assumes holder y is negative here.
 			int currentRow = (int)(Mathf.Abs(holder.anchoredPosition.y) / rowHeight);
-			if(upDown == false){
+			if(movedUp == false){
 				endPoint = -(rowHeight * (currentRow + 1));
 			}else{
 				endPoint = -(rowHeight * currentRow);
@@ -158,7 +158,7 @@ public class ItemOverviewPanel : MonoBehaviour
 		LeanTween.value(gameObject, holder.anchoredPosition.y, -top.anchoredPosition.y, 0.25f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(moveToOutPosition).setOnComplete(()=>{
 			gameObject.SetActive(false);
 			if(EditorPanelManager.state == EditorPanelManager.State.closeOverview){
-				((RectTransform)bg).gameObject.SetActive(false);
+				bg.gameObject.SetActive(false);
 				EditorPanelManager.setState(EditorPanelManager.State.bottomTray);
 			}
 		});
@@ -196,13 +196,13 @@ public class ItemOverviewPanel : MonoBehaviour
 		killTweens();
 		setToBottomPosition();
 		gameObject.SetActive(true);
-		((RectTransform)bg).gameObject.SetActive(true);
+		bg.gameObject.SetActive(true);
 		LeanTween.value(gameObject, holder.anchoredPosition.y, defaultYPos, 0.45f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(moveToInPosition).setOnComplete(()=>{
 			enable = true;
 		});
 		// Runs on bg's own gameObject so it plays alongside the holder tween. killTweens cancels
 		// both.
-		LeanTween.value(((RectTransform)bg).gameObject, bg.anchoredPosition.y, 0f, 0.3f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(moveBGToInPosition);
+		LeanTween.value(bg.gameObject, bg.anchoredPosition.y, 0f, 0.3f).setEase(LeanTweenType.easeOutCubic).setOnUpdate(moveBGToInPosition);
 		
 	}
 	
@@ -213,7 +213,7 @@ public class ItemOverviewPanel : MonoBehaviour
 	public void openPanel(){
 		enable = true;
 		gameObject.SetActive(true);
-		((RectTransform)bg).gameObject.SetActive(true);
+		bg.gameObject.SetActive(true);
 		holder.anchoredPosition = new Vector3(holder.anchoredPosition.x, 0);
 		bg.anchoredPosition = new Vector3(holder.anchoredPosition.x, 0);
 	}
@@ -224,7 +224,7 @@ public class ItemOverviewPanel : MonoBehaviour
 	
 	private void killTweens(){
 		LeanTween.cancel(gameObject);
-		LeanTween.cancel(((RectTransform)bg).gameObject);
+		LeanTween.cancel(bg.gameObject);
 	}
 	/// <summary>
 	/// Hides the panel only when arriving from the bottom tray; otherwise the current position is
@@ -235,7 +235,7 @@ public class ItemOverviewPanel : MonoBehaviour
 			holder.anchoredPosition = new Vector2 (holder.anchoredPosition.x, -top.anchoredPosition.y);
 			bg.anchoredPosition = new Vector2 (bg.anchoredPosition.x, -bgFace.sizeDelta.y);
 			gameObject.SetActive(false);
-			((RectTransform)bg).gameObject.SetActive(false);
+			bg.gameObject.SetActive(false);
 		}
 	}
 }
