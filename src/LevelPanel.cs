@@ -39,14 +39,14 @@ public class LevelPanel : MonoBehaviour
     private float buttonXPos;
     private float xDistance = 10.5f;
     private float yDistance = 5.2f;
-    private int swipDirection;
-    private int lastSwipDirection;
+    private int swipeDirection;
+    private int lastSwipeDirection;
     private int pageCount;
     private int hCount;
     private int tempButtonCount;
     private Vector3 mousePos;
     private Vector3 lastMousePos;
-    private Vector3 lastContenPos = new Vector3(0, 0, 0);
+    private Vector3 lastContentPos = new Vector3(0, 0, 0);
     [HideInInspector] public bool isFading;
     public bool isMoving;
     private bool moveEnable;
@@ -169,7 +169,7 @@ public class LevelPanel : MonoBehaviour
 
     LevelButton addLevelButton()
     {
-        GameObject levelButtonObject = Instantiate(levelButtonInstance) as GameObject;
+        GameObject levelButtonObject = Instantiate(levelButtonInstance);
         levelButtonObject.transform.SetParent(contentPanel);
         LevelButton levelButton = levelButtonObject.GetComponent<LevelButton>();
         return levelButton;
@@ -247,7 +247,7 @@ public class LevelPanel : MonoBehaviour
     {
         // pageCount is ceil(count / 6). For 7 tiles: 1.17, integer part 1, remainder above 0, so 2
         // pages.
-        float pageItemCount = (float)levelButtons.Count / (float)6;
+        float pageItemCount = (float)levelButtons.Count / 6;
         pageCount = Mathf.Abs(levelButtons.Count / 6);
         float rest = pageItemCount - pageCount;
         if (rest > 0)
@@ -408,9 +408,9 @@ public class LevelPanel : MonoBehaviour
         }
     }
 
-    public void setFrozen(bool freez)
+    public void setFrozen(bool frozen)
     {
-        isFrozen = freez;
+        isFrozen = frozen;
     }
 
     // Update is called once per frame
@@ -425,7 +425,7 @@ public class LevelPanel : MonoBehaviour
             }
             else
             {
-                UpdateMobil();
+                UpdateMobile();
             }
         }
     }
@@ -449,7 +449,7 @@ public class LevelPanel : MonoBehaviour
             mousePos = main.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -main.mainCamera.transform.position.z));
             movePanel();
 
-            setSwipDirection();
+            setSwipeDirection();
 
             //„Beam me  up“  synchronize here  the mousePos with lastMouse pos
             if (Time.frameCount % 8 == 0)
@@ -465,7 +465,7 @@ public class LevelPanel : MonoBehaviour
         }
     }
 
-    void UpdateMobil()
+    void UpdateMobile()
     {
         //touch
         foreach (Touch touch in Input.touches)
@@ -491,7 +491,7 @@ public class LevelPanel : MonoBehaviour
                     mousePos = main.mainCamera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, -main.mainCamera.transform.position.z));
                     movePanel();
 
-                    setSwipDirection();
+                    setSwipeDirection();
 
                     //„Beam me  up“  synchronize here  the mousePos with lastMouse pos
                     if (Time.frameCount % 8 == 0)
@@ -568,22 +568,22 @@ public class LevelPanel : MonoBehaviour
     /// +1 means the pointer moved left, towards later pages, and -1 means it moved right. No
     /// movement keeps the previous value.
     /// </summary>
-    void setSwipDirection()
+    void setSwipeDirection()
     {
         if (mousePos.x > lastSwipePos)
         {
-            swipDirection = -1;
+            swipeDirection = -1;
         }
         else if (mousePos.x < lastSwipePos)
         {
-            swipDirection = 1;
+            swipeDirection = 1;
         }
         else if (mousePos.x == lastSwipePos)
         {
-            swipDirection = lastSwipDirection;
+            swipeDirection = lastSwipeDirection;
         }
 
-        lastSwipDirection = swipDirection;
+        lastSwipeDirection = swipeDirection;
 
         //synchronize mousepos vars
         lastSwipePos = mousePos.x;
@@ -665,7 +665,7 @@ public class LevelPanel : MonoBehaviour
         // goes to -W.
         if (Time.time - startTime < 0.5)
         {
-            if (swipDirection > 0)
+            if (swipeDirection > 0)
             {
                 endPos = -(Utils.getScreenSize().x * (i + 1));
                 currentPage = i + 1;
@@ -722,7 +722,7 @@ public class LevelPanel : MonoBehaviour
             // An endPos of -2 W selects dot 2.
             naviDots.setDot((int)Mathf.Round(Mathf.Abs(endPos / Utils.getScreenSize().x)));
             LeanTween.moveLocalX(contentPanel.gameObject, endPos, 0.8f).setEase(LeanTweenType.easeOutExpo);
-            lastContenPos = new Vector3(endPos, contentPanel.transform.position.y, contentPanel.transform.position.z);
+            lastContentPos = new Vector3(endPos, contentPanel.transform.position.y, contentPanel.transform.position.z);
             InvokeRepeating("setArrows", 0.3f, 0);
             InvokeRepeating("resetMoveEnable", 0.5f, 0);
             setClickenable(true);
@@ -753,7 +753,7 @@ public class LevelPanel : MonoBehaviour
 
         naviDots.setDot((int)Mathf.Round(Mathf.Abs(endPos / Utils.getScreenSize().x)));
         LeanTween.moveLocalX(contentPanel.gameObject, endPos, 0.8f).setEase(LeanTweenType.easeOutExpo);
-        lastContenPos = new Vector3(endPos, contentPanel.transform.position.y, contentPanel.transform.position.z);
+        lastContentPos = new Vector3(endPos, contentPanel.transform.position.y, contentPanel.transform.position.z);
         InvokeRepeating("setArrows", 0.5f, 0);
         InvokeRepeating("resetMoveEnable", 0.8f, 0);
 
