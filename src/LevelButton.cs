@@ -63,19 +63,19 @@ public class LevelButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		resetLevelButton.init(scope);
 		isProtected = false;
 		//read protected level settings
-		XmlDocument mydoc = new XmlDocument();
+		XmlDocument levelDoc = new XmlDocument();
 		// A missing file leaves isProtected false, so predefinedLayer is destroyed below.
-		string url = Application.persistentDataPath + "/" + itemName + ".xml";
-		if(File.Exists(url)){
-			mydoc.LoadXml(File.ReadAllText(url));
+		string levelFilePath = Application.persistentDataPath + "/" + itemName + ".xml";
+		if(File.Exists(levelFilePath)){
+			levelDoc.LoadXml(File.ReadAllText(levelFilePath));
 			// The root element must be named "data", or SelectSingleNode returns null and the loop
 			// throws. bool.Parse throws on anything but true or false.
-			foreach (XmlAttribute attr in mydoc.SelectSingleNode("data").Attributes){
+			foreach (XmlAttribute attr in levelDoc.SelectSingleNode("data").Attributes){
 				if(attr.Name == "protectedLevel"){
 					isProtected = bool.Parse(attr.InnerText);
 				}
 				if(attr.Name == "originLevel"){
-					originLevelName = attr.InnerText.ToString();
+					originLevelName = attr.InnerText;
 				}
 			}
 		}
@@ -141,7 +141,6 @@ public class LevelButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		if(predefinedLayer){
 			predefinedLayer.SetActive(false);
 		}
-		bytes = null;
 	}
 
 	public void loadImage(bool isUpdate){

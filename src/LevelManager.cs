@@ -46,13 +46,13 @@ public class LevelManager : MonoBehaviour{
 			// i=1 loads "Level01". Each copy takes the next free ID as its file name.
 			string filename = "Level0" + i;
 
-			XmlDocument mydoc2 = new XmlDocument();
+			XmlDocument levelDoc = new XmlDocument();
 			TextAsset data = Resources.Load(contentPath + filename) as TextAsset;
-			mydoc2.LoadXml(data.text);
+			levelDoc.LoadXml(data.text);
 			
 			highestID++;
 			string name = generateNextLevelName();
-			mydoc2.Save(Path.Combine(Application.persistentDataPath, name + ".xml"));
+			levelDoc.Save(Path.Combine(Application.persistentDataPath, name + ".xml"));
 
 			Texture2D texture = Resources.Load(contentPath + filename + "_Texture") as Texture2D;
 			byte[] bytes = texture.EncodeToJPG(95);
@@ -67,12 +67,11 @@ public class LevelManager : MonoBehaviour{
 
 	void readDirectory(string path){
 		DirectoryInfo dir = new DirectoryInfo(path);
-		FileInfo[] info = dir.GetFiles();
 		
-		foreach(FileInfo f in info) {
-			string fileName = f.Name;
+		foreach(FileInfo file in dir.GetFiles()) {
+			string fileName = file.Name;
 			string[] parts = fileName.Split('.');
-			string name = parts[0].ToString();
+			string name = parts[0];
 			// Thumbnails split to names like "0000007_Texture" with "jpg" and are skipped. Every
 			// other .xml file must have a numeric name, or int.Parse throws.
 			if(name != "score" && name !="bundleSettings" && name !="globalSettings" && parts[parts.Length-1] == "xml"){
@@ -110,14 +109,13 @@ public class LevelManager : MonoBehaviour{
 	
 	public void saveOnlyLevelData(){
 		// Prepare objects.
-		GridData bg = gridData;
-		bg.saveGridData(Main.grid.items);
+		gridData.saveGridData(Main.grid.items);
 		// Serialize the level data.
 		XmlSerializer serializer = new XmlSerializer(typeof(GridData));
 		// Saves the grid without a thumbnail or progress. FileMode.Create overwrites the existing
 		// file.
 		FileStream stream = new FileStream(Path.Combine(Application.persistentDataPath, currentLevelName+".xml"), FileMode.Create);
-		serializer.Serialize(stream, bg);
+		serializer.Serialize(stream, gridData);
 		stream.Close();
 		
 	}
@@ -159,7 +157,7 @@ public class LevelManager : MonoBehaviour{
 		camera.fieldOfView = main.mainCamera.fieldOfView;
 		RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 16);
 		camera.targetTexture = rt;
-		Texture2D screenShot = new Texture2D(Screen.height, Screen.height);;
+		Texture2D screenShot = new Texture2D(Screen.height, Screen.height);
 		camera.Render();
 		RenderTexture.active = rt;
 		// Reads a centered square of screen height. 1920x1080 gives an x offset of 420.
@@ -186,7 +184,6 @@ public class LevelManager : MonoBehaviour{
 	
 		string filePath = Path.Combine(Application.persistentDataPath, currentLevelName+"_Texture.jpg");
 		File.WriteAllBytes(filePath, bytes);
-		bytes = null;
 		Progressbar.setPercent(50f);
 		StartCoroutine(saveLevelData());
 	}
@@ -199,13 +196,13 @@ public class LevelManager : MonoBehaviour{
 
 	public void creatNewLevel(){
 		string filename = "Default_Level";	
-		XmlDocument mydoc2 = new XmlDocument();
+		XmlDocument levelDoc = new XmlDocument();
 		TextAsset data = Resources.Load("AppContent/"+filename) as TextAsset;
-		mydoc2.LoadXml(data.text);
+		levelDoc.LoadXml(data.text);
 		
 		highestID++;
 		string name = generateNextLevelName();
-		mydoc2.Save(Path.Combine(Application.persistentDataPath, name + ".xml"));
+		levelDoc.Save(Path.Combine(Application.persistentDataPath, name + ".xml"));
 		levelList.Add(name);
 		Main.levelPanel.addNewLevel(name, filename+"_Texture");
 	}
@@ -263,13 +260,13 @@ public class LevelManager : MonoBehaviour{
 
 	public void resetLevel(LevelButton levelButton, string levelName, string originLevelName){
 
-		XmlDocument mydoc2 = new XmlDocument();
+		XmlDocument levelDoc = new XmlDocument();
 		// originLevelName comes from the level file's originLevel attribute and must name a
 		// predefined resource. The XML and thumbnail are overwritten, then the button reloads its
 		// image.
 		TextAsset data = Resources.Load(contentPath+originLevelName) as TextAsset;
-		mydoc2.LoadXml(data.text);
-		mydoc2.Save(Path.Combine(Application.persistentDataPath, levelName + ".xml"));
+		levelDoc.LoadXml(data.text);
+		levelDoc.Save(Path.Combine(Application.persistentDataPath, levelName + ".xml"));
 
 
 		Texture2D texture = Resources.Load(contentPath + originLevelName + "_Texture") as Texture2D;
