@@ -46,12 +46,12 @@ public class CounterLabel : MonoBehaviour {
 		}
 		
 		for(int i=0; i<instanceCount;i++){
-			GameObject temp = Instantiate(starInstance) as GameObject;
-			AnimatedStar aniStar = temp.transform.GetComponent<AnimatedStar>();
-			RectTransform starTransform = temp.transform.GetComponent<RectTransform>();
+			GameObject star = Instantiate(starInstance);
+			AnimatedStar aniStar = star.transform.GetComponent<AnimatedStar>();
+			RectTransform starTransform = star.transform.GetComponent<RectTransform>();
 			// Keeps the prefab's own anchored position as the flight target before reparenting.
 			aniStar.targetPosition = starTransform.anchoredPosition3D;
-			temp.transform.SetParent(transform.parent.transform);
+			star.transform.SetParent(transform.parent.transform);
 			// The loop index doubles as the delay step in AnimatedStar.init.
 			aniStar.init(targetPos, i);
 		}

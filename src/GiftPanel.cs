@@ -13,7 +13,7 @@ public class GiftPanel : MonoBehaviour {
 	
 	private float defaultPos;
 	
-	GameObject tempGift;
+	GameObject giftModel;
 	
 	public GameObject lockIcon;
 	string itemName;
@@ -34,17 +34,17 @@ public class GiftPanel : MonoBehaviour {
 		nextButton.gameObject.SetActive(false);
 		if(ScoreData.data.closedGifts.Count>0){
 			// Only one gift model is shown at a time.
-			if(tempGift){
-				Destroy(tempGift);
-				tempGift = null;
+			if(giftModel){
+				Destroy(giftModel);
+				giftModel = null;
 			}
 			holder.localScale = new Vector3(1,1,1);
 			itemName = ScoreData.data.closedGifts[0].name;
 			
-			tempGift = Instantiate(Resources.Load("Gifts/"+itemName)) as GameObject;
-			tempGift.transform.SetParent(holder);
-			tempGift.transform.localScale = new Vector3(1,1,1);
-			tempGift.transform.localPosition = new Vector3(0,0,0);
+			giftModel = Instantiate(Resources.Load("Gifts/"+itemName)) as GameObject;
+			giftModel.transform.SetParent(holder);
+			giftModel.transform.localScale = new Vector3(1,1,1);
+			giftModel.transform.localPosition = new Vector3(0,0,0);
 			
 			// Removed in memory here. The unlockGifts call below writes the change to disk.
 			ScoreData.data.closedGifts.Remove(ScoreData.data.closedGifts[0]);

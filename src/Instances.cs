@@ -19,10 +19,10 @@ public class Instances : MonoBehaviour {
 	public static GameObject getItem(string itemName) {
 		GameObject item = null;
 		
-		foreach(GameObject i in instances.itemList) {
+		foreach(GameObject prefab in instances.itemList) {
 			// Matching ignores case. The clone is renamed to the spelling that was requested.
-			if(i.name.ToLower() == itemName.ToLower()) {
-				item = (GameObject)Instantiate(i);
+			if(prefab.name.ToLower() == itemName.ToLower()) {
+				item = Instantiate(prefab);
 				item.name = itemName;
 			}
 		}
@@ -32,9 +32,9 @@ public class Instances : MonoBehaviour {
 	public static bool findItem(string itemName) {
 
 		
-		foreach(GameObject i in instances.itemList) {
+		foreach(GameObject prefab in instances.itemList) {
 
-			if(i.name.ToLower() == itemName.ToLower()) {
+			if(prefab.name.ToLower() == itemName.ToLower()) {
 				return true;
 			}
 		}
