@@ -34,8 +34,7 @@ public class Eraser : MonoBehaviour {
         gameObject.SetActive(true);
         eraser.SetActive(true);
         drag.SetActive(false);
-        Vector3 newTouchPos = new Vector3(touchPos.x, touchPos.y, 0);
-        transform.localPosition = newTouchPos;
+        transform.localPosition = new Vector3(touchPos.x, touchPos.y, 0);
     }
 
 
@@ -71,8 +70,7 @@ public class Eraser : MonoBehaviour {
     /// After the start delay, every move erases at the new position.
     /// </summary>
     public void dragItem(Vector3 touchPos) {
-        Vector3 newTouchPos = new Vector3(touchPos.x, touchPos.y, 0);
-        transform.localPosition = newTouchPos;
+        transform.localPosition = new Vector3(touchPos.x, touchPos.y, 0);
         if(enable) {
             eraseItem();
         }

@@ -6,10 +6,10 @@ internal static class ExtensionMethods {
     /// Returns only direct children, in transform order. The result is empty when there are none.
     /// </summary>
     public static List<GameObject> GetChildren(this GameObject go) {
-        List<GameObject> list = new List<GameObject>();
-        foreach (Transform item in go.transform) {
-            list.Add(item.gameObject);
+        List<GameObject> children = new List<GameObject>();
+        foreach (Transform child in go.transform) {
+            children.Add(child.gameObject);
         }
-        return list;
+        return children;
     }
 }

@@ -18,8 +18,8 @@ public class ItemPanel : MonoBehaviour
 	/// starts hidden.
 	/// </summary>
 	private void Awake(){
-		foreach(Transform t in transform){
-			ItemCollection collection = t.GetComponent<ItemCollection>();
+		foreach(Transform child in transform){
+			ItemCollection collection = child.GetComponent<ItemCollection>();
 			if(collection){
 				contents.Add(collection);
 			}
