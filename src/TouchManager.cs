@@ -82,7 +82,7 @@ public class TouchManager : MonoBehaviour
 	private Touch currentTouch;
 	private Vector3 touchPos;
 	private Vector3 startPos;
-	private Vector3 worlPoint;
+	private Vector3 worldPoint;
 	public bool changeCar;
 
 	public bool openUIPanel;
@@ -139,10 +139,10 @@ public class TouchManager : MonoBehaviour
 	/// </summary>
 	void setTouchPos (Vector3 coords)
 	{
-		float distance_to_screen = Camera.main.transform.position.z * -1;
-		Vector3 pos = new Vector3 (coords.x, coords.y, distance_to_screen);
-		this.worlPoint = Camera.main.ScreenToWorldPoint (pos);
-		this.touchPos = new Vector2 (worlPoint.x, worlPoint.y);
+		float distanceToScreen = Camera.main.transform.position.z * -1;
+		Vector3 pos = new Vector3 (coords.x, coords.y, distanceToScreen);
+		this.worldPoint = Camera.main.ScreenToWorldPoint (pos);
+		this.touchPos = new Vector2 (worldPoint.x, worldPoint.y);
 	}
 
 	/// <summary>
@@ -305,8 +305,7 @@ public class TouchManager : MonoBehaviour
 			if (dragItemIn) {
 				if (toolPanel.pen.isActive) {
 					
-					Vector3 screenPos = Utils.getTouchPos (Input.mousePosition);						  
-					toolPanel.pen.dragItem (screenPos);
+					toolPanel.pen.dragItem (Utils.getTouchPos (Input.mousePosition));
 
 					if (Input.touchCount >= 2) {
 						toolPanel.pen.deletePen ();
@@ -325,7 +324,7 @@ public class TouchManager : MonoBehaviour
 			// A vehicle dragged in from the panel keeps the active vehicle's z, so it stays on the
 			// same depth.
 			if (dragItemIn && toolPanel.dragInVehicle) {
-				Vector3 newPos = new Vector3 (worlPoint.x, worlPoint.y, activeVehicle.transform.position.z);
+				Vector3 newPos = new Vector3 (worldPoint.x, worldPoint.y, activeVehicle.transform.position.z);
 				movingVehicle = false;
 				dragedVehicle = wheelVehicle;       
 				wheelVehicle.drag (newPos);
@@ -346,7 +345,7 @@ public class TouchManager : MonoBehaviour
 				Ray2D ray = new Ray2D (new Vector2 (touchPos.x, touchPos.y), new Vector3 (0, 0, 1));
 				RaycastHit2D hit = Physics2D.Raycast (ray.origin, ray.direction, 1f);
 
-				RaycastHit2D[] all = Physics2D.RaycastAll (ray.origin, ray.direction);
+				RaycastHit2D[] allHits = Physics2D.RaycastAll (ray.origin, ray.direction);
 				Collider2D coll = hit.collider;
 
 				changeCar = false;
@@ -415,49 +414,49 @@ public class TouchManager : MonoBehaviour
 
 						// Runs only on the first frame of a press.
 						if (coll && !mouseIsDown) {
-							ColliderItem candidate = null;
-							ColliderItem collider = null;
+							ColliderItem fxItem = null;
+							ColliderItem pathItem = null;
 							ColliderItem deco = null;
 							ColliderItem bg = null;
 
 							// get first all items for touch press
-							foreach (RaycastHit2D hits in all) {
+							foreach (RaycastHit2D hitEntry in allHits) {
 								// Once a vehicle is found, later hits are not examined, so
 								// vehicles take priority over items.
 								if (!wheelVehicle) {
-									Collider2D tempColl = hits.collider;
-									ColliderItem tempColliderItem = tempColl.GetComponent<ColliderItem> ();
-									wheelVehicle = getWheelVehicle (tempColl);
+									Collider2D hitCollider = hitEntry.collider;
+									ColliderItem hitItem = hitCollider.GetComponent<ColliderItem> ();
+									wheelVehicle = getWheelVehicle (hitCollider);
                                  
 
-									MissionStartButton mission = tempColl.GetComponent<MissionStartButton> ();
+									MissionStartButton mission = hitCollider.GetComponent<MissionStartButton> ();
 									if (mission && !openUIPanel) {
 										openUIPanel = true;
 										mission.openMission ();
                                     
 									}
 
-									Balloon balloon = tempColl.GetComponent<Balloon> ();
+									Balloon balloon = hitCollider.GetComponent<Balloon> ();
 									if (balloon) {
                                     
 										balloon.hideBalloon ();
 									}
-									colliderItem = tempColliderItem;
+									colliderItem = hitItem;
 
-									if (tempColliderItem && tempColliderItem.FX) {
-										candidate = colliderItem;
-
-									}
-									if (tempColliderItem && tempColliderItem.COLLIDER) {
-										collider = colliderItem;
+									if (hitItem && hitItem.FX) {
+										fxItem = colliderItem;
 
 									}
+									if (hitItem && hitItem.COLLIDER) {
+										pathItem = colliderItem;
 
-									if (tempColliderItem && tempColliderItem.DECO) {
+									}
+
+									if (hitItem && hitItem.DECO) {
 										deco = colliderItem;
 
 									}
-									if (tempColliderItem && tempColliderItem.BG) {
+									if (hitItem && hitItem.BG) {
 										bg = colliderItem;
 
 									}
@@ -468,13 +467,13 @@ public class TouchManager : MonoBehaviour
 							// Priority among the items under the pointer is FX, then DECO, then
 							// COLLIDER, then BG.
 							if (!wheelVehicle) {
-								if (candidate) {
-									colliderItem = candidate;
+								if (fxItem) {
+									colliderItem = fxItem;
 								} else if (deco) {
 									colliderItem = deco;
 
-								} else if (collider) {
-									colliderItem = collider;
+								} else if (pathItem) {
+									colliderItem = pathItem;
 
 								} else if (bg) {
 									colliderItem = bg;
@@ -714,7 +713,7 @@ public class TouchManager : MonoBehaviour
 						if (Input.touchCount <= 1) {
 
 							if (wheelVehicle) {
-								Vector3 newPos = new Vector3 (worlPoint.x, worlPoint.y, activeVehicle.transform.position.z);
+								Vector3 newPos = new Vector3 (worldPoint.x, worldPoint.y, activeVehicle.transform.position.z);
 								movingVehicle = false;
 								wheelVehicle.drag (newPos);
 							}
@@ -845,13 +844,13 @@ public class TouchManager : MonoBehaviour
 		wheelVehicle = coll.GetComponent<WheelVehicle> ();
 
 		VehicleTrigger trigger = coll.GetComponent<VehicleTrigger> ();
-		ColliderController child = coll.GetComponent<ColliderController> ();
+		ColliderController colliderController = coll.GetComponent<ColliderController> ();
 
 		if (trigger) {
 			wheelVehicle = trigger.wheelVehicle;
 		}
-		if (child) {
-			wheelVehicle = child.vehicle;
+		if (colliderController) {
+			wheelVehicle = colliderController.vehicle;
 		}
 
 		return wheelVehicle;
