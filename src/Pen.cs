@@ -29,7 +29,7 @@ public class Pen : GridItemUtils
 	[HideInInspector]
 	public Block block;
 	
-	private int defaultSortingOder;
+	private int defaultSortingOrder;
 
 	private GameObject preview;
 	
@@ -82,11 +82,11 @@ public class Pen : GridItemUtils
 			}else{
 				colliderItem.setAsStamp();
 			}
-			foreach(GameObject obj in colliderItem.editPreview){
-				obj.SetActive(true);
+			foreach(GameObject previewObject in colliderItem.editPreview){
+				previewObject.SetActive(true);
 			}
-			foreach(GameObject obj in colliderItem.skeletonAnim){
-				obj.SetActive(false);
+			foreach(GameObject animObject in colliderItem.skeletonAnim){
+				animObject.SetActive(false);
 			}
 			preview = colliderItem.gameObject;
 			preview.transform.SetParent(previewHolder);
@@ -131,8 +131,8 @@ public class Pen : GridItemUtils
 	
 	public  void dragItem(Vector3 touchPos){
 		dragging = true;
-		Vector3 newTouchPos = new Vector3(touchPos.x - transform.parent.transform.position.x, touchPos.y - transform.parent.transform.position.y, 0);
-		transform.localPosition = newTouchPos;
+		Vector3 localTouchPos = new Vector3(touchPos.x - transform.parent.transform.position.x, touchPos.y - transform.parent.transform.position.y, 0);
+		transform.localPosition = localTouchPos;
 		setPreview(transform.localPosition);
 		if(colliderItem && toolPanel.currentItemName != "none"){
 			if(colliderItem.deleteFlag == false){
@@ -271,10 +271,10 @@ public class Pen : GridItemUtils
 		hammer.SetActive(false);
 	}
 
-	public void addOverlay(Vector3 touchPos, string itemName, ColliderItem cItem){
+	public void addOverlay(Vector3 touchPos, string itemName, ColliderItem clickedItem){
 		newItemName = itemName;
 		newTouchPos = touchPos;
-		clickedColliderItem = cItem;
+		clickedColliderItem = clickedItem;
 		// Delayed 0.25 s so a double click can be detected first. CancelInvoke in stopDrag,
 		// deletePen and removeColliderItem drops a pending insert.
 		InvokeRepeating("insertOverlay", 0.25f, 0);

@@ -31,7 +31,7 @@ public class PenRaycast : MonoBehaviour
 	private Vector3 previewPos;
 	private Vector3 lastPos;
 	
-	private int defaultSortingOder;
+	private int defaultSortingOrder;
 	
 	private Transform itemHolder;
 	private bool getHit;
@@ -49,7 +49,7 @@ public class PenRaycast : MonoBehaviour
 		foreach(Transform t in imageHolder){ //Search SpriteRenderer
 			SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
 			if(sr){
-				defaultSortingOder = sr.sortingOrder;
+				defaultSortingOrder = sr.sortingOrder;
 				rendererList.Add(sr);
 			}
 		}
@@ -63,12 +63,12 @@ public class PenRaycast : MonoBehaviour
 		// Parity of the item size in whole cells. Odd sizes (moduloX or moduloY = 1) shift the
 		// snap by half a cell so the item centres between grid lines. The cast truncates, so a
 		// width just under a whole number of cells counts one fewer.
-		float moduolCheck = renderer.bounds.size.x/gridWidth;
-		int moduolCheckInt = (int)moduolCheck;
-		moduloX = moduolCheckInt % 2;
-		moduolCheck = renderer.bounds.size.y/gridWidth;
-		moduolCheckInt = (int)moduolCheck;
-		moduloY = moduolCheckInt % 2;
+		float sizeInCells = renderer.bounds.size.x/gridWidth;
+		int wholeCells = (int)sizeInCells;
+		moduloX = wholeCells % 2;
+		sizeInCells = renderer.bounds.size.y/gridWidth;
+		wholeCells = (int)sizeInCells;
+		moduloY = wholeCells % 2;
 	}
 	
 	private void sortingOrder(int id){
@@ -143,15 +143,14 @@ public class PenRaycast : MonoBehaviour
 			if(previewPos != lastPos){
 				// Requires an "Instances/<name>" template in the scene. The copy starts at scale 0
 				// and pops to 1.
-				GameObject newItem = (GameObject)Instantiate(GameObject.Find("Instances/" + currentItemName));
+				GameObject newItem = Instantiate(GameObject.Find("Instances/" + currentItemName));
 				newItem.transform.SetParent(itemHolder);
 				newItem.transform.localPosition = previewPos;
 				newItem.transform.localScale = new Vector3(0,0,0);
-				GameObject newParticle = (GameObject)Instantiate(GameObject.Find("Instances/particle"));
+				GameObject newParticle = Instantiate(GameObject.Find("Instances/particle"));
 				newParticle.transform.SetParent(itemHolder);
 				newParticle.transform.localPosition = previewPos;
-				StartParticles start = newParticle.GetComponent<StartParticles>();
-				start.init();
+				newParticle.GetComponent<StartParticles>().init();
 				iTween.ScaleTo(newItem, iTween.Hash("x", 1, "y", 1, "z", 0, "easeType", iTween.EaseType.easeOutBack, "time", 0.2f));
 				lastPos = previewPos;
 			}
@@ -166,7 +165,7 @@ public class PenRaycast : MonoBehaviour
 		preview.transform.localPosition = new Vector3(0,0,0);
 		preview.SetActive(false);
 		rayHolder.gameObject.SetActive(false);
-		sortingOrder(defaultSortingOder);
+		sortingOrder(defaultSortingOrder);
 		isActive = false;
 		gameObject.SetActive(false);
 	}
@@ -176,9 +175,7 @@ public class PenRaycast : MonoBehaviour
 	/// on the sign for this reason.
 	/// </summary>
 	private void setGridID(Vector3 touchPos){
-		float xT = touchPos.x * multiplier;
-		float yT = touchPos.y * multiplier;
-		gridID.x = (int)xT;
-		gridID.y = (int)yT;
+		gridID.x = (int)(touchPos.x * multiplier);
+		gridID.y = (int)(touchPos.y * multiplier);
 	}	
 }

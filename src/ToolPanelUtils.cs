@@ -93,9 +93,9 @@ public class ToolPanelUtils:MonoBehaviour
 							}
 							else
 							{
-								bool setDeleteFlag =  activeItem.setDeleteFlag(true, activeItem);
+								bool flagged =  activeItem.setDeleteFlag(true, activeItem);
 							
-								if(setDeleteFlag)
+								if(flagged)
 								{
 									if(!overLays.Contains(activeItem))
 										overLays.Add(activeItem);
@@ -346,29 +346,29 @@ public class ToolPanelUtils:MonoBehaviour
 
 
 				ColliderItem collider = h.collider.transform.GetComponent<ColliderItem>();
-				ColliderItem tmpItemFX = null;
-				ColliderItem tmpItemPath = null;
-				ColliderItem tmpItemDECO = null;
-				ColliderItem tmpItemBG = null;
+				ColliderItem fxItem = null;
+				ColliderItem pathItem = null;
+				ColliderItem decoItem = null;
+				ColliderItem bgItem = null;
 				
 				if(collider && collider.FX)
-					tmpItemFX = collider;
+					fxItem = collider;
 				if(collider && collider.COLLIDER)
-					tmpItemPath = collider;
+					pathItem = collider;
 				if(collider && collider.DECO)
-					tmpItemDECO = collider;
+					decoItem = collider;
 				if(collider && collider.BG)
-					tmpItemBG = collider;
+					bgItem = collider;
 				
 				
-				if(tmpItemFX)
-					collider = tmpItemFX;
-				else if(tmpItemDECO)
-					collider = tmpItemDECO;
-				else if(tmpItemPath)
-					collider = tmpItemPath;
-				else if(tmpItemBG)
-					collider = tmpItemBG;
+				if(fxItem)
+					collider = fxItem;
+				else if(decoItem)
+					collider = decoItem;
+				else if(pathItem)
+					collider = pathItem;
+				else if(bgItem)
+					collider = bgItem;
 				
 				// At most one item is removed per call. It is the first hit carrying a
 				// ColliderItem, unless a vehicle trigger comes first. Returns false when nothing
@@ -394,7 +394,7 @@ public class ToolPanelUtils:MonoBehaviour
 		
 		if(itemReference)
 		{        	
-			GameObject newItem = (GameObject)Instantiate(itemReference);
+			GameObject newItem = Instantiate(itemReference);
 			Destroy(itemReference);
 			newItem.name = itemName;
 			
@@ -415,7 +415,7 @@ public class ToolPanelUtils:MonoBehaviour
 		
 		if(itemReference)
 		{        	
-			GameObject newItem = (GameObject)Instantiate(itemReference);
+			GameObject newItem = Instantiate(itemReference);
 			Destroy(itemReference);
 			newItem.name = itemName;
 			
@@ -440,10 +440,10 @@ public class ToolPanelUtils:MonoBehaviour
 		lastParticle = Instances.getItem("BuildParticle");
 		if(lastParticle)
 		{
-			DisposableParticle dp = lastParticle.transform.GetComponent<DisposableParticle>();
+			DisposableParticle particle = lastParticle.transform.GetComponent<DisposableParticle>();
 			
-			if(dp)
-				dp.init(pos, itemHolder, true);
+			if(particle)
+				particle.init(pos, itemHolder, true);
 		}
 	}
 
