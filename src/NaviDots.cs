@@ -16,7 +16,7 @@ public class NaviDots : MonoBehaviour
 
     public void addDot()
     {
-        GameObject dot = Instantiate(dotPrefab) as GameObject;
+        GameObject dot = Instantiate(dotPrefab);
         dot.transform.SetParent(transform);
         // This sets world x, so dots land at their intended offsets only while the parent is at x
         // = 0, as resetDot leaves it.

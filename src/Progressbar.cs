@@ -54,7 +54,7 @@ public class Progressbar : MonoBehaviour {
 
 	void setImage () {
 
-		newImage = GameObject.Instantiate (images [lastLoaderImageID]) as GameObject;
+		newImage = GameObject.Instantiate (images [lastLoaderImageID]);
 		newImage.transform.SetParent (imageHolder.transform);
 		newImage.transform.localScale = new Vector3 (1f, 1f, 1f);
 		newImage.transform.localPosition = new Vector3 (0, 0, 0);
@@ -68,14 +68,14 @@ public class Progressbar : MonoBehaviour {
 		newImage.SetActive (true);
 	}
 	/// <summary>
-	/// cb01 runs once the bar has scaled in, cb02 before the pinhole opens, and cb03 after it
-	/// opens. With loadingFake the bar runs 0→100 on its own over fakeSpeed seconds.
+	/// onClose runs once the bar has scaled in, onOpen before the pinhole opens, and onRemove after
+	/// it opens. With loadingFake the bar runs 0→100 on its own over fakeSpeed seconds.
 	/// </summary>
-	public static void add (Callback cb01, Callback cb02, Callback cb03, bool loadingFake) {
+	public static void add (Callback onClose, Callback onOpen, Callback onRemove, bool loadingFake) {
 		
-		closeCallback = cb01;
-		openCallback = cb02;
-		removeCallback = cb03;
+		closeCallback = onClose;
+		openCallback = onOpen;
+		removeCallback = onRemove;
 		isFakeLoading = loadingFake;
 		Pinhole.closePinhole (onClosePinhole);
 		UICamera.add ();

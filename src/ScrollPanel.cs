@@ -29,14 +29,11 @@ class ScrollPanel : MonoBehaviour
 				// The scroll area is twice the sizer's screen-space size, and the content starts
 				// centred in it.
 				var scrollVector = Camera.main.WorldToScreenPoint (sizerRenderer.bounds.size);
-				Vector2 vect = new Vector2 (scrollVector.x * 2, rectTrans.sizeDelta.y);
-				rectTrans.sizeDelta = vect;
-				width = vect.x;
+				Vector2 size = new Vector2 (scrollVector.x * 2, rectTrans.sizeDelta.y);
+				rectTrans.sizeDelta = size;
+				width = size.x;
 				Vector2 picPos = new Vector2 (rectTrans.sizeDelta.x / 2, rectComponent.content.anchoredPosition.y);
 				rectComponent.content.anchoredPosition = picPos;
-		
-				Vector3 correctScrollPos = new Vector3 (rectComponent.content.anchoredPosition.x, rectComponent.content.anchoredPosition.y, -Camera.main.transform.position.z);
-				Vector3 p = Camera.main.ScreenToWorldPoint (correctScrollPos);
 
 				startXPos = width / 2;
 
@@ -47,14 +44,14 @@ class ScrollPanel : MonoBehaviour
 				if (scrollEnable) {
 						rectComponent.horizontal = true;
 						Vector3 finalPos = new Vector3 (rectTrans.transform.position.x, rectTrans.transform.position.y, -Camera.main.transform.position.z);
-						Vector3 p = Camera.main.ScreenToWorldPoint (finalPos);
+						Vector3 scrolledPos = Camera.main.ScreenToWorldPoint (finalPos);
 						// The first scrolled frame records how far target's x lies from the scrolled
 						// position. Every frame subtracts that offset from the scrolled position.
 						if (!isInit) {
 								isInit = true;
-								offset = p.x - target.transform.position.x;
+								offset = scrolledPos.x - target.transform.position.x;
 						}
-						Vector3 newTarget = new Vector3 (p.x - offset, target.transform.position.y, target.transform.position.z);
+						Vector3 newTarget = new Vector3 (scrolledPos.x - offset, target.transform.position.y, target.transform.position.z);
 						target.transform.position = newTarget;
 				} else {
 						// While scrollEnable is false, dragging is blocked and target is not

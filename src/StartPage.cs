@@ -103,8 +103,7 @@ public class StartPage : MonoBehaviour {
     public void resetStartPage() {
         car.transform.position = carStartpos;
         car.transform.localScale = new Vector3(1,1,1);
-        Quaternion zero = Quaternion.Euler(0, 0, 0);
-        car.transform.localRotation = zero;
+        car.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
         titleHolder.transform.position = titleStartpos;
         sky.transform.position = skyStartpos;

@@ -4,8 +4,7 @@ public class StartParticles : MonoBehaviour
 {
     public void init()
     {
-        ParticleSystem particles = transform.GetComponent<ParticleSystem>();
-        particles.Play();
+        transform.GetComponent<ParticleSystem>().Play();
         // The object is destroyed after a fixed 1.2 seconds, whatever the system's own duration.
         LeanTween.delayedCall(gameObject, 1.2f, deleteItem);
     }

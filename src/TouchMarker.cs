@@ -18,8 +18,7 @@ public class TouchMarker : MonoBehaviour
 	{
 		Vector3 pos = Input.mousePosition;
 		pos.z = Camera.main.transform.position.z * -1;
-		Vector3 result = Camera.main.ScreenToWorldPoint (pos);
-		transform.position = result;
+		transform.position = Camera.main.ScreenToWorldPoint (pos);
 		transform.gameObject.SetActive (true);
 
 		Vector2 scale = new Vector2 (1, 1);

@@ -10,8 +10,7 @@ public class UICamera : MonoBehaviour
     {
         instance = Instantiate(Resources.Load("GUI/UICamera") as GameObject);
         instance.transform.position = Camera.main.transform.position;
-        Camera cam = instance.GetComponent<Camera>();
-        cam.orthographicSize = Camera.main.orthographicSize;
+        instance.GetComponent<Camera>().orthographicSize = Camera.main.orthographicSize;
     }
 
     public static void remove()

@@ -47,7 +47,7 @@ public class WebViewManager : MonoBehaviour {
         webView.CleanCache();
         webView.OnLoadComplete += OnLoadComplete;
         webView.OnReceivedMessage += OnReceivedMessage;
-        webView.InsetsForScreenOreitation += InsetsForScreenOreitation;
+        webView.InsetsForScreenOreitation += InsetsForScreenOrientation;
         // A new id on every load, together with CleanCache, keeps the page from being served from
         // cache.
         string guid = System.Guid.NewGuid().ToString();
@@ -109,7 +109,7 @@ public class WebViewManager : MonoBehaviour {
     /// <summary>
     /// Zero insets in every orientation, so the page fills the screen.
     /// </summary>
-    static UniWebViewEdgeInsets InsetsForScreenOreitation(UniWebView webView, UniWebViewOrientation orientation) {
+    static UniWebViewEdgeInsets InsetsForScreenOrientation(UniWebView webView, UniWebViewOrientation orientation) {
         if (orientation == UniWebViewOrientation.Portrait) {
             return new UniWebViewEdgeInsets(0, 0, 0, 0);
         }
