@@ -18,7 +18,6 @@ public class MissionColors {
 	
 	public static void setColorTheme(string missionName){
 		
-		string missionTextHex = "ffffff";
 		
 		
 		// Each mission uses the same colour for the panel background and the button face. Builder

@@ -66,8 +66,7 @@ public class MissionMarker : MonoBehaviour
                 // The angle is measured from the +x axis; a target straight above gives 90
                 // degrees.
                 float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
-                Quaternion rot = Quaternion.Euler(0, 0, angle);
-                transform.rotation = rot;
+                transform.rotation = Quaternion.Euler(0, 0, angle);
 
                 // Inside 30 units only the image hides; the rotation keeps updating.
                 if (shortestDistance <= 30f)

@@ -56,11 +56,11 @@ public class MissionStartButton : MonoBehaviour
     {
         // The offset from the camera with z dropped. zoom 1 leaves it unchanged. The panel uses it
         // as the circle's local start position.
-        Vector3 newPos = transform.position - Camera.main.transform.position;
+        Vector3 offset = transform.position - Camera.main.transform.position;
         float zoom = 1;
-        Vector3 newPos02 = new Vector3(newPos.x * zoom, newPos.y * zoom, 0);
+        Vector3 buttonPos = new Vector3(offset.x * zoom, offset.y * zoom, 0);
 
-        Main.missionManager.openStartPanel(missionName, vehicleName, transform.parent.transform.position.x, newPos02, false);
+        Main.missionManager.openStartPanel(missionName, vehicleName, transform.parent.transform.position.x, buttonPos, false);
         // The button hides once the panel has opened.
         deactivate();
     }

@@ -64,22 +64,22 @@ public class ScoreData {
 	/// </summary>
 	public static bool getItemUsed(ItemButtonBase buttonBase){
 	
-		bool enable = true;
+		bool used = true;
 		if(buttonBase.itemType==ItemButtonBase.ItemType.collider){
 			foreach(Gift i in data.gifts){
 				if(i.name.ToLower()==buttonBase.itemName.ToLower()){
-					enable=i.used;
+					used=i.used;
 				}
 			}
 		}else if (buttonBase.itemType==ItemButtonBase.ItemType.car){
 			foreach(Car i in data.cars){
 				if(i.name.ToLower()==buttonBase.itemName.ToLower()){
-					enable=i.used;
+					used=i.used;
 				}
 			}
 		}
 		
-		return enable;
+		return used;
 	}
 	
 	/// <summary>
@@ -129,14 +129,13 @@ public class ScoreData {
 	/// pool is empty.
 	/// </summary>
 	public static void addGift(){
-		string temp = GiftList.getItemName();
+		string itemName = GiftList.getItemName();
 		
-		if(temp!="undefined"){
-			bool item = Instances.findItem(temp);
-			if(item){
-				addCollider(temp);
+		if(itemName!="undefined"){
+			if(Instances.findItem(itemName)){
+				addCollider(itemName);
 			}else{
-				addVehicle(temp);
+				addVehicle(itemName);
 			}
 		}
 		
