@@ -9,7 +9,7 @@ public class ResetLevelButton : ButtonBase {
 	/// <summary>
 	/// Two-step reset: the first release arms it and darkens the icon, the second resets the level.
 	/// </summary>
-	bool deleteItem;
+	bool armed;
 
 
 	void Awake ()
@@ -29,7 +29,7 @@ public class ResetLevelButton : ButtonBase {
 
 	public void activate ()
 	{
-		deleteItem = false;
+		armed = false;
 		gameObject.SetActive (true);
 	}
 
@@ -41,7 +41,7 @@ public class ResetLevelButton : ButtonBase {
 
 	public void reset ()
 	{
-		deleteItem = false;
+		armed = false;
 		// Alpha 20 of 255 marks the unarmed state; arming raises it to 255.
 		icon.GetComponent<Image> ().color = new Color32 (59, 23, 80, 20);
 	}
@@ -50,8 +50,8 @@ public class ResetLevelButton : ButtonBase {
 	{
 		// Ignored while the panel is moving. init must have run first, or levelPanel is null.
 		if (!levelPanel.isMoving) {
-			if (!deleteItem) {
-				deleteItem = true;
+			if (!armed) {
+				armed = true;
 				icon.GetComponent<Image> ().color = new Color32 (59, 23, 80, 255);
 
 			} else {
