@@ -72,8 +72,8 @@ public class VehicleBase : MonoBehaviour
     public float maxSpeed = 50.0f;
     public float idleForce = 2000f;
 
-    private float frontSupensionAngleDiv;
-    private float rearSupensionAngleDiv;
+    private float frontSuspensionAngleDiv;
+    private float rearSuspensionAngleDiv;
 
     public Rigidbody2D body;
     public Collider2D bodyCollider;
@@ -301,7 +301,7 @@ public class VehicleBase : MonoBehaviour
                 // Stores how far the suspension axis leans from vertical. flipDirection mirrors it
                 // around 90. Example: a joint angle of 100 gives 10, so the front uses 100 facing
                 // right and 80 facing left.
-                frontSupensionAngleDiv = Mathf.Abs((frontWheelJoint.suspension.angle - 90));
+                frontSuspensionAngleDiv = Mathf.Abs((frontWheelJoint.suspension.angle - 90));
             }
 
 
@@ -310,7 +310,7 @@ public class VehicleBase : MonoBehaviour
                 rearWheelJoint = j;
                 rearWheelAnchorPos = rearWheelJoint.anchor.x;
                 rearWheelDamping = rearWheelJoint.suspension.dampingRatio;
-                rearSupensionAngleDiv = Mathf.Abs((rearWheelJoint.suspension.angle - 90));
+                rearSuspensionAngleDiv = Mathf.Abs((rearWheelJoint.suspension.angle - 90));
 			}
 		}
         // The wheels are snapped first so the recorded x positions are the default ones.
@@ -444,7 +444,7 @@ public class VehicleBase : MonoBehaviour
 
                 if(fxState == FXState.lift)
                 {
-                    removeFormLift();
+                    removeFromLift();
                 }
 
                 setBalloonState();
@@ -462,7 +462,7 @@ public class VehicleBase : MonoBehaviour
                 {
                     if (fxState == FXState.lift)
                     {
-                        removeFormLift();
+                        removeFromLift();
                     }
                     
                     if (fxState == FXState.water)
@@ -696,7 +696,7 @@ public class VehicleBase : MonoBehaviour
 			soundEngine.stopJumpSounds();
         }
 
-        removeFormLift();
+        removeFromLift();
     }
 
     /// <summary>
@@ -1481,7 +1481,7 @@ public class VehicleBase : MonoBehaviour
     /// The two checks are independent: the lift reference is released even if fxState already moved
     /// on.
     /// </summary>
-    void removeFormLift()
+    void removeFromLift()
     {
         if (fxState == FXState.lift)
         {
@@ -1826,7 +1826,7 @@ public class VehicleBase : MonoBehaviour
     }
 
 
-    void toggleVisibilty(bool visible)
+    void toggleVisibility(bool visible)
     {
         foreach (Transform t in transform)
         {
@@ -1976,15 +1976,15 @@ public class VehicleBase : MonoBehaviour
         float rightBorderCamPos = CameraController.instance.rightBorder.transform.position.x;
         float topBorderCamPos = CameraController.instance.topBorder.transform.position.y;
 
-        float vehicleWith = vehicleTrigger.GetComponent<Collider2D>().bounds.size.x / 2;
+        float vehicleWidth = vehicleTrigger.GetComponent<Collider2D>().bounds.size.x / 2;
         float vehicleHeight = vehicleTrigger.GetComponent<Collider2D>().bounds.size.y / 2;
 
         Vector3 pos = this.transform.position;
-        if (this.transform.position.x < leftBorderCamPos + vehicleWith)
-            pos.x = leftBorderCamPos + vehicleWith + 3;
+        if (this.transform.position.x < leftBorderCamPos + vehicleWidth)
+            pos.x = leftBorderCamPos + vehicleWidth + 3;
 
-        if (this.transform.position.x > rightBorderCamPos - vehicleWith)
-            pos.x = rightBorderCamPos - vehicleWith - 3;
+        if (this.transform.position.x > rightBorderCamPos - vehicleWidth)
+            pos.x = rightBorderCamPos - vehicleWidth - 3;
 
         if (this.transform.position.y > topBorderCamPos - vehicleHeight)
             pos.y = topBorderCamPos - vehicleHeight - 3;
@@ -2656,23 +2656,23 @@ public class VehicleBase : MonoBehaviour
         if (direction == "left")
         {
 
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-            frontWheelSupension.angle = 90 - frontSupensionAngleDiv;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+            frontWheelSuspension.angle = 90 - frontSuspensionAngleDiv;
+            frontWheelJoint.suspension = frontWheelSuspension;
 
-            JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-            rearWheelSupension.angle = 90 + rearSupensionAngleDiv;
-            rearWheelJoint.suspension = rearWheelSupension;
+            JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+            rearWheelSuspension.angle = 90 + rearSuspensionAngleDiv;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
         else
         {
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-            frontWheelSupension.angle = 90 + frontSupensionAngleDiv;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+            frontWheelSuspension.angle = 90 + frontSuspensionAngleDiv;
+            frontWheelJoint.suspension = frontWheelSuspension;
 
-            JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-            rearWheelSupension.angle = 90 - rearSupensionAngleDiv;
-            rearWheelJoint.suspension = rearWheelSupension;
+            JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+            rearWheelSuspension.angle = 90 - rearSuspensionAngleDiv;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
 
 
@@ -2930,17 +2930,17 @@ public class VehicleBase : MonoBehaviour
         if (frontWheelJoint)
         {
 
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-			frontWheelSupension.dampingRatio = frontDamping;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+			frontWheelSuspension.dampingRatio = frontDamping;
+            frontWheelJoint.suspension = frontWheelSuspension;
         }
 
 		if (rearWheelJoint)
 		{
 
-			JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-			rearWheelSupension.dampingRatio = rearDamping;
-            rearWheelJoint.suspension = rearWheelSupension;
+			JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+			rearWheelSuspension.dampingRatio = rearDamping;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
 
 
@@ -3114,10 +3114,10 @@ public class VehicleBase : MonoBehaviour
                                     }
                                 }
 
-                                string particlName = "SmallCarHit";
+                                string particleName = "SmallCarHit";
                                 if (Mathf.Abs(coll.relativeVelocity.y) > 60)
 								{
-									particlName = "LargeCarHit";
+									particleName = "LargeCarHit";
 								}
 
 
@@ -3128,7 +3128,7 @@ public class VehicleBase : MonoBehaviour
 								{
 									Vector2 pos = contactPoint2D.point;
 
-									GameObject go = Instances.getItem(particlName);
+									GameObject go = Instances.getItem(particleName);
 									DisposableParticle particle = go.transform.GetComponent<DisposableParticle>();
 
 									if (particle)
