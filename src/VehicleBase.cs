@@ -252,9 +252,9 @@ public class VehicleBase : MonoBehaviour
 	void Awake ()
     {
         wheelVehicle = this.transform.GetComponent<WheelVehicle>();
-        GameObject t = new GameObject();
-        t.name = "cameraTrigger";
-        cameraTarget = t.transform;
+        GameObject cameraTargetObject = new GameObject();
+        cameraTargetObject.name = "cameraTrigger";
+        cameraTarget = cameraTargetObject.transform;
         cameraTarget.SetParent(this.transform);
 
         horse = transform.GetComponent<Horse>();
@@ -291,11 +291,11 @@ public class VehicleBase : MonoBehaviour
 
         WheelJoint2D[] joint2DList = this.GetComponents<WheelJoint2D>();
 
-		foreach (WheelJoint2D j in joint2DList)
+		foreach (WheelJoint2D joint in joint2DList)
 		{
-            if (j.connectedBody.name == "frontWheel")
+            if (joint.connectedBody.name == "frontWheel")
             {
-                frontWheelJoint = j;
+                frontWheelJoint = joint;
                 frontWheelAnchorPos = frontWheelJoint.anchor.x;
                 frontWheelDamping = frontWheelJoint.suspension.dampingRatio;
                 // Stores how far the suspension axis leans from vertical. flipDirection mirrors it
@@ -305,9 +305,9 @@ public class VehicleBase : MonoBehaviour
             }
 
 
-			if (j.connectedBody.name == "rearWheel")
+			if (joint.connectedBody.name == "rearWheel")
 			{
-                rearWheelJoint = j;
+                rearWheelJoint = joint;
                 rearWheelAnchorPos = rearWheelJoint.anchor.x;
                 rearWheelDamping = rearWheelJoint.suspension.dampingRatio;
                 rearSuspensionAngleDiv = Mathf.Abs((rearWheelJoint.suspension.angle - 90));
@@ -1110,10 +1110,10 @@ public class VehicleBase : MonoBehaviour
 		go.transform.SetParent(this.transform.parent);
 		go.transform.localPosition = this.transform.localPosition;
 
-		StartParticles p = go.GetComponent<StartParticles>();
+		StartParticles particles = go.GetComponent<StartParticles>();
 
 		saltoCounter++;
-		p.init();
+		particles.init();
 
         if (saltoCounter == 1)
         {
@@ -1723,8 +1723,8 @@ public class VehicleBase : MonoBehaviour
         this.flyingTrail.Clear();
         this.toggleFlyingTrail(false);
 
-        Vector3 t = new Vector3(curve.traget.position.x, curve.traget.position.y + Mathf.Abs(bottom.localPosition.y), this.transform.position.z);
-        LeanTween.move(gameObject, t, 0.2f);
+        Vector3 targetPos = new Vector3(curve.traget.position.x, curve.traget.position.y + Mathf.Abs(bottom.localPosition.y), this.transform.position.z);
+        LeanTween.move(gameObject, targetPos, 0.2f);
             
         endlessDriveEnable = true;
         body.velocity = new Vector2(0, 0);
@@ -2081,7 +2081,7 @@ public class VehicleBase : MonoBehaviour
 			{
 				if (direction == "right")
 				{
-					if (this.transform.transform.rotation.eulerAngles.z < 300 && this.transform.transform.rotation.eulerAngles.z > 40)
+					if (this.transform.rotation.eulerAngles.z < 300 && this.transform.rotation.eulerAngles.z > 40)
 					{
 						if (driver.state != Driver.State.fallingDown)
 							driver.setState(Driver.State.fallingDown);
@@ -2095,7 +2095,7 @@ public class VehicleBase : MonoBehaviour
 
 				if (direction == "left")
 				{
-					if (this.transform.transform.rotation.eulerAngles.z > 40 && this.transform.transform.rotation.eulerAngles.z < 300)
+					if (this.transform.rotation.eulerAngles.z > 40 && this.transform.rotation.eulerAngles.z < 300)
 					{
 						if (driver.state != Driver.State.fallingDown)
 							driver.setState(Driver.State.fallingDown);
@@ -2261,8 +2261,7 @@ public class VehicleBase : MonoBehaviour
         
         for (int i = 0; i < distanceJoint2DList.Length; ++i)
         {
-            DistanceJoint2D j = distanceJoint2DList[i];
-            j.enabled = enable;
+            distanceJoint2DList[i].enabled = enable;
         }
     }
 
@@ -2553,8 +2552,8 @@ public class VehicleBase : MonoBehaviour
         this.activatePhysics(this.transform);
         this.setWheelSpriteToDefaultPosition();
 
-        float torque = body.mass * body.gravityScale * 200;
-        body.AddForce(new Vector2(0, torque));
+        float liftForce = body.mass * body.gravityScale * 200;
+        body.AddForce(new Vector2(0, liftForce));
         this.toggleLayer(this.transform.parent.transform, "landVehicle");
         this.isOnTop = false;
     }
@@ -2586,14 +2585,14 @@ public class VehicleBase : MonoBehaviour
     /// </summary>
     public void setCenterOffMass()
     {
-        float d = 1;
+        float flip = 1;
 
         if (direction == "left")
-            d = -1;
+            flip = -1;
 
         if (centerOfMass)
         {
-            Vector2 pos = new Vector2(centerOfMassPosition.x * d, centerOfMassPosition.y);
+            Vector2 pos = new Vector2(centerOfMassPosition.x * flip, centerOfMassPosition.y);
             body.centerOfMass = pos;
         }
     }
@@ -2701,13 +2700,13 @@ public class VehicleBase : MonoBehaviour
     /// </summary>
     public void setMotorSpeed()
     {
-        JointMotor2D jm = this.frontWheelJoint.motor;
-        jm.motorSpeed = currentSpeed;
-        this.frontWheelJoint.motor = jm;
+        JointMotor2D motor = this.frontWheelJoint.motor;
+        motor.motorSpeed = currentSpeed;
+        this.frontWheelJoint.motor = motor;
 
-        jm = this.rearWheelJoint.motor;
-        jm.motorSpeed = currentSpeed;
-        this.rearWheelJoint.motor = jm;
+        motor = this.rearWheelJoint.motor;
+        motor.motorSpeed = currentSpeed;
+        this.rearWheelJoint.motor = motor;
 
         frontWheelJoint.useMotor = true;
         rearWheelJoint.useMotor = true;
@@ -3235,9 +3234,9 @@ public class VehicleBase : MonoBehaviour
     /// once. Stars start with the second stunt and equal the stunt count minus one. For example,
     /// the third stunt in a chain gives 2 stars.
     /// </summary>
-    public void addStunt(string stuntName, GameObject lastStuntObj)
+    public void addStunt(string stuntName, GameObject stuntObject)
     {
-        if ((lastStuntObj == lastStuntObject && Time.time - lastStuntTime > 0.1f) || lastStuntObj != lastStuntObject)
+        if ((stuntObject == lastStuntObject && Time.time - lastStuntTime > 0.1f) || stuntObject != lastStuntObject)
         { 
 
 			if (stuntName != "conveyor" || (stuntName == "conveyor" && lastStunt != "conveyor" ) )
@@ -3250,7 +3249,7 @@ public class VehicleBase : MonoBehaviour
 					SoundFX.playSound("wand");
 				}
                 lastStuntTime = Time.time;
-                lastStuntObject = lastStuntObj;
+                lastStuntObject = stuntObject;
 
                 if (airtimeCounter)
                 {
