@@ -31,7 +31,7 @@ public class CharacterSounds : MonoBehaviour
 		private int lastCloudID = 0;			
 		private int lastHitID = 0;
 		private int lastAngryID = 0;
-		private int currenSoundID;
+		private int currentSoundID;
 		public State state;
 	
 		public void setState (State newState)
@@ -43,46 +43,46 @@ public class CharacterSounds : MonoBehaviour
 						if (selection.Count > 0) {
 								// Selection always plays the first clip.
 								currentClip = selection [0];
-								lastSelectionID = currenSoundID;
+								lastSelectionID = currentSoundID;
 						}
 						break;
 				case State.airtime:
 						if (airtime.Count > 0) {
-								// getNextID writes its result to currenSoundID, so that field must
+								// getNextID writes its result to currentSoundID, so that field must
 								// be read straight after the call.
 								getNextID (lastAirtimeID, airtime.Count);
-								currentClip = airtime [currenSoundID];
-								lastAirtimeID = currenSoundID;
+								currentClip = airtime [currentSoundID];
+								lastAirtimeID = currentSoundID;
 						}
 						break;
 				case State.salto:
 						if (salto.Count > 0) {
 								getNextID (lastSaltoID, salto.Count);
-								currentClip = salto [currenSoundID];
-								lastSaltoID = currenSoundID;
+								currentClip = salto [currentSoundID];
+								lastSaltoID = currentSoundID;
 						}
 						break;
 				case State.cloud:
 						if (cloud.Count > 0) {
 								getNextID (lastCloudID, cloud.Count);
-								currentClip = cloud [currenSoundID];
-								lastCloudID = currenSoundID;
+								currentClip = cloud [currentSoundID];
+								lastCloudID = currentSoundID;
 						}
 						break;
 				
 				case State.hit:
 						if (hit.Count > 0) {
 								getNextID (lastHitID, hit.Count);
-								currentClip = hit [currenSoundID];
-								lastHitID = currenSoundID;
+								currentClip = hit [currentSoundID];
+								lastHitID = currentSoundID;
 						}
 						break;
 				
 				case State.angry:
 						if (angry.Count > 0) {
 								getNextID (lastAngryID, angry.Count);
-								currentClip = angry [currenSoundID];
-								lastAngryID = currenSoundID;
+								currentClip = angry [currentSoundID];
+								lastAngryID = currentSoundID;
 						}
 						break;
 						
@@ -102,10 +102,10 @@ public class CharacterSounds : MonoBehaviour
 		void getNextID (int lastID, int listCount)
 		{
 				if (lastID < listCount - 1) {
-						currenSoundID = lastID + 1;
-						lastID = currenSoundID;
+						currentSoundID = lastID + 1;
+						lastID = currentSoundID;
 				} else {
-						currenSoundID = 0;
+						currentSoundID = 0;
 						lastID = 0;
 				}
 		}

@@ -162,8 +162,8 @@ public class BuildertruckAnimation : MonoBehaviour
 	public void startAnimation () {
 		skeletonAnimation.state.SetAnimation(0, "unload", false);
 		// unload_idle is queued with a delay of unload's duration, so it follows the unload.
-		float anim = skeletonAnimation.skeleton.data.FindAnimation("unload").duration;
-		skeletonAnimation.state.AddAnimation(0, "unload_idle", true, anim);
+		float duration = skeletonAnimation.skeleton.data.FindAnimation("unload").duration;
+		skeletonAnimation.state.AddAnimation(0, "unload_idle", true, duration);
 		// Particles start 0.5 s into the unload.
 		InvokeRepeating("startParticle", 0.5f, 0f);
 		particle.loop = true;
@@ -176,8 +176,8 @@ public class BuildertruckAnimation : MonoBehaviour
 
 	public void stopAnimation () {
 		skeletonAnimation.state.SetAnimation(0, "unload_end", false);
-		float anim = skeletonAnimation.skeleton.data.FindAnimation("unload_end").duration;
-		skeletonAnimation.state.AddAnimation(0, "idle", true, anim);
+		float duration = skeletonAnimation.skeleton.data.FindAnimation("unload_end").duration;
+		skeletonAnimation.state.AddAnimation(0, "idle", true, duration);
 		particle.loop = false;
 		Main.missionManager.setEvent(false);
 	}
@@ -221,8 +221,8 @@ public class FireTruckAnimation : MonoBehaviour
 
 	public void startAnimation () {
 		skeletonAnimation.state.SetAnimation(0, "start", false);
-		float anim = skeletonAnimation.skeleton.data.FindAnimation("start").duration;
-		skeletonAnimation.state.AddAnimation(0, "splashing", true, anim);
+		float duration = skeletonAnimation.skeleton.data.FindAnimation("start").duration;
+		skeletonAnimation.state.AddAnimation(0, "splashing", true, duration);
 		particle.loop = true;
 		particle.Play();
 		SoundFX.playSound("firestation_water");
@@ -279,7 +279,7 @@ public class Garbagetruck : MonoBehaviour
 	public SkeletonAnimation skeletonAnimation;
 	public ParticleSystem particle;
 	public Collider2D pickerCollider;
-	private bool hashItem;
+	private bool hasItem;
 	private bool enable = true;
 	
 	/// <summary>
@@ -287,24 +287,24 @@ public class Garbagetruck : MonoBehaviour
 	/// whether setIdle counts an item.
 	/// </summary>
 	public void startEvent (bool catchItem) {
-		hashItem = catchItem;
+		hasItem = catchItem;
 		if(enable){
 			enable = false;
-			float anim = 0f;
-			if(!hashItem){
+			float duration = 0f;
+			if(!hasItem){
 				// Clearing tracks drops queued entries so the throw starts cleanly.
 				skeletonAnimation.state.ClearTracks();
 				skeletonAnimation.state.SetAnimation(0, "throw", false);
-				anim = skeletonAnimation.skeleton.data.FindAnimation("throw").duration;
-				InvokeRepeating("setIdle", anim, 0f);
+				duration = skeletonAnimation.skeleton.data.FindAnimation("throw").duration;
+				InvokeRepeating("setIdle", duration, 0f);
 				pickerCollider.enabled = false;
 			}else{
 				skeletonAnimation.state.ClearTracks();
 				skeletonAnimation.state.SetAnimation(0, "throw_with_bin", false);
-				anim = skeletonAnimation.skeleton.data.FindAnimation("throw_with_bin").duration;
-				InvokeRepeating("setIdle", anim, 0f);
+				duration = skeletonAnimation.skeleton.data.FindAnimation("throw_with_bin").duration;
+				InvokeRepeating("setIdle", duration, 0f);
 				// Particles play as the bin throw ends, together with setIdle.
-				InvokeRepeating("playParticle", anim, 0f);
+				InvokeRepeating("playParticle", duration, 0f);
 	
 	
 			}
@@ -316,10 +316,10 @@ public class Garbagetruck : MonoBehaviour
 	}
 	
 	private void setIdle () {
-		if(hashItem){
+		if(hasItem){
 			// The item counts toward the mission only once the bin throw has finished.
 			Main.missionManager.currentMissionItem.countItem();
-			hashItem = false;
+			hasItem = false;
 		}
 		enable = true;
 		skeletonAnimation.state.SetAnimation(0, "idle", true);
@@ -379,7 +379,7 @@ public class GarbagrtruckAssets : MonoBehaviour
 			limitsArm.min = lowerAngleArm;
 			transform.localScale = new Vector3(1,1,1);
 			
-			transform.transform.localRotation = euler;
+			transform.localRotation = euler;
 			// The child scale is opposite to the root in both branches, so the children's net
 			// x-scale is always -1.
 			foreach (Transform child in transform) {
@@ -394,7 +394,7 @@ public class GarbagrtruckAssets : MonoBehaviour
 			limitsArm.max = -upperAngleArm;
 			limitsArm.min = -lowerAngleArm;
 			transform.localScale = new Vector3(-1,1,1);
-			transform.transform.localRotation = euler;
+			transform.localRotation = euler;
 			foreach (Transform child in transform) {
 				child.localScale = new Vector3(1,1,1);
 				child.localRotation = euler;
