@@ -24,9 +24,9 @@ public class SoundClip : MonoBehaviour
 		};
 		public State state;
 
-		public void init (VehicleSoundEngine se, AudioSource audio, float pitchMax)
+		public void init (VehicleSoundEngine engine, AudioSource audio, float pitchMax)
 		{
-				soundEngine = se;
+				soundEngine = engine;
 				sound = audio;
 				maxPitch = pitchMax;
 				defaultVolume = sound.volume;

@@ -109,10 +109,10 @@ public class SoundFX : MonoBehaviour {
 					{
 						// Only sources with a Loop component on the same object fade; others are
 						// skipped.
-						Loop script = source.transform.GetComponent<Loop>();
-						if(script)
+						Loop loop = source.transform.GetComponent<Loop>();
+						if(loop)
 						{
-							script.fadeOut();
+							loop.fadeOut();
 						}
 					}
 				}
@@ -129,10 +129,10 @@ public class SoundFX : MonoBehaviour {
 				{
 					if(child.name == soundName)
 					{
-						Loop script = source.transform.GetComponent<Loop>();
-						if(script)
+						Loop loop = source.transform.GetComponent<Loop>();
+						if(loop)
 						{
-							script.fadeToSoftVolume();
+							loop.fadeToSoftVolume();
 						}
 					}
 				}
@@ -149,10 +149,10 @@ public class SoundFX : MonoBehaviour {
 				{
 					if(child.name == soundName)
 					{
-						Loop script = source.transform.GetComponent<Loop>();
-						if(script)
+						Loop loop = source.transform.GetComponent<Loop>();
+						if(loop)
 						{
-							script.fadeIn();
+							loop.fadeIn();
 						}
 					}
 				}

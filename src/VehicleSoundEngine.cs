@@ -272,17 +272,17 @@ public class VehicleSoundEngine : MonoBehaviour {
 
 		// Volume follows horizontal speed: |vx| 50 gives 0.5^1.2 ≈ 0.44, and 100 or more gives
 		// full volume.
-		float vp = Mathf.Abs (wheelVehicle.body.velocity.x) / 100;
+		float volume = Mathf.Abs (wheelVehicle.body.velocity.x) / 100;
 
-		if (vp < 1)
+		if (volume < 1)
 		{
-			vp = Mathf.Pow (vp, 1.2f);
+			volume = Mathf.Pow (volume, 1.2f);
 
 		} else
 		{
-			vp = 1f;
+			volume = 1f;
 		}
-		jumpUpClip.sound.volume = vp;
+		jumpUpClip.sound.volume = volume;
         jumpUpClip.play ();
     }
 
