@@ -65,7 +65,7 @@ public class AirtimeCounter : MonoBehaviour
     void setScale()
     {
         // Scaled against a frustum height of 1750, so a height of 875 gives a scale of 0.5.
-        float sizeDelta = Utils.getFrustrumSize(Camera.main).y/1750;
-        panel.localScale = new Vector3(sizeDelta,sizeDelta,sizeDelta);
+        float scale = Utils.getFrustrumSize(Camera.main).y/1750;
+        panel.localScale = new Vector3(scale,scale,scale);
     }
 }

@@ -13,8 +13,8 @@ public class CarPointer : MonoBehaviour {
 		if(active){
 			// Needs an active vehicle. Places the pointer 30 pixels above the vehicle's screen
 			// point.
-			Vector3 temp = overviewCamera.WorldToScreenPoint(Main.touchManager.activeVehicle.transform.position);
-			Vector3 pos = new Vector3(temp.x, temp.y+30, 0);
+			Vector3 screenPoint = overviewCamera.WorldToScreenPoint(Main.touchManager.activeVehicle.transform.position);
+			Vector3 pos = new Vector3(screenPoint.x, screenPoint.y+30, 0);
 			transform.position = pos;
 		}
 	}

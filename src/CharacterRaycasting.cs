@@ -207,20 +207,20 @@ public class CharacterRaycasting : MonoBehaviour
 
         if (rayDown)
         {
-            Vector2 vec;
+            Vector2 downDirection;
             if (direction == "right")
             {
                 // Slants 0.2 units forward, toward the facing side, for every unit down.
-                vec = new Vector2(0.2f, -1);
+                downDirection = new Vector2(0.2f, -1);
             }
             else
             {
-                vec = new Vector2(-0.2f, -1);
+                downDirection = new Vector2(-0.2f, -1);
             }
 
             collision = checkCollision(new Ray2D(
                 new Vector2(rayDown.position.x, rayDown.position.y),
-                vec), rayLengthDown);
+                downDirection), rayLengthDown);
             collisionDown = bool.Parse(collision["enable"].ToString());
             distanceDown = float.Parse(collision["distance"].ToString());
             downCollider = collision["collider"] as Collider2D;
@@ -299,18 +299,18 @@ public class CharacterRaycasting : MonoBehaviour
 
         if (rayDown)
         {
-            float vec;
+            float xOffset;
             if (direction == "right")
             {
-                vec = 0.2f;
+                xOffset = 0.2f;
             }
             else
             {
-                vec = -0.2f;
+                xOffset = -0.2f;
             }
 
             Debug.DrawLine(rayDown.position,
-                new Vector3(rayDown.position.x + vec, rayDown.position.y - rayLengthDown, rayDown.position.z),
+                new Vector3(rayDown.position.x + xOffset, rayDown.position.y - rayLengthDown, rayDown.position.z),
                 Color.red);
         }
 

@@ -77,10 +77,10 @@ public class VehicleWheel : MonoBehaviour {
 	void addParticle( string particleName ){
 		// Takes an item from Instances and places it at the particle child's offset, only if it
 		// carries a DisposableParticle.
-		GameObject g = Instances.getItem (particleName);
-		DisposableParticle p = g.transform.GetComponent<DisposableParticle> ();
-		if (p) {
-			p.init (new Vector3 (particle.localPosition.x, particle.localPosition.y, 0f), transform, true);
+		GameObject item = Instances.getItem (particleName);
+		DisposableParticle disposableParticle = item.transform.GetComponent<DisposableParticle> ();
+		if (disposableParticle) {
+			disposableParticle.init (new Vector3 (particle.localPosition.x, particle.localPosition.y, 0f), transform, true);
 		}
 	}
 
@@ -132,9 +132,9 @@ public class VehicleWheel : MonoBehaviour {
 		if (rayGround) {
 			Ray2D ray = new Ray2D (new Vector2(rayGround.position.x, rayGround.position.y), -transform.up);
 			// Casts down along the wheel's own axis from the ray point, with no length limit.
-			RaycastHit2D[] cubs = Physics2D.RaycastAll (ray.origin, ray.direction);
+			RaycastHit2D[] hits = Physics2D.RaycastAll (ray.origin, ray.direction);
 			isOnGround = false;
-			foreach (RaycastHit2D hit in cubs) {
+			foreach (RaycastHit2D hit in hits) {
 				if (scope.fxState != VehicleBase.FXState.grabber) {
 					if (hit.transform.gameObject.tag == "vehicleGround" || hit.transform.gameObject.tag == "vehiclePath" || hit.transform.gameObject.tag == "Box") {
                         // A hit within 0.8 units counts as ground; a farther hit reports airborne

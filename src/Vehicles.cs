@@ -48,15 +48,15 @@ public class Vehicles {
 	}
 
 	public static WheelVehicle getVehicleInScene( string vehicleName ) {
-		WheelVehicle wv = null;
+		WheelVehicle foundVehicle = null;
 		foreach (WheelVehicle v in vehicles) {
 			// Case-insensitive; with duplicate names the last match wins, and null is returned
 			// when none match.
 			if (v.vehicleName.ToLower() == vehicleName.ToLower()) {
-				wv = v;
+				foundVehicle = v;
 			}
 		}
-		return wv;
+		return foundVehicle;
 	}
 
 	public static void syncWheels(){
@@ -81,9 +81,9 @@ public class Vehicles {
 			// If the deleted vehicle was the active one, the first remaining vehicle becomes
 			// active.
 			if (!foundActiveVehicle) {
-				WheelVehicle newActivewv = vehicles [0];
-				newActivewv.setActiveInEditMode ();
-				Main.cameraController.jumpToActiveVehicle (newActivewv.transform.position);
+				WheelVehicle newActiveVehicle = vehicles [0];
+				newActiveVehicle.setActiveInEditMode ();
+				Main.cameraController.jumpToActiveVehicle (newActiveVehicle.transform.position);
 			}
 		}
 	}
