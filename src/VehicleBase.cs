@@ -1031,7 +1031,7 @@ public class VehicleBase : MonoBehaviour
 		LeanTween.cancel(tweenTrigger);
 		startRotation = -1000;
 		saltoCounter = 0;
-		getHalfSalto = false;
+		passedHalfSalto = false;
 		body.AddTorque(0);
 
 		float additionalForce = body.gravityScale * body.mass * (Mathf.Abs(body.velocity.x) * 6);
@@ -2026,22 +2026,22 @@ public class VehicleBase : MonoBehaviour
 				if (direction == "right")
 				{
 
-					if (getHalfSalto == false)
+					if (passedHalfSalto == false)
 					{
 						if (this.transform.rotation.eulerAngles.z > 90)
 						{
 							if (this.transform.rotation.eulerAngles.z < 120)
 							{
-                                getHalfSalto = true;
+                                passedHalfSalto = true;
 							}
 						}
 					}
 
-					if (getHalfSalto == true)
+					if (passedHalfSalto == true)
 					{
 						if (this.transform.rotation.eulerAngles.z > 300)
 						{
-							getHalfSalto = false;
+							passedHalfSalto = false;
 							onSaltoComplete();
 						}
 					}
@@ -2049,22 +2049,22 @@ public class VehicleBase : MonoBehaviour
 
 				if (direction == "left")
 				{
-					if (getHalfSalto == false)
+					if (passedHalfSalto == false)
 					{
 						if (this.transform.rotation.eulerAngles.z < 310)
 						{
 							if (this.transform.rotation.eulerAngles.z > 275)
 							{
-                                getHalfSalto = true;
+                                passedHalfSalto = true;
 							}
 						}
 					}
 
-					if (getHalfSalto == true)
+					if (passedHalfSalto == true)
 					{
 						if (this.transform.rotation.eulerAngles.z < 60)
 						{
-							getHalfSalto = false;
+							passedHalfSalto = false;
 							onSaltoComplete();
 						}
 					}
@@ -2205,7 +2205,7 @@ public class VehicleBase : MonoBehaviour
                 soundEngine.updateSettings();
             }
 
-            if (setScreenShake)
+            if (isScreenShaking)
             {
                 setShake();
             }
@@ -3094,7 +3094,7 @@ public class VehicleBase : MonoBehaviour
 
                                 //add screenshake
 
-                                if (!setScreenShake)
+                                if (!isScreenShaking)
                                 {
                                     // Amplitude is speed / 30 and shrinks by 1/20 of its start
                                     // value each frame, so a shake lasts about 20 frames. Example:
@@ -3104,7 +3104,7 @@ public class VehicleBase : MonoBehaviour
                                     yAmplitude = Mathf.Abs(body.velocity.y / 30);
                                     xLimiter = xAmplitude / 20;
                                     yLimiter = yAmplitude / 20;
-                                    setScreenShake = true;
+                                    isScreenShaking = true;
 
                                     if (Mathf.Abs(body.velocity.x) < 50)
                                     {
@@ -3155,7 +3155,7 @@ public class VehicleBase : MonoBehaviour
     /// <summary>
     /// True once the half-way rotation window of the current flip has been passed.
     /// </summary>
-    bool getHalfSalto;
+    bool passedHalfSalto;
 
     
     bool isShaking;
@@ -3171,7 +3171,7 @@ public class VehicleBase : MonoBehaviour
 
 
 
-	bool setScreenShake;
+	bool isScreenShaking;
 	float screenShakeCounter;
 
     float yAmplitude;
@@ -3214,7 +3214,7 @@ public class VehicleBase : MonoBehaviour
 	/// </summary>
 	private void stopShake()
 	{
-		setScreenShake = false;
+		isScreenShaking = false;
         cameraTarget.transform.localPosition = new Vector3(0, 0, 0);
 
 
