@@ -72,8 +72,8 @@ public class VehicleBase : MonoBehaviour
     public float maxSpeed = 50.0f;
     public float idleForce = 2000f;
 
-    private float frontSupensionAngleDiv;
-    private float rearSupensionAngleDiv;
+    private float frontSuspensionAngleDiv;
+    private float rearSuspensionAngleDiv;
 
     public Rigidbody2D body;
     public Collider2D bodyCollider;
@@ -252,9 +252,9 @@ public class VehicleBase : MonoBehaviour
 	void Awake ()
     {
         wheelVehicle = this.transform.GetComponent<WheelVehicle>();
-        GameObject t = new GameObject();
-        t.name = "cameraTrigger";
-        cameraTarget = t.transform;
+        GameObject cameraTargetObject = new GameObject();
+        cameraTargetObject.name = "cameraTrigger";
+        cameraTarget = cameraTargetObject.transform;
         cameraTarget.SetParent(this.transform);
 
         horse = transform.GetComponent<Horse>();
@@ -291,26 +291,26 @@ public class VehicleBase : MonoBehaviour
 
         WheelJoint2D[] joint2DList = this.GetComponents<WheelJoint2D>();
 
-		foreach (WheelJoint2D j in joint2DList)
+		foreach (WheelJoint2D joint in joint2DList)
 		{
-            if (j.connectedBody.name == "frontWheel")
+            if (joint.connectedBody.name == "frontWheel")
             {
-                frontWheelJoint = j;
+                frontWheelJoint = joint;
                 frontWheelAnchorPos = frontWheelJoint.anchor.x;
                 frontWheelDamping = frontWheelJoint.suspension.dampingRatio;
                 // Stores how far the suspension axis leans from vertical. flipDirection mirrors it
                 // around 90. Example: a joint angle of 100 gives 10, so the front uses 100 facing
                 // right and 80 facing left.
-                frontSupensionAngleDiv = Mathf.Abs((frontWheelJoint.suspension.angle - 90));
+                frontSuspensionAngleDiv = Mathf.Abs((frontWheelJoint.suspension.angle - 90));
             }
 
 
-			if (j.connectedBody.name == "rearWheel")
+			if (joint.connectedBody.name == "rearWheel")
 			{
-                rearWheelJoint = j;
+                rearWheelJoint = joint;
                 rearWheelAnchorPos = rearWheelJoint.anchor.x;
                 rearWheelDamping = rearWheelJoint.suspension.dampingRatio;
-                rearSupensionAngleDiv = Mathf.Abs((rearWheelJoint.suspension.angle - 90));
+                rearSuspensionAngleDiv = Mathf.Abs((rearWheelJoint.suspension.angle - 90));
 			}
 		}
         // The wheels are snapped first so the recorded x positions are the default ones.
@@ -444,7 +444,7 @@ public class VehicleBase : MonoBehaviour
 
                 if(fxState == FXState.lift)
                 {
-                    removeFormLift();
+                    removeFromLift();
                 }
 
                 setBalloonState();
@@ -462,7 +462,7 @@ public class VehicleBase : MonoBehaviour
                 {
                     if (fxState == FXState.lift)
                     {
-                        removeFormLift();
+                        removeFromLift();
                     }
                     
                     if (fxState == FXState.water)
@@ -696,7 +696,7 @@ public class VehicleBase : MonoBehaviour
 			soundEngine.stopJumpSounds();
         }
 
-        removeFormLift();
+        removeFromLift();
     }
 
     /// <summary>
@@ -1031,7 +1031,7 @@ public class VehicleBase : MonoBehaviour
 		LeanTween.cancel(tweenTrigger);
 		startRotation = -1000;
 		saltoCounter = 0;
-		getHalfSalto = false;
+		passedHalfSalto = false;
 		body.AddTorque(0);
 
 		float additionalForce = body.gravityScale * body.mass * (Mathf.Abs(body.velocity.x) * 6);
@@ -1110,10 +1110,10 @@ public class VehicleBase : MonoBehaviour
 		go.transform.SetParent(this.transform.parent);
 		go.transform.localPosition = this.transform.localPosition;
 
-		StartParticles p = go.GetComponent<StartParticles>();
+		StartParticles particles = go.GetComponent<StartParticles>();
 
 		saltoCounter++;
-		p.init();
+		particles.init();
 
         if (saltoCounter == 1)
         {
@@ -1481,7 +1481,7 @@ public class VehicleBase : MonoBehaviour
     /// The two checks are independent: the lift reference is released even if fxState already moved
     /// on.
     /// </summary>
-    void removeFormLift()
+    void removeFromLift()
     {
         if (fxState == FXState.lift)
         {
@@ -1723,8 +1723,8 @@ public class VehicleBase : MonoBehaviour
         this.flyingTrail.Clear();
         this.toggleFlyingTrail(false);
 
-        Vector3 t = new Vector3(curve.traget.position.x, curve.traget.position.y + Mathf.Abs(bottom.localPosition.y), this.transform.position.z);
-        LeanTween.move(gameObject, t, 0.2f);
+        Vector3 targetPos = new Vector3(curve.traget.position.x, curve.traget.position.y + Mathf.Abs(bottom.localPosition.y), this.transform.position.z);
+        LeanTween.move(gameObject, targetPos, 0.2f);
             
         endlessDriveEnable = true;
         body.velocity = new Vector2(0, 0);
@@ -1826,7 +1826,7 @@ public class VehicleBase : MonoBehaviour
     }
 
 
-    void toggleVisibilty(bool visible)
+    void toggleVisibility(bool visible)
     {
         foreach (Transform t in transform)
         {
@@ -1976,15 +1976,15 @@ public class VehicleBase : MonoBehaviour
         float rightBorderCamPos = CameraController.instance.rightBorder.transform.position.x;
         float topBorderCamPos = CameraController.instance.topBorder.transform.position.y;
 
-        float vehicleWith = vehicleTrigger.GetComponent<Collider2D>().bounds.size.x / 2;
+        float vehicleWidth = vehicleTrigger.GetComponent<Collider2D>().bounds.size.x / 2;
         float vehicleHeight = vehicleTrigger.GetComponent<Collider2D>().bounds.size.y / 2;
 
         Vector3 pos = this.transform.position;
-        if (this.transform.position.x < leftBorderCamPos + vehicleWith)
-            pos.x = leftBorderCamPos + vehicleWith + 3;
+        if (this.transform.position.x < leftBorderCamPos + vehicleWidth)
+            pos.x = leftBorderCamPos + vehicleWidth + 3;
 
-        if (this.transform.position.x > rightBorderCamPos - vehicleWith)
-            pos.x = rightBorderCamPos - vehicleWith - 3;
+        if (this.transform.position.x > rightBorderCamPos - vehicleWidth)
+            pos.x = rightBorderCamPos - vehicleWidth - 3;
 
         if (this.transform.position.y > topBorderCamPos - vehicleHeight)
             pos.y = topBorderCamPos - vehicleHeight - 3;
@@ -2026,22 +2026,22 @@ public class VehicleBase : MonoBehaviour
 				if (direction == "right")
 				{
 
-					if (getHalfSalto == false)
+					if (passedHalfSalto == false)
 					{
 						if (this.transform.rotation.eulerAngles.z > 90)
 						{
 							if (this.transform.rotation.eulerAngles.z < 120)
 							{
-                                getHalfSalto = true;
+                                passedHalfSalto = true;
 							}
 						}
 					}
 
-					if (getHalfSalto == true)
+					if (passedHalfSalto == true)
 					{
 						if (this.transform.rotation.eulerAngles.z > 300)
 						{
-							getHalfSalto = false;
+							passedHalfSalto = false;
 							onSaltoComplete();
 						}
 					}
@@ -2049,22 +2049,22 @@ public class VehicleBase : MonoBehaviour
 
 				if (direction == "left")
 				{
-					if (getHalfSalto == false)
+					if (passedHalfSalto == false)
 					{
 						if (this.transform.rotation.eulerAngles.z < 310)
 						{
 							if (this.transform.rotation.eulerAngles.z > 275)
 							{
-                                getHalfSalto = true;
+                                passedHalfSalto = true;
 							}
 						}
 					}
 
-					if (getHalfSalto == true)
+					if (passedHalfSalto == true)
 					{
 						if (this.transform.rotation.eulerAngles.z < 60)
 						{
-							getHalfSalto = false;
+							passedHalfSalto = false;
 							onSaltoComplete();
 						}
 					}
@@ -2081,7 +2081,7 @@ public class VehicleBase : MonoBehaviour
 			{
 				if (direction == "right")
 				{
-					if (this.transform.transform.rotation.eulerAngles.z < 300 && this.transform.transform.rotation.eulerAngles.z > 40)
+					if (this.transform.rotation.eulerAngles.z < 300 && this.transform.rotation.eulerAngles.z > 40)
 					{
 						if (driver.state != Driver.State.fallingDown)
 							driver.setState(Driver.State.fallingDown);
@@ -2095,7 +2095,7 @@ public class VehicleBase : MonoBehaviour
 
 				if (direction == "left")
 				{
-					if (this.transform.transform.rotation.eulerAngles.z > 40 && this.transform.transform.rotation.eulerAngles.z < 300)
+					if (this.transform.rotation.eulerAngles.z > 40 && this.transform.rotation.eulerAngles.z < 300)
 					{
 						if (driver.state != Driver.State.fallingDown)
 							driver.setState(Driver.State.fallingDown);
@@ -2205,7 +2205,7 @@ public class VehicleBase : MonoBehaviour
                 soundEngine.updateSettings();
             }
 
-            if (setScreenShake)
+            if (isScreenShaking)
             {
                 setShake();
             }
@@ -2261,8 +2261,7 @@ public class VehicleBase : MonoBehaviour
         
         for (int i = 0; i < distanceJoint2DList.Length; ++i)
         {
-            DistanceJoint2D j = distanceJoint2DList[i];
-            j.enabled = enable;
+            distanceJoint2DList[i].enabled = enable;
         }
     }
 
@@ -2553,8 +2552,8 @@ public class VehicleBase : MonoBehaviour
         this.activatePhysics(this.transform);
         this.setWheelSpriteToDefaultPosition();
 
-        float torque = body.mass * body.gravityScale * 200;
-        body.AddForce(new Vector2(0, torque));
+        float liftForce = body.mass * body.gravityScale * 200;
+        body.AddForce(new Vector2(0, liftForce));
         this.toggleLayer(this.transform.parent.transform, "landVehicle");
         this.isOnTop = false;
     }
@@ -2586,14 +2585,14 @@ public class VehicleBase : MonoBehaviour
     /// </summary>
     public void setCenterOffMass()
     {
-        float d = 1;
+        float flip = 1;
 
         if (direction == "left")
-            d = -1;
+            flip = -1;
 
         if (centerOfMass)
         {
-            Vector2 pos = new Vector2(centerOfMassPosition.x * d, centerOfMassPosition.y);
+            Vector2 pos = new Vector2(centerOfMassPosition.x * flip, centerOfMassPosition.y);
             body.centerOfMass = pos;
         }
     }
@@ -2656,23 +2655,23 @@ public class VehicleBase : MonoBehaviour
         if (direction == "left")
         {
 
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-            frontWheelSupension.angle = 90 - frontSupensionAngleDiv;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+            frontWheelSuspension.angle = 90 - frontSuspensionAngleDiv;
+            frontWheelJoint.suspension = frontWheelSuspension;
 
-            JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-            rearWheelSupension.angle = 90 + rearSupensionAngleDiv;
-            rearWheelJoint.suspension = rearWheelSupension;
+            JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+            rearWheelSuspension.angle = 90 + rearSuspensionAngleDiv;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
         else
         {
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-            frontWheelSupension.angle = 90 + frontSupensionAngleDiv;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+            frontWheelSuspension.angle = 90 + frontSuspensionAngleDiv;
+            frontWheelJoint.suspension = frontWheelSuspension;
 
-            JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-            rearWheelSupension.angle = 90 - rearSupensionAngleDiv;
-            rearWheelJoint.suspension = rearWheelSupension;
+            JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+            rearWheelSuspension.angle = 90 - rearSuspensionAngleDiv;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
 
 
@@ -2701,13 +2700,13 @@ public class VehicleBase : MonoBehaviour
     /// </summary>
     public void setMotorSpeed()
     {
-        JointMotor2D jm = this.frontWheelJoint.motor;
-        jm.motorSpeed = currentSpeed;
-        this.frontWheelJoint.motor = jm;
+        JointMotor2D motor = this.frontWheelJoint.motor;
+        motor.motorSpeed = currentSpeed;
+        this.frontWheelJoint.motor = motor;
 
-        jm = this.rearWheelJoint.motor;
-        jm.motorSpeed = currentSpeed;
-        this.rearWheelJoint.motor = jm;
+        motor = this.rearWheelJoint.motor;
+        motor.motorSpeed = currentSpeed;
+        this.rearWheelJoint.motor = motor;
 
         frontWheelJoint.useMotor = true;
         rearWheelJoint.useMotor = true;
@@ -2930,17 +2929,17 @@ public class VehicleBase : MonoBehaviour
         if (frontWheelJoint)
         {
 
-            JointSuspension2D frontWheelSupension = frontWheelJoint.suspension;
-			frontWheelSupension.dampingRatio = frontDamping;
-            frontWheelJoint.suspension = frontWheelSupension;
+            JointSuspension2D frontWheelSuspension = frontWheelJoint.suspension;
+			frontWheelSuspension.dampingRatio = frontDamping;
+            frontWheelJoint.suspension = frontWheelSuspension;
         }
 
 		if (rearWheelJoint)
 		{
 
-			JointSuspension2D rearWheelSupension = rearWheelJoint.suspension;
-			rearWheelSupension.dampingRatio = rearDamping;
-            rearWheelJoint.suspension = rearWheelSupension;
+			JointSuspension2D rearWheelSuspension = rearWheelJoint.suspension;
+			rearWheelSuspension.dampingRatio = rearDamping;
+            rearWheelJoint.suspension = rearWheelSuspension;
         }
 
 
@@ -3095,7 +3094,7 @@ public class VehicleBase : MonoBehaviour
 
                                 //add screenshake
 
-                                if (!setScreenShake)
+                                if (!isScreenShaking)
                                 {
                                     // Amplitude is speed / 30 and shrinks by 1/20 of its start
                                     // value each frame, so a shake lasts about 20 frames. Example:
@@ -3105,7 +3104,7 @@ public class VehicleBase : MonoBehaviour
                                     yAmplitude = Mathf.Abs(body.velocity.y / 30);
                                     xLimiter = xAmplitude / 20;
                                     yLimiter = yAmplitude / 20;
-                                    setScreenShake = true;
+                                    isScreenShaking = true;
 
                                     if (Mathf.Abs(body.velocity.x) < 50)
                                     {
@@ -3114,10 +3113,10 @@ public class VehicleBase : MonoBehaviour
                                     }
                                 }
 
-                                string particlName = "SmallCarHit";
+                                string particleName = "SmallCarHit";
                                 if (Mathf.Abs(coll.relativeVelocity.y) > 60)
 								{
-									particlName = "LargeCarHit";
+									particleName = "LargeCarHit";
 								}
 
 
@@ -3128,7 +3127,7 @@ public class VehicleBase : MonoBehaviour
 								{
 									Vector2 pos = contactPoint2D.point;
 
-									GameObject go = Instances.getItem(particlName);
+									GameObject go = Instances.getItem(particleName);
 									DisposableParticle particle = go.transform.GetComponent<DisposableParticle>();
 
 									if (particle)
@@ -3156,7 +3155,7 @@ public class VehicleBase : MonoBehaviour
     /// <summary>
     /// True once the half-way rotation window of the current flip has been passed.
     /// </summary>
-    bool getHalfSalto;
+    bool passedHalfSalto;
 
     
     bool isShaking;
@@ -3172,7 +3171,7 @@ public class VehicleBase : MonoBehaviour
 
 
 
-	bool setScreenShake;
+	bool isScreenShaking;
 	float screenShakeCounter;
 
     float yAmplitude;
@@ -3215,7 +3214,7 @@ public class VehicleBase : MonoBehaviour
 	/// </summary>
 	private void stopShake()
 	{
-		setScreenShake = false;
+		isScreenShaking = false;
         cameraTarget.transform.localPosition = new Vector3(0, 0, 0);
 
 
@@ -3235,9 +3234,9 @@ public class VehicleBase : MonoBehaviour
     /// once. Stars start with the second stunt and equal the stunt count minus one. For example,
     /// the third stunt in a chain gives 2 stars.
     /// </summary>
-    public void addStunt(string stuntName, GameObject lastStuntObj)
+    public void addStunt(string stuntName, GameObject stuntObject)
     {
-        if ((lastStuntObj == lastStuntObject && Time.time - lastStuntTime > 0.1f) || lastStuntObj != lastStuntObject)
+        if ((stuntObject == lastStuntObject && Time.time - lastStuntTime > 0.1f) || stuntObject != lastStuntObject)
         { 
 
 			if (stuntName != "conveyor" || (stuntName == "conveyor" && lastStunt != "conveyor" ) )
@@ -3250,7 +3249,7 @@ public class VehicleBase : MonoBehaviour
 					SoundFX.playSound("wand");
 				}
                 lastStuntTime = Time.time;
-                lastStuntObject = lastStuntObj;
+                lastStuntObject = stuntObject;
 
                 if (airtimeCounter)
                 {
