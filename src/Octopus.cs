@@ -106,8 +106,6 @@ public class Octopus : MonoBehaviour
 	{
 		if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
 			VehicleBase otherVehicle = coll.transform.GetComponent<VehicleBase> ();
-			// This repeats Enter's check, so a vehicle already inside when enable returns to true
-			// is caught.
 			if (otherVehicle && enable) {	//Events occur only once
 				enable = false;	//Events occur only once
 				setTriggerEvent (otherVehicle);
@@ -120,6 +118,8 @@ public class Octopus : MonoBehaviour
 	{
 		if (!TouchManager.toolEnable && !TouchManager.touchVehicle) {
 			VehicleBase otherVehicle = coll.transform.GetComponent<VehicleBase> ();
+			// This repeats Enter's check, so a vehicle already inside when enable returns to true
+			// is caught.
 			if (otherVehicle && enable) {	//Events occur only once
 				enable = false;	//Events occur only once
 				setTriggerEvent (otherVehicle); //Start the trigger interaction
